@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class CMapFactory : MonoBehaviour {
+
+    // Use this for initialization
+    void Start () {
+	
+	}
+    
+    // Update is called once per frame
+    void Update () {
+	
+	}
+
+    public CMapFactory() {}
+
+    /// <summary>
+    /// Unlike the camera path, this has no slash after "Map", and a missing resource is passed on
+    /// to Instantiate.
+    /// </summary>
+    public GameObject NewNaviMapInstantiate(string mapName)
+    {
+        if (mapName == null) return null;
+        GameObject loadedMaps = (GameObject)Resources.Load("Map" + mapName);
+        GameObject map = (GameObject)Instantiate(loadedMaps);
+        
+        return map;
+    }
+
+    public GameObject NewCameraMesh(string name)
+    {
+        // It returns null for an empty name or a missing resource, so callers must handle null.
+        if (name == null || name == string.Empty) return null;
+        GameObject loadedMaps = (GameObject)Resources.Load("Map/" + name + "_Camera");
+        if (loadedMaps != null)
+        {
+            GameObject map = (GameObject)Instantiate(loadedMaps);
+            return map;
+        }
+        else
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder controller; every callback is empty.
+/// </summary>
+public class CardFactoryController : ICardShopController
+{
+	public void Init()
+	{
+
+	}
+
+	public void Display()
+	{
+
+	}
+
+	public void Update()
+	{
+
+	}
+
+	public void Release()
+	{
+		
+	}
+}

@@ -1,0 +1,58 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+
+
+public class MeshComposer : MonoBehaviour {
+    Dictionary<string, Mesh> meshMap = new Dictionary<string, Mesh>();
+    Dictionary<string, Material> materialMap = new Dictionary<string, Material>();
+
+	// Use this for initialization
+	void Start () {
+        MeshFilter[] filters = GetComponentsInChildren<MeshFilter>();
+
+        foreach( MeshFilter filter in filters )
+        {
+            // Dictionary.Add throws on a duplicate key, so child objects with meshes or renderers
+            // need unique names.
+            meshMap.Add( filter.gameObject.name, filter.mesh );
+        }
+
+        MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
+
+        foreach (MeshRenderer renderer in renderers)
+        {
+            materialMap.Add(renderer.gameObject.name, renderer.sharedMaterial);
+        }
+
+        Mesh combined_mesh = new Mesh();
+        int meshCount = meshMap.Values.Count;
+
+        // One entry per child filter, using the shared mesh and the child's world matrix. The
+        // baked vertices line up only while this object's own transform is identity.
+        CombineInstance[] combine = new CombineInstance[filters.Length];
+
+        for (int i = 0; i < filters.Length; i++)
+        {
+            combine[i].mesh = filters[i].sharedMesh;
+            combine[i].transform = filters[i].transform.localToWorldMatrix;
+            // Each child is disabled after its mesh is read, so only the combined mesh stays
+            // visible.
+            filters[i].gameObject.SetActive(false); // 기존 mesh따윈 필요없으니 비활성화한다.   
+        }
+
+        Mesh newMesh;
+        MeshFilter newMF;
+        newMesh = new Mesh();
+        gameObject.AddComponent<MeshFilter>().mesh = newMesh;
+
+
+        newMF = gameObject.GetComponent<MeshFilter>();
+
+
+        // With mergeSubMeshes false, each source mesh stays its own submesh.
+        gameObject.GetComponent<MeshFilter>().mesh.CombineMeshes(combine, false);
+        // The renderer is added with no materials assigned.
+        gameObject.AddComponent<MeshRenderer>();
+	}
+}
