@@ -1,16 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Used only as an inspector field by the effect scripts.
-/// </summary>
-public enum E_FXSTYLE
-{
-	A = 0,
-	B,
-	C,
-	D,
-}
-
 public class CommonFX : MonoBehaviour 
 {
     public bool DelayStart = false;

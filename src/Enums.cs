@@ -66,6 +66,7 @@ public enum ETHER_TYPE
 	TIME_STOP = 3,
 	BOOST_TOWER = 4,
 	BUILD_SUBCORE = 5,
+	MAX_ETHER = 6,
 }
 
 public enum E_FXSTYLE

@@ -18,5 +18,6 @@ public enum ShootingType
 	/// <summary>
 	/// 레이저나 불릿 쏘는데 일정한 간격으로 쏨
 	/// </summary>
-	bulletSequence
+	bulletSequence,
+	none
 }

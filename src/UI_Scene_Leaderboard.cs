@@ -1,11 +1,11 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using Scaleform;
 using Scaleform.GFx;
-using GMSData;
+using static GMSData;
 using Galrarex.Anxi.iPhone;
 using System.Text;
-using GameData;
 using Apigee;
 
 /// <summary>

@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Galrarex.Anxi.iPhone;
+using Scaleform;
 using Scaleform.GFx;
-using GameData;
-using GMSData;
+using static GMSData;
 using Apigee;
 
 /// <summary>

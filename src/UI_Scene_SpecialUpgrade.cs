@@ -1042,7 +1042,7 @@ public class UI_Scene_SpecialUpgrade : Movie
 	public void equipInforBTN_clicked() {
 		GameContext.GetInstance.uiSoundPlayer.EffectSoundPlay(EffectSoundPlayer.UI_SOUND.OK, true);
 		
-		if(equipDecisionView.ds == EquipDecisionView.DecisionState.DS_NOTEQUIP)
+		if(equipDecisionView.ds == EquipDecisionView.DECISION_STATE.EQUIP)
 		{
 			if(true == cardEquipSlotViewer.CardEquipToSlot(selectEquipCardIdx))
 			{
