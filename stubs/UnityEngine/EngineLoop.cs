@@ -105,8 +105,9 @@ namespace UnityEngine
 			Broadcast("LateUpdate");
 			Resume(c => c.wait is WaitForEndOfFrame);
 
-			foreach (var d in destroyQueue.ToArray())
-				if (d.Value <= Time.now) { destroyQueue.Remove(d); Object.DestroyNow(d.Key); }
+			var due = destroyQueue.FindAll(d => d.Value <= Time.now);
+			destroyQueue.RemoveAll(d => d.Value <= Time.now);
+			foreach (var d in due) Object.DestroyNow(d.Key);
 			// Loads asked for while the scenes are built wait for the next frame.
 			foreach (LevelLoad l in loads.ToArray())
 			{
@@ -124,10 +125,10 @@ namespace UnityEngine
 			while (ran)
 			{
 				ran = false;
+				pendingStart.RemoveAll(b => b.destroyed);
 				foreach (MonoBehaviour b in pendingStart.ToArray())
 				{
-					if (b.destroyed) { pendingStart.Remove(b); continue; }
-					if (!b.en || !b.go.activeInHierarchy) continue;
+					if (b.destroyed || !b.en || !b.go.activeInHierarchy) continue;
 					pendingStart.Remove(b);
 					b.started = ran = true;
 					Messages.Send(b, "Start");
@@ -176,7 +177,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Makes Resources.Load of this path (as written by the game, without extension) return null.</summary>
-		public static void MarkAbsent(string path) { absent.Add(path.Trim('/')); }
+		public static void MarkAbsent(string path) { absent.Add(Resources.Key(path)); }
 
 		// ---- input ----
 		/// <summary>A finger touches (x, y) in screen pixels (origin bottom left): phase Began this frame.</summary>

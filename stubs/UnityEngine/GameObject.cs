@@ -118,7 +118,7 @@ namespace UnityEngine
 				if (b != null && b.awoken) Messages.Send(b, "OnDestroy");
 				c.destroyed = true;
 			}
-			if (detach && tr.parent != null) tr.parent.children.Remove(tr);
+			if (detach && tr.parent != null) tr.parent.children.RemoveAll(t => (object)t == tr);
 			all.Remove(this);
 			destroyed = true;
 		}

@@ -25,7 +25,7 @@ namespace UnityEngine
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			string key = string.Join("/", path.Replace('\\', '/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
+			string key = Key(path);
 			if (EngineLoop.absent.Contains(key)) return null;
 			Object found;
 			if (loaded.TryGetValue(key, out found) && systemTypeInstance.IsInstanceOfType(found)) return found;
@@ -48,6 +48,11 @@ namespace UnityEngine
 			}
 			else return null;
 			return loaded[key] = found;
+		}
+
+		internal static string Key(string path)
+		{
+			return string.Join("/", path.Replace('\\', '/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
 		}
 
 		// The file whose name without extension matches the path, letter case ignored.

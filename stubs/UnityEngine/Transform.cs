@@ -35,7 +35,7 @@ namespace UnityEngine
 
 		internal void SetParentRaw(Transform p)
 		{
-			if (up_ != null) up_.children.Remove(this);
+			if (up_ != null) up_.children.RemoveAll(t => (object)t == this);
 			up_ = p;
 			if (p != null) p.children.Add(this);
 		}
