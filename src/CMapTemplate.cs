@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// One navigation layout of a stage, read by LoadStage from MapDirectory + m_Filename + MapExt
-/// (e.g. "map/Stage21_00.wzd"; a second layout of the stage, used after a map change, is
+/// (e.g. "navimap/Stage21_00.wzd"; a second layout of the stage, used after a map change, is
 /// "_01"). One record per line, the first field naming it:
 ///   camera,px,py,pz,ax,ay,az  the battle camera: position and rotation (Euler degrees)
 ///   v,x,y,z                   a navmesh vertex, numbered from 0 in file order
@@ -260,7 +260,7 @@ public class CMapTemplate
 	private static bool HasValue(CSVLoader csv)
 	{
 		string field = csv.GetString();
-		if (string.IsNullOrEmpty(field) || field.Trim().Length == 0)
+		if (string.IsNullOrWhiteSpace(field))
 		{
 			return false;
 		}

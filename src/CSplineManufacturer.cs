@@ -52,7 +52,8 @@ public class CSplineManufacturer
 			Vector3 start = p1;
 			for (int i = 1; i <= SECTIONS_PER_SPAN; ++i)
 			{
-				Vector3 end = CatmullRom(p0, p1, p2, p3, (float)i / SECTIONS_PER_SPAN);
+				// A span ends exactly on its control point, so the next span starts where it ends.
+				Vector3 end = i == SECTIONS_PER_SPAN ? p2 : CatmullRom(p0, p1, p2, p3, (float)i / SECTIONS_PER_SPAN);
 				curvesection section = new curvesection();
 				section._posSectionStart = start;
 				section._posSectionEnd = end;

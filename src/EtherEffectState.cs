@@ -4,6 +4,5 @@
 /// </summary>
 public enum EtherEffectState
 {
-	OFF = 1,
 	ON = 2,
 }

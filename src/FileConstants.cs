@@ -12,7 +12,7 @@ public static class FileConstants
 	public const string CoreDirectory = "core";
 	public const string CoreEtherDataPath = "core/CoreEther.pdt";
 	public const string StageTowerDirectory = "stagetower";
-	public const string MapDirectory = "map";
+	public const string MapDirectory = "navimap";
 	public const string MapExt = ".wzd";
 	public const string ETC = "ETC";
 	public const string Market = "Market";

@@ -58,7 +58,7 @@ public class GameScore
 	}
 
 	/// <summary>
-	/// Resource gain is what the waves so far award (WaveControlBase.GetResourceScore).
+	/// Resource gain is the waves' resource score (WaveControlBase.GetResourceScore).
 	/// </summary>
 	public void CalculateScore()
 	{

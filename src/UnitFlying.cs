@@ -188,7 +188,8 @@ public class UnitFlying : UnitBase, IDamageReceiver
 			}
 			break;
 		case UNIT_STATE.ATTACK:
-			if(ani != null && ani.clip != ani.GetClip(UNITBASE_CONSTANTS.ANI_CLIP_ATTACK)) {
+			AnimationClip attack = ani != null ? ani.GetClip(UNITBASE_CONSTANTS.ANI_CLIP_ATTACK) : null;
+			if(attack != null && ani.clip != attack) {
 				PlayAnimation(UnitAniState.attack);
 				
 				if(m_EffectSoundPlayer != null) {

@@ -128,7 +128,7 @@ public class WaveRuntimeBuilder : WaveControlBase
 	}
 	
 	/// <summary>
-	/// Endless waves never run out.
+	/// Endless waves never run out, unless the stage gave no enemies to build them from.
 	/// </summary>
 	public override bool IsWaveComplete()
 	{

@@ -15,19 +15,15 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 
-		public Renderer renderer { get { return go.renderer; } }
-		public Collider collider { get { return go.collider; } }
-		public Camera camera { get { return go.camera; } }
-		public Animation animation { get { return go.animation; } }
-		public AudioSource audio { get { return go.audio; } }
-		public Light light { get { return go.light; } }
-		public ParticleEmitter particleEmitter { get { return go.particleEmitter; } }
+		public Renderer renderer { get { return go.GetComponent<Renderer>(); } }
+		public Collider collider { get { return go.GetComponent<Collider>(); } }
+		public Camera camera { get { return go.GetComponent<Camera>(); } }
+		public Animation animation { get { return go.GetComponent<Animation>(); } }
+		public Light light { get { return go.GetComponent<Light>(); } }
+		public ParticleEmitter particleEmitter { get { return go.GetComponent<ParticleEmitter>(); } }
 
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }

@@ -24,9 +24,10 @@ namespace UnityEngine
 		/// <summary>Builds the objects of the named scene; called at the end of the frame a level load was asked in
 		/// (name, additive). A non-additive load has already destroyed what DontDestroyOnLoad did not keep.</summary>
 		public static Action<string, bool> SceneLoader;
-		/// <summary>Called when Resources.Load makes a placeholder GameObject (path, asset): the start may add the
-		/// game's scripts a prefab of that name holds. Instantiate copies them; the asset itself never runs.</summary>
-		public static Action<string, GameObject> AssetBuilder;
+		/// <summary>Called once per Resources path that is no data file, with a blank off-scene GameObject named after it;
+		/// returns what Resources.Load gives: that asset (the start may add the scripts the prefab holds: Instantiate
+		/// copies them, the asset itself never runs), another asset (an AudioClip, ...) or null (absent).</summary>
+		public static Func<string, GameObject, Object> AssetBuilder;
 		/// <summary>Receives one line per event: Debug.Log/LogWarning/LogError, scene loads, OpenURL.</summary>
 		public static Action<string> Log = Console.WriteLine;
 		/// <summary>Set by Application.Quit; the loop should stop after the frame.</summary>

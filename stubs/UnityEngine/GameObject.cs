@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): GameObject, a named holder of components in the scene
-// tree, with tag, layer, active state, component lookup and messages by name.
+// tree, with tag, layer, active state, component lookup and Find by name, path or tag.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -20,16 +20,11 @@ namespace UnityEngine
 		string tagName = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
 			all.Add(this);
 			tr = (Transform)CreateComponent(typeof(Transform));
-		}
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		internal static GameObject Asset(string name)
@@ -193,7 +188,7 @@ namespace UnityEngine
 			foreach (Component c in comps) if (c.GetType().Name == type) return c;
 			return null;
 		}
-		public T[] GetComponents<T>() where T : Component { return Collect<T>(typeof(T), false, false); }
+		internal T[] GetComponents<T>() where T : Component { return Collect<T>(typeof(T), false, false); }
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			T[] found = Collect<T>(typeof(T), true, false);
@@ -215,12 +210,8 @@ namespace UnityEngine
 
 		// ---- shortcuts ----
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
 		// ---- finding ----
 		public static GameObject Find(string name)
@@ -254,14 +245,12 @@ namespace UnityEngine
 		}
 
 		// ---- messages ----
-		// Calls a method by name on every script of an active object; whether one had it.
-		internal bool Deliver(string methodName, object value)
+		// Calls a method taking one argument by name on every script of an active object.
+		internal void Deliver(string methodName, object value)
 		{
-			if (destroyed || !activeInHierarchy) return false;
-			bool got = false;
+			if (destroyed || !activeInHierarchy) return;
 			foreach (Component c in comps.ToArray())
-				if (c is MonoBehaviour && !c.destroyed) got |= Messages.Send((MonoBehaviour)c, methodName, value, value != null);
-			return got;
+				if (c is MonoBehaviour && !c.destroyed) Messages.Send((MonoBehaviour)c, methodName, value, true);
 		}
 	}
 }

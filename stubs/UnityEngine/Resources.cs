@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Resources and TextAsset. A path names a file of the data
 // root (EngineLoop.DataRoot) without its extension; a file found is a TextAsset. Art is not here, so
-// any other path gives a blank placeholder asset named as asked, unless the start marked it absent.
+// any other path gives a blank placeholder GameObject named as asked, or what the start's
+// EngineLoop.AssetBuilder makes of it (a prefab's scripts, an AudioClip, or null for an absent asset).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,26 +29,18 @@ namespace UnityEngine
 			string key = Key(path);
 			if (EngineLoop.absent.Contains(key)) return null;
 			Object found;
-			if (loaded.TryGetValue(key, out found) && systemTypeInstance.IsInstanceOfType(found)) return found;
-			string file = FindFile(key);
-			string leaf = key.Substring(key.LastIndexOf('/') + 1);
-			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
-				found = new TextAsset(leaf, File.ReadAllBytes(file));
-			else if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
+			if (!loaded.TryGetValue(key, out found))
 			{
-				GameObject asset = GameObject.Asset(leaf);
-				if (EngineLoop.AssetBuilder != null) EngineLoop.AssetBuilder(key, asset);
-				found = asset;
+				string file = FindFile(key), leaf = key.Substring(key.LastIndexOf('/') + 1);
+				if (file != null) found = new TextAsset(leaf, File.ReadAllBytes(file));
+				else
+				{
+					GameObject blank = GameObject.Asset(leaf);
+					found = EngineLoop.AssetBuilder != null ? EngineLoop.AssetBuilder(key, blank) : blank;
+				}
+				loaded[key] = found;
 			}
-			else if (typeof(Component).IsAssignableFrom(systemTypeInstance))
-				found = GameObject.Asset(leaf).AddComponent(systemTypeInstance);
-			else if (typeof(Object).IsAssignableFrom(systemTypeInstance) && !systemTypeInstance.IsAbstract && systemTypeInstance != typeof(TextAsset))
-			{
-				found = (Object)Activator.CreateInstance(systemTypeInstance, true);
-				found.name = leaf;
-			}
-			else return null;
-			return loaded[key] = found;
+			return found != null && systemTypeInstance.IsInstanceOfType(found) ? found : null;
 		}
 
 		internal static string Key(string path)

@@ -1,0 +1,407 @@
+// The start's scenes: what each scene the game loads holds of the game's own scripts, under the names,
+// tags and types the code finds them by (read off src/; see /work/notes/scenes.md). No art: a model the
+// code instantiates is a blank object carrying its script.
+using System;
+using System.Collections.Generic;
+using Pathfinding;
+using UnityEngine;
+
+public static class Scenes
+{
+	static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
+	{
+		{ "Opening_Scaleform", () => Creator("Opening") },
+		{ "Title_Scaleform", () => Make("TitleScene", typeof(TitleScene)) },
+		{ "Empty_Scaleform", () => Make("Empty", typeof(Empty)) },
+		{ "Nothing", () => Make("UI_Scene_Nothing", typeof(UI_Scene_Nothing)) },
+		{ "TowerFactory", TowerFactory },
+		{ "UnitFactory", UnitFactory },
+		{ "EffectFactory", EffectFactory },
+	};
+
+	static Scenes()
+	{
+		for (int map = 1; map <= 22; map++)
+			table["Stage" + map.ToString("00")] = Stage;
+	}
+
+	/// <summary>The first scene: the main camera, the Scaleform camera and TempLogoControl.</summary>
+	public static void Logo()
+	{
+		Log("Logo");
+		MainCamera();
+		Make("ScaleformCamera", typeof(ScaleformCamera)).tag = "ScaleFormCamera";
+		Make("TempLogoControl", typeof(TempLogoControl));
+		Activate();
+	}
+
+	/// <summary>EngineLoop.SceneLoader: builds the named scene.</summary>
+	public static void Build(string name, bool additive)
+	{
+		Action build;
+		if (!table.TryGetValue(name, out build))
+		{
+			Log(name + ": not a scene of the game");
+			return;
+		}
+		Log(name);
+		build();
+		Activate();
+	}
+
+	static readonly List<GameObject> roots = new List<GameObject>();
+
+	/// <summary>As a scene loads: every object and field is in place before the first Awake.</summary>
+	static void Activate()
+	{
+		foreach (GameObject g in roots)
+			g.SetActive(true);
+		roots.Clear();
+	}
+
+	static void Log(string what)
+	{
+		EngineLoop.Log("scene " + what);
+	}
+
+	/// <summary>A root object of the scene being built (woken by Activate).</summary>
+	static GameObject Make(string name, params Type[] scripts)
+	{
+		GameObject g = new GameObject(name);
+		g.SetActive(false);
+		roots.Add(g);
+		foreach (Type t in scripts)
+			g.AddComponent(t);
+		return g;
+	}
+
+	static void Creator(string swf)
+	{
+		Make("SWFCreator").AddComponent<SWFCreator>().SWF_FileName = swf;
+	}
+
+	static GameObject MainCamera()
+	{
+		GameObject cam = Make("Main Camera", typeof(Camera));
+		cam.tag = "MainCamera";
+		return cam;
+	}
+
+	// ---- a battle: StageNN (NN = GameContext.StageMapNum) ----
+	static void Stage()
+	{
+		CMapTemplate map = new CMapTemplate();
+		map.m_Filename = "/" + Application.loadedLevelName + "_00";
+		map.LoadStage();
+		GameObject cam = MainCamera();
+		cam.transform.position = map.cameraPosition;
+		cam.transform.rotation = map.cameraRotation;
+		cam.AddComponent<BattleFieldCamera>();
+		cam.AddComponent<BloomAndLensFlares>();
+		new GameObject("AudioListener").transform.parent = cam.transform;
+
+		Make("MapFactory", typeof(CMapFactory)).tag = "MapFactory";
+		Make("A*", typeof(AstarPath));
+		PropFactory();
+		foreach (Type t in new[] { typeof(CCoreHPBarEmitter), typeof(CUnitHPBarEmitter), typeof(CUnitShadowEmitter), typeof(CUnitShieldEmitter), typeof(CTowerbaseEmitter), typeof(CTowerWeatherIconEmitter) })
+		{
+			GameObject e = Make(t.Name, typeof(ParticleEmitter), typeof(ParticleRenderer), t);
+			e.GetComponent<ParticleRenderer>().sharedMaterial = new Material((Shader)null);
+			if (t == typeof(CTowerbaseEmitter))
+				e.GetComponent<CTowerbaseEmitter>().alphaCurve = new AnimationCurve(new Keyframe(0f, 1f));
+		}
+		UIWorker worker = Make("UIWorker", typeof(UIWorker)).GetComponent<UIWorker>();
+		GameObject range = Make("AttackRange");
+		new GameObject("AttackRangeUI").transform.parent = range.transform;
+		new GameObject("AttackRangeUI2").transform.parent = range.transform;
+		Hud(worker);
+		Make("BattleFieldMain", typeof(BattleFieldMain));
+	}
+
+	static void PropFactory()
+	{
+		CPropFactory f = Make("PropFactory", typeof(CPropFactory)).GetComponent<CPropFactory>();
+		string[] names = { "CoreMain", "CoreSub", "CorePortal", "Prop0", "BasePlate", "Prop2", "Prop3", "Prop4", "Prop5", "Prop6", "LaserDirection", "Prop8", "BuildProp" };
+		GameObject[] t = Templates(f.gameObject, names, null);
+		for (int i = 0; i < 3; i++)
+		{
+			t[i].AddComponent<EffectSoundPlayer>();
+			foreach (string n in new[] { "IDLE", "READY", "ATTACK", "BOOM", "HEAL", "DESTROY" })
+				Sound(t[i], "SE_CORE_" + n);
+			t[i].AddComponent<CoreBase>();
+			t[i].AddComponent<BoxCollider>();
+		}
+		GameObject head = new GameObject("head");
+		head.transform.parent = t[0].transform;
+		head.AddComponent<Rotation>().TransformToRotate = head.transform;
+		Clips(t[2].AddComponent<Animation>(), "02_down", "03_stand", "04_energy", "05_rotate");
+		Clips(t[4].AddComponent<Animation>(), "open", "close", "change");
+		f.m_CoreMainModels = t[0];
+		f.m_CoreSubModels = t[1];
+		f.m_CorePortalModel = t[2];
+		f.m_PropModels = new GameObject[10];
+		Array.Copy(t, 3, f.m_PropModels, 0, 10);
+	}
+
+	/// <summary>Animation clips of art not here: each one second long.</summary>
+	static void Clips(Animation a, params string[] names)
+	{
+		foreach (string n in names)
+		{
+			AnimationClip c = new AnimationClip();
+			c.length = 1f;
+			a.AddClip(c, n);
+		}
+	}
+
+	/// <summary>SF_UI: the HUD's script objects, bound to the HUD movies' clips by name (tag SF_Clip).</summary>
+	static void Hud(UIWorker worker)
+	{
+		GameObject ui = Make("SF_UI");
+		Child(ui, "InGameTextMsgMgr", typeof(InGameTextMsgMgr));
+		Child(ui, "Clip_CoreHPState", typeof(Clip_CoreHPState)).tag = "SF_Clip";
+		Child(ui, "Clip_WeatherInfo", typeof(UIClip), typeof(Clip_WeatherInfo)).tag = "SF_Clip";
+		GameObject wave = Child(ui, "Clip_WaveInfo", typeof(Clip_WaveInfo));
+		wave.tag = "SF_Clip";
+		string[] kinds = { "bio_light", "bio_heavy", "mechanic_light", "mechanic_heavy", "air_light", "air_heavy", "boss", "mapchange" };
+		Clip_WaveInfoUnitIcon[] icons = new Clip_WaveInfoUnitIcon[kinds.Length];
+		for (int i = 0; i < kinds.Length; i++)
+		{
+			icons[i] = Child(wave, "WaveClip_" + kinds[i], typeof(Clip_WaveInfoUnitIcon)).GetComponent<Clip_WaveInfoUnitIcon>();
+			icons[i].icon_clipName = "WaveIcon_" + kinds[i];
+		}
+		wave.GetComponent<Clip_WaveInfo>().icons = icons;
+		Child(ui, "SpawnNavi", typeof(SpawnNavi));
+		GameObject info = Child(ui, "Clip_TowerInfo", typeof(UIClip), typeof(Clip_TowerInfo));
+		info.tag = "SF_Clip";
+		Menu(ui, "Clip_ConstructionMenu", info, worker, 111, 211, 311, 411, 511, 611, 711, 811);
+		Menu(ui, "Clip_ConstructionMenuDummy", info, worker, 0);
+		Menu(ui, "Clip_SellTowerMenu", info, worker, 0);
+		Menu(ui, "Clip_TowerDirectionMenu", info, worker, 100, 0);
+		for (int family = 1; family <= 7; family++)
+		{
+			int f = family * 100;
+			Menu(ui, "Clip_Upgrade0" + (f + 11), info, worker, f + 12, 0);
+			Menu(ui, "Clip_Upgrade0" + (f + 12), info, worker, f + 23, f + 33, 0);
+			Menu(ui, "Clip_Upgrade0" + (f + 23), info, worker, f + 24, 0);
+			Menu(ui, "Clip_Upgrade0" + (f + 33), info, worker, f + 34, 0);
+		}
+	}
+
+	static readonly Dictionary<int, string> builds = new Dictionary<int, string>
+	{
+		{ 111, "ConstructMelee" }, { 211, "ConstructGun" }, { 311, "ConstructFlame" }, { 411, "ConstructMortar" },
+		{ 511, "ConstructMissile" }, { 611, "ConstructLaser" }, { 711, "ConstructEmp" }, { 811, "ConstructDummy" },
+		{ 0, "SellTower" }, { 100, "SetAngleObject" },
+	};
+
+	/// <summary>A build menu: TowerConstructMenu over one button per tower id (its UIWorker method, its Flash clip).</summary>
+	static void Menu(GameObject ui, string name, GameObject info, UIWorker worker, params int[] ids)
+	{
+		GameObject menu = Child(ui, name);
+		foreach (int id in ids)
+		{
+			GameObject b = new GameObject("Button" + id.ToString("0000"));
+			b.transform.parent = menu.transform;
+			Clip_TowerBuildButton btn = b.AddComponent<Clip_TowerBuildButton>();
+			btn.TowerID = id;
+			btn.methodToInvoke = builds.ContainsKey(id) ? builds[id] : "UpgradeTo" + id.ToString("0000");
+			btn.clipNameOfFlash = id == 0 ? "sell_btn" : "tower" + id.ToString("0000") + "_btn";
+			btn.scriptWithMethodToInvoke = worker;
+			btn.towerInfoObj = info;
+			b.AddComponent<ConstructHelper>();
+		}
+		menu.AddComponent<TowerConstructMenu>();
+	}
+
+	static GameObject Child(GameObject parent, string name, params Type[] scripts)
+	{
+		GameObject g = new GameObject(name);
+		g.transform.parent = parent.transform;
+		foreach (Type t in scripts)
+			g.AddComponent(t);
+		return g;
+	}
+
+	// ---- Resources that are art (EngineLoop.AssetBuilder): blank prefabs with the game's scripts they carry ----
+	public static UnityEngine.Object Asset(string path, GameObject blank)
+	{
+		if (path.StartsWith("BGM/") || path.StartsWith("Voice/"))
+			return Clip(blank.name);
+		if (path == "UISound")
+		{
+			blank.AddComponent<EffectSoundPlayer>();
+			foreach (string n in Enum.GetNames(typeof(EffectSoundPlayer.UI_SOUND)))
+				Sound(blank, "SE_UI_" + n);
+			foreach (string n in Enum.GetNames(typeof(EffectSoundPlayer.eCARD_SOUND)))
+				Sound(blank, "SE_Card_" + n);
+		}
+		if (path.StartsWith("Map/"))
+		{
+			CMapTemplate map = new CMapTemplate();
+			map.m_Filename = path.Substring(3);
+			map.LoadStage();
+			blank.AddComponent<MeshFilter>().mesh = map.BuildMesh();
+		}
+		if (path.EndsWith("_Camera"))
+		{
+			CMapTemplate area = new CMapTemplate();
+			area.m_Filename = "/" + blank.name.Replace("_Camera", "_00");
+			area.LoadStage();
+			blank.AddComponent<MeshCollider>().sharedMesh = area.BuildMesh();
+		}
+		if (path == "EnviFX/fx_TelePort")
+			blank.AddComponent<AudioSource>();
+		if (path.StartsWith("NaviClip_") && !path.Contains("/"))
+		{
+			HudClip(blank, path);
+			blank.AddComponent<SpawnBody_SF>();
+			blank.AddComponent<SpawnTimer_SF>();
+			GameObject arrow = (GameObject)Resources.Load(path + "/arrow");
+			arrow.transform.parent = blank.transform;
+			HudClip(arrow, "NaviArrow");
+			arrow.AddComponent<SpawnArrow_SF>();
+		}
+		return blank;
+	}
+
+	/// <summary>A UIClip that attaches its Flash symbol under the HUD movie's root clip.</summary>
+	static UIClip HudClip(GameObject g, string symbol)
+	{
+		UIClip c = g.AddComponent<UIClip>();
+		c.flashFileName = SWF_UI_Broker.SWF_INGAMEHUD_UI;
+		c.attachClip = true;
+		c.parentClipName = "root";
+		c.flashClipName = symbol;
+		c.defaultShow = true;
+		return c;
+	}
+
+	static AudioClip Clip(string name)
+	{
+		AudioClip c = new AudioClip();
+		c.name = name;
+		c.length = 1f;
+		return c;
+	}
+
+	static void Sound(GameObject g, string clip)
+	{
+		AudioSource s = g.AddComponent<AudioSource>();
+		s.playOnAwake = false;
+		s.clip = Clip(clip);
+	}
+
+	// ---- factories (additive, kept) ----
+	static readonly string[] towerIds = { "0111", "0112", "0123", "0124", "0133", "0134", "0211", "0212", "0223", "0224", "0233", "0234",
+		"0311", "0312", "0323", "0324", "0333", "0334", "0411", "0412", "0423", "0424", "0433", "0434", "0511", "0512", "0523", "0524",
+		"0533", "0534", "0611", "0612", "0623", "0624", "0633", "0634", "0711", "0712", "0723", "0724", "0733", "0734", "0811" };
+	static readonly Type[] towerScripts = { typeof(TowerMele), typeof(TowerMele), typeof(TowerOctopus), typeof(TowerOctopus), typeof(TowerMele), typeof(TowerMele),
+		typeof(TowerNormal), typeof(TowerNormal), typeof(TowerNormal), typeof(TowerNormal), typeof(TowerRailgun), typeof(TowerRailgun),
+		typeof(TowerFlame), typeof(TowerFlame), typeof(TowerFlame), typeof(TowerFlame), typeof(TowerFlameBall), typeof(TowerFlameBall),
+		typeof(TowerMortarCannon), typeof(TowerMortarCannon), typeof(TowerMortarLead), typeof(TowerMortarLeadLV4), typeof(TowerMortarChild), typeof(TowerMortarChild),
+		typeof(TowerMissileSmallLV1), typeof(TowerMissileSmallLV2), typeof(TowerMissileAirMineLV3), typeof(TowerMissileAirMineLV4), typeof(TowerMissileMultyLv3), typeof(TowerMissileMultyLv4),
+		typeof(TowerNormal), typeof(TowerNormal), typeof(TowerLaserEnergy), typeof(TowerLaserEnergyLV4), typeof(TowerLaserWing), typeof(TowerLaserWing),
+		typeof(TowerEmp), typeof(TowerEmpSlow), typeof(TowerEmpPowerUp), typeof(TowerEmpPowerUp), typeof(TowerEmpAttackSpeed), typeof(TowerEmpAttackSpeed),
+		typeof(TowerSuicide) };
+
+	static void TowerFactory()
+	{
+		GameObject f = Make("TowerFactory");
+		f.tag = "TowerFactory";
+		GameObject[] t = Templates(f, towerIds, null);
+		for (int i = 0; i < t.Length; i++)
+			Tower(t[i], towerScripts[i]);
+		f.AddComponent<CTowerFactory>().Tower = t;
+	}
+
+	/// <summary>
+	/// A tower model: the root (named by its id, with its sound player) holds the tower script on a
+	/// child with its observe trigger, the "base" and turning "rotate_y" parts, the range ring, the
+	/// shield walls, and the collider that enemies find it by (layer TowerRange2).
+	/// </summary>
+	static void Tower(GameObject root, Type script)
+	{
+		root.AddComponent<EffectSoundPlayer>();
+		GameObject tower = Child(root, "tower");
+		tower.AddComponent<SphereCollider>().isTrigger = true;
+		tower.AddComponent(script);
+		Child(root, "base", typeof(MeshRenderer));
+		Child(root, "rotate_y", typeof(MeshRenderer), typeof(TurretRotation));
+		Child(root, "AttackRangeUI");
+		GameObject shield = Child(root, "Shield");
+		foreach (string side in new[] { "Shield_Front", "Shield_Back", "Shield_Right", "Shield_Left" })
+			Child(shield, side);
+		GameObject body = Child(root, "collider", typeof(BoxCollider), typeof(TowerCollider));
+		body.layer = LayerMask.NameToLayer("TowerRange2");
+	}
+
+	static readonly string[] unitIds = { "1", "5", "1010", "100", "1100" };
+	static readonly Type[] unitScripts = { typeof(UnitWalking), typeof(UnitWalking), typeof(UnitFlying), typeof(UnitWalkingArrowUI), typeof(UnitFlyingArrowUI) };
+
+	/// <summary>Unit models: a walker moves by Seeker and UnitwalkingMover; each has its body collider on UnitNavi.</summary>
+	static void UnitFactory()
+	{
+		GameObject f = Make("UnitFactory");
+		f.tag = "UnitFactory";
+		GameObject[] t = Templates(f, unitIds, null);
+		for (int i = 0; i < t.Length; i++)
+		{
+			if (typeof(UnitWalking).IsAssignableFrom(unitScripts[i]))
+			{
+				t[i].AddComponent<Seeker>();
+				t[i].AddComponent<UnitwalkingMover>();
+			}
+			t[i].AddComponent<SphereCollider>().radius = 0.2f;
+			t[i].layer = LayerMask.NameToLayer("UnitNavi");
+			t[i].AddComponent(unitScripts[i]);
+			GameObject range = Child(t[i], "range", typeof(SphereCollider), typeof(UnitWalking).IsAssignableFrom(unitScripts[i]) ? typeof(UnitRangeWalking) : typeof(UnitRange));
+			range.GetComponent<SphereCollider>().isTrigger = true;
+		}
+		f.AddComponent<CUnitFactory>().m_UnitModel = t;
+	}
+
+	static void EffectFactory()
+	{
+		GameObject f = Make("EffectFactory");
+		f.tag = "EffectFactory";
+		CEffectFactory e = f.AddComponent<CEffectFactory>();
+		e.m_TowerEffects = Blanks(f, "TowerEffect", 35);
+		e.m_UnitDamageEffects = Blanks(f, "UnitDamageEffect", 56);
+		e.m_TrailEffects = Blanks(f, "TrailEffect", 36);
+		e.m_ExtraEffects = Blanks(f, "ExtraEffect", 0);
+		e.m_UnitAttackEffects = Blanks(f, "UnitAttackEffect", 12);
+		e.m_UnitDieEffects = Blanks(f, "UnitDieEffect", 22);
+		e.m_UnitHitEffects = Blanks(f, "UnitHitEffect", 9);
+		e.m_UnitMoveEffects = Blanks(f, "UnitMoveEffect", 9);
+		e.m_IntervalPlayEffects = Blanks(f, "IntervalEffect", 0);
+	}
+
+	/// <summary>
+	/// Templates (prefabs), one per name with its script (none when scripts is null), under an inactive
+	/// holder of the owner: they get no messages, and a copy (a root) is active.
+	/// </summary>
+	static GameObject[] Templates(GameObject owner, string[] names, Type[] scripts)
+	{
+		GameObject holder = new GameObject("templates");
+		holder.SetActive(false);
+		holder.transform.parent = owner.transform;
+		GameObject[] t = new GameObject[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			t[i] = new GameObject(names[i]);
+			t[i].transform.parent = holder.transform;
+			if (scripts != null)
+				t[i].AddComponent(scripts[i]);
+		}
+		return t;
+	}
+
+	static GameObject[] Blanks(GameObject owner, string name, int count)
+	{
+		string[] names = new string[count];
+		for (int i = 0; i < count; i++)
+			names[i] = name + i;
+		return Templates(owner, names, null);
+	}
+}
