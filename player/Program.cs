@@ -28,7 +28,7 @@ public static class Program
 		if (Environment.GetEnvironmentVariable("PLAYER_FRAMES") != null) { Action<string> log = EngineLoop.Log; EngineLoop.Log = l => log(Time.frameCount + " " + l); }
 		string obb = Path.Combine(Application.persistentDataPath, "obb");
 		Directory.CreateDirectory(obb);
-		File.WriteAllBytes(Path.Combine(obb, "main.1.com.galrarex.defensetechnica.obb"), new byte[0]);
+		File.WriteAllBytes(Path.Combine(obb, "main.1.game.obb"), new byte[0]);
 		EngineLoop.SceneLoader = Scenes.Build;
 		EngineLoop.AssetBuilder = Scenes.Asset;
 		Scenes.Logo();
@@ -66,6 +66,11 @@ public static class Program
 			case "tap":
 				EngineLoop.Tap(float.Parse(w[1]), float.Parse(w[2]));
 				return Frames(2 * Step);
+			case "debug":
+				EngineLoop.Log("cam " + Camera.main.transform.position + " " + Camera.main.transform.eulerAngles + " fov " + Camera.main.fieldOfView);
+				foreach (CBASE__ b in GameAssetManagers.GetInstance.ingameMapManager.GetCurrenteMapTemplate().BaseTower)
+					EngineLoop.Log("base " + b._v3PositionCenter + " -> " + Camera.main.WorldToScreenPoint(b._v3PositionCenter));
+				return true;
 			case "quit":
 				return false;
 			}

@@ -17,6 +17,18 @@ public static class Scenes
 		{ "TowerFactory", TowerFactory },
 		{ "UnitFactory", UnitFactory },
 		{ "EffectFactory", EffectFactory },
+		{ "PauseMenu_SF", () => Creator("PauseMenu") },
+		{ "PurchaseWindow_SF", () => Make("PurchaseWindowCreator", typeof(PurchaseWindowCreator)) },
+		{ "SpecialUpgrade_Scaleform", () => Creator("SpecialUpgrade") },
+		{ "CrystalShop_SF", () => Creator("CrystalShop") },
+		{ "Option_SF", () => Creator("Option") },
+		{ "InfoMenu_SF", () => Creator("InfomationMenu") },
+		{ "TowerInfo_SF", () => Creator("TowerInfo") },
+		{ "EnemyInfo_SF", () => Creator("EnemyInfo") },
+		{ "Ending_SF", () => { Creator("Ending"); Make("EndingControl", typeof(EndingControl)); } },
+		{ "LogoMotionCFK", LogoMotionCFK },
+		// "Title", "OptionMenu" and "Upsell" are the old UI's scenes: only a joystick Start button in the
+		// ending, UIWorker's unused menu handlers and the ad build (ComponentSwitch.AdEnabled) load them.
 	};
 
 	static Scenes()
@@ -87,6 +99,19 @@ public static class Scenes
 		return cam;
 	}
 
+	/// <summary>The maker's logo after the ending: a panel fading in and out, then a black one that loads the title.</summary>
+	static void LogoMotionCFK()
+	{
+		MainCamera();
+		LogoMotion logo = Make("Logo", typeof(MeshRenderer), typeof(LogoMotion)).GetComponent<LogoMotion>();
+		logo.endTime = 3f;
+		LogoMotion black = Make("BlackPanel", typeof(MeshRenderer), typeof(LogoMotion)).GetComponent<LogoMotion>();
+		black.startTime = 3f;
+		black.endTime = 4f;
+		black.BlackPanel = true;
+		black.lastOne = true;
+	}
+
 	// ---- a battle: StageNN (NN = GameContext.StageMapNum) ----
 	static void Stage()
 	{
@@ -121,14 +146,14 @@ public static class Scenes
 	static void PropFactory()
 	{
 		CPropFactory f = Make("PropFactory", typeof(CPropFactory)).GetComponent<CPropFactory>();
-		string[] names = { "CoreMain", "CoreSub", "CorePortal", "Prop0", "BasePlate", "Prop2", "Prop3", "Prop4", "Prop5", "Prop6", "LaserDirection", "Prop8", "BuildProp" };
+		string[] names = { "CoreMain", "CoreSub", "CorePortal", "Prop0", "BasePlate", "Prop2", "Prop3", "Prop4", "Prop5", "Prop6", "LaserDirection", "Prop8", "BuildProp", "CoreBroken" };
 		GameObject[] t = Templates(f.gameObject, names, null);
 		for (int i = 0; i < 3; i++)
 		{
 			t[i].AddComponent<EffectSoundPlayer>();
-			foreach (string n in new[] { "IDLE", "READY", "ATTACK", "BOOM", "HEAL", "DESTROY" })
-				Sound(t[i], "SE_CORE_" + n);
-			t[i].AddComponent<CoreBase>();
+			foreach (string n in new[] { "CORE_IDLE", "CORE_READY", "CORE_ATTACK", "CORE_BOOM", "CORE_HEAL", "CORE_DESTROY", "GATE_001", "GATE_002" })
+				Sound(t[i], "SE_" + n);
+			t[i].AddComponent<CoreBase>().brokenModel = t[13];
 			t[i].AddComponent<BoxCollider>();
 		}
 		GameObject head = new GameObject("head");
@@ -136,6 +161,7 @@ public static class Scenes
 		head.AddComponent<Rotation>().TransformToRotate = head.transform;
 		Clips(t[2].AddComponent<Animation>(), "02_down", "03_stand", "04_energy", "05_rotate");
 		Clips(t[4].AddComponent<Animation>(), "open", "close", "change");
+		t[4].AddComponent<PlateAnimation>();
 		f.m_CoreMainModels = t[0];
 		f.m_CoreSubModels = t[1];
 		f.m_CorePortalModel = t[2];
@@ -214,6 +240,20 @@ public static class Scenes
 		menu.AddComponent<TowerConstructMenu>();
 	}
 
+	/// <summary>A field the prefab sets that the script keeps non-public ([SerializeField]).</summary>
+	static void Set(object script, string field, object value)
+	{
+		for (Type t = script.GetType(); t != null; t = t.BaseType)
+		{
+			System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+			if (f != null)
+			{
+				f.SetValue(script, value);
+				return;
+			}
+		}
+	}
+
 	static GameObject Child(GameObject parent, string name, params Type[] scripts)
 	{
 		GameObject g = new GameObject(name);
@@ -226,6 +266,9 @@ public static class Scenes
 	// ---- Resources that are art (EngineLoop.AssetBuilder): blank prefabs with the game's scripts they carry ----
 	public static UnityEngine.Object Asset(string path, GameObject blank)
 	{
+		(Type script, string movie, string clip, string plate) card;
+		if (cards.TryGetValue(path, out card))
+			Card(blank, path, card.script, card.movie, card.clip, card.plate);
 		if (path.StartsWith("BGM/") || path.StartsWith("Voice/"))
 			return Clip(blank.name);
 		if (path == "UISound")
@@ -250,6 +293,23 @@ public static class Scenes
 			area.LoadStage();
 			blank.AddComponent<MeshCollider>().sharedMesh = area.BuildMesh();
 		}
+		if (path == "TutorInfoArrow")
+		{
+			HudClip(blank, path);
+			blank.AddComponent<TutorInfoArrow>();
+		}
+		if (path == "DeathEffects")
+		{
+			GameObject[] fx = new GameObject[13];
+			for (int i = 0; i < fx.Length; i++)
+			{
+				fx[i] = (GameObject)Resources.Load(path + "/fx" + i);
+				fx[i].AddComponent<ParticleTimer>();
+			}
+			blank.AddComponent<UnitDeathEffectControl>().DeathEffects = fx;
+		}
+		if (path == "BuildingDamageFXControl")
+			blank.AddComponent<BuildingDamageFXControl>().BDDamageFXs = new[] { (GameObject)Resources.Load(path + "/melee"), (GameObject)Resources.Load(path + "/shoot") };
 		if (path == "EnviFX/fx_TelePort")
 			blank.AddComponent<AudioSource>();
 		if (path.StartsWith("NaviClip_") && !path.Contains("/"))
@@ -263,6 +323,44 @@ public static class Scenes
 			arrow.AddComponent<SpawnArrow_SF>();
 		}
 		return blank;
+	}
+
+	/// <summary>
+	/// The card shop's and crystal shop's prefabs: a viewer with its script; a plate, the UIClip of the clip
+	/// its screen registers under that key; a card, a UIClip attaching its symbol under that key (or the one
+	/// the code gives), placed from its plate prefab (parentObj).
+	/// </summary>
+	static readonly Dictionary<string, (Type script, string movie, string clip, string plate)> cards = new Dictionary<string, (Type, string, string, string)>
+	{
+		{ "CardResultViewer", (typeof(CardResultViewer), null, null, null) },
+		{ "CardEquipSlotViewer", (typeof(CardEquipSlotViewer), null, null, null) },
+		{ "CardCompoundViewer", (typeof(CardCompViewer), null, null, null) },
+		{ "CardClip_ShopBasePlate", (typeof(Clip_ShopCardBasePlate), "SpecialUpgrade", "EmptyBase", null) },
+		{ "CardClip_BuyBasePlate", (typeof(Clip_BuyCardBasePlate), "SpecialUpgrade", "EmptyBuyBase", null) },
+		{ "CardClip_InvenBaseEquipPlate", (typeof(Clip_InvenCardBasePlate), "SpecialUpgrade", "EmptyInvenEquipBase", null) },
+		{ "CardClip_InvenBaseCompPlate", (typeof(Clip_InvenCardBasePlate), "SpecialUpgrade", "EmptyInvenCompBase", null) },
+		{ "CardClip_InvenBaseSellPlate", (typeof(Clip_InvenCardBasePlate), "SpecialUpgrade", "EmptyInvenSellBase", null) },
+		{ "CardClip_PackageCard", (typeof(Clip_PackageCard), "SpecialUpgrade", "EmptyBase", "CardClip_ShopBasePlate") },
+		{ "CardClip_BackfaceCard", (typeof(Clip_BackfaceCard), "SpecialUpgrade", "EmptyBuyBase", "CardClip_BuyBasePlate") },
+		{ "CardClip_FrontfaceCard", (typeof(Clip_FrontfaceCard), "SpecialUpgrade", "", "CardClip_InvenBaseEquipPlate") },
+		{ "CardClip_ViewSlotCard", (typeof(Clip_FrontfaceCard), "SpecialUpgrade", "", null) },
+		{ "CrystalShopBasePlate", (typeof(CrystalShopBasePlate), "CrystalShop", "emptypoint", null) },
+		{ "CrystalShopGoodsCard", (typeof(CrystalShopGoodsCard), "CrystalShop", "emptypoint", "CrystalShopBasePlate") },
+	};
+
+	static void Card(GameObject blank, string path, Type script, string movie, string clip, string plate)
+	{
+		UIClip c = blank.AddComponent(script) as UIClip;
+		if (c == null)
+			return;
+		c.flashFileName = movie;
+		c.defaultShow = true;
+		c.attachClip = c is Clip_Card;
+		if (c.attachClip)
+			c.parentClipName = clip;
+		c.flashClipName = c.attachClip ? path : clip;
+		if (plate != null)
+			((Clip_Card)c).parentObj = (GameObject)Resources.Load(plate);
 	}
 
 	/// <summary>A UIClip that attaches its Flash symbol under the HUD movie's root clip.</summary>
@@ -310,8 +408,16 @@ public static class Scenes
 		GameObject f = Make("TowerFactory");
 		f.tag = "TowerFactory";
 		GameObject[] t = Templates(f, towerIds, null);
+		GameObject[] bullets = Blanks(f, "Missile", 2);
+		bullets[0].AddComponent<BulletMissile>();
+		bullets[1].AddComponent<BulletMissileAirMine>();
+		foreach (GameObject b in bullets)
+			b.AddComponent<SphereCollider>().isTrigger = true;
 		for (int i = 0; i < t.Length; i++)
-			Tower(t[i], towerScripts[i]);
+		{
+			Component tower = Tower(t[i], towerScripts[i]);
+			Set(tower, "bulletObject", towerIds[i].StartsWith("052") ? bullets[1] : bullets[0]);
+		}
 		f.AddComponent<CTowerFactory>().Tower = t;
 	}
 
@@ -320,20 +426,25 @@ public static class Scenes
 	/// child with its observe trigger, the "base" and turning "rotate_y" parts, the range ring, the
 	/// shield walls, and the collider that enemies find it by (layer TowerRange2).
 	/// </summary>
-	static void Tower(GameObject root, Type script)
+	static Component Tower(GameObject root, Type script)
 	{
 		root.AddComponent<EffectSoundPlayer>();
+		foreach (string clip in new List<string>(GameContext.GetInstance.soundManager.towerData.Values) { "BG_TOWERBASE_UP", "BG_TOWERBASE_DOWN", "BG_TOWERBASE_UPGRADE", "BG_BARRICADE_DOWN", "SE_TOWER_DESTROYED" })
+			Sound(root, clip);
 		GameObject tower = Child(root, "tower");
 		tower.AddComponent<SphereCollider>().isTrigger = true;
-		tower.AddComponent(script);
+		Component c = tower.AddComponent(script);
 		Child(root, "base", typeof(MeshRenderer));
-		Child(root, "rotate_y", typeof(MeshRenderer), typeof(TurretRotation));
+		GameObject head = Child(root, "rotate_y", typeof(MeshRenderer), typeof(TurretRotation));
+		foreach (string gun in new[] { "R_gun_effect", "L_gun_effect", "R_gun_effect1", "L_gun_effect1", "R_gun_effect2", "L_gun_effect2", "R_gun_effect3", "L_gun_effect3" })
+			Child(head, gun);
 		Child(root, "AttackRangeUI");
 		GameObject shield = Child(root, "Shield");
 		foreach (string side in new[] { "Shield_Front", "Shield_Back", "Shield_Right", "Shield_Left" })
 			Child(shield, side);
 		GameObject body = Child(root, "collider", typeof(BoxCollider), typeof(TowerCollider));
 		body.layer = LayerMask.NameToLayer("TowerRange2");
+		return c;
 	}
 
 	static readonly string[] unitIds = { "1", "5", "1010", "100", "1100" };
@@ -345,6 +456,7 @@ public static class Scenes
 		GameObject f = Make("UnitFactory");
 		f.tag = "UnitFactory";
 		GameObject[] t = Templates(f, unitIds, null);
+		GameObject[] rewards = Blanks(f, "Reward", 3);
 		for (int i = 0; i < t.Length; i++)
 		{
 			if (typeof(UnitWalking).IsAssignableFrom(unitScripts[i]))
@@ -352,9 +464,16 @@ public static class Scenes
 				t[i].AddComponent<Seeker>();
 				t[i].AddComponent<UnitwalkingMover>();
 			}
+			Clips(t[i].AddComponent<Animation>(), "spawn", "move", "attack", "die");
+			t[i].AddComponent<EffectSoundPlayer>();
+			foreach (string clip in new List<string>(GameContext.GetInstance.soundManager.unitData.Values) { "SE_BIO_KILL", "SE_MECHA_KILL" })
+				Sound(t[i], clip);
 			t[i].AddComponent<SphereCollider>().radius = 0.2f;
 			t[i].layer = LayerMask.NameToLayer("UnitNavi");
-			t[i].AddComponent(unitScripts[i]);
+			Component unit = t[i].AddComponent(unitScripts[i]);
+			if (unit is UnitWalking)
+				for (int r = 0; r < 3; r++)
+					Set(unit, "rewardObject" + (r + 1), rewards[r]);
 			GameObject range = Child(t[i], "range", typeof(SphereCollider), typeof(UnitWalking).IsAssignableFrom(unitScripts[i]) ? typeof(UnitRangeWalking) : typeof(UnitRange));
 			range.GetComponent<SphereCollider>().isTrigger = true;
 		}

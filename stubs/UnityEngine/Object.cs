@@ -107,6 +107,9 @@ namespace UnityEngine
 		static bool CopyValue(object v, Type type, Dictionary<Object, Object> map, int depth, out object result)
 		{
 			result = v;
+			// Unity serializes a null list or array as an empty one, so a copy never has it null.
+			if (v == null && type.IsArray) v = Array.CreateInstance(type.GetElementType(), 0);
+			if (v == null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(type);
 			if (v == null || v is string || type.IsPrimitive || type.IsEnum) return true;
 			if (v is Object) { Object m; if (map.TryGetValue((Object)v, out m)) result = m; return true; }
 			if (type.IsValueType) return true;
