@@ -53,7 +53,7 @@ public static class Scenes
 		Action build;
 		if (!table.TryGetValue(name, out build))
 		{
-			Log(name + ": not a scene of the game");
+			Log(name + ": nothing of it is built");
 			return;
 		}
 		Log(name);
@@ -121,7 +121,10 @@ public static class Scenes
 		GameObject cam = MainCamera();
 		cam.transform.position = map.cameraPosition;
 		cam.transform.rotation = map.cameraRotation;
-		cam.AddComponent<BattleFieldCamera>();
+		BattleFieldCamera view = cam.AddComponent<BattleFieldCamera>();
+		view.weather_rain = Weather(cam, "weather_rain", "weather_rain_real2", out view.weather_rain_real2);
+		view.weather_magnetic = Weather(cam, "weather_magnetic", "weather_magnetic_real1", out view.weather_magnetic_real1);
+		view.weather_cloudy = Weather(cam, "weather_cloudy", "weather_cloudy_real1", out view.weather_cloudy_real1);
 		cam.AddComponent<BloomAndLensFlares>();
 		new GameObject("AudioListener").transform.parent = cam.transform;
 
@@ -143,6 +146,17 @@ public static class Scenes
 		Make("BattleFieldMain", typeof(BattleFieldMain));
 	}
 
+	/// <summary>A weather effect of the battle camera (off until the weather comes) and its fading part.</summary>
+	static Transform Weather(GameObject cam, string name, string fading, out Transform fade)
+	{
+		GameObject w = Child(cam, name);
+		w.SetActive(false);
+		GameObject f = Child(w, fading, typeof(MeshRenderer));
+		f.GetComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+		fade = f.transform;
+		return w.transform;
+	}
+
 	static void PropFactory()
 	{
 		CPropFactory f = Make("PropFactory", typeof(CPropFactory)).GetComponent<CPropFactory>();
@@ -160,7 +174,12 @@ public static class Scenes
 		head.transform.parent = t[0].transform;
 		head.AddComponent<Rotation>().TransformToRotate = head.transform;
 		Clips(t[2].AddComponent<Animation>(), "02_down", "03_stand", "04_energy", "05_rotate");
-		Clips(t[4].AddComponent<Animation>(), "open", "close", "change");
+		// the plate's clips time a build (PlateAnimation): "open" outlasts its 1.2 s wait and the
+		// 1.25 s rebuild, "change" the old tower's 2.2 s fall, a 3 s wait and the rebuild
+		Animation plate = t[4].AddComponent<Animation>();
+		Clips(plate, "close");
+		Clip(plate, "open", 2.5f);
+		Clip(plate, "change", 4.5f);
 		t[4].AddComponent<PlateAnimation>();
 		f.m_CoreMainModels = t[0];
 		f.m_CoreSubModels = t[1];
@@ -169,15 +188,18 @@ public static class Scenes
 		Array.Copy(t, 3, f.m_PropModels, 0, 10);
 	}
 
-	/// <summary>Animation clips of art not here: each one second long.</summary>
+	/// <summary>Animation clips of art not here: one second long unless the code times something by them.</summary>
 	static void Clips(Animation a, params string[] names)
 	{
 		foreach (string n in names)
-		{
-			AnimationClip c = new AnimationClip();
-			c.length = 1f;
-			a.AddClip(c, n);
-		}
+			Clip(a, n, 1f);
+	}
+
+	static void Clip(Animation a, string name, float length)
+	{
+		AnimationClip c = new AnimationClip();
+		c.length = length;
+		a.AddClip(c, name);
 	}
 
 	/// <summary>SF_UI: the HUD's script objects, bound to the HUD movies' clips by name (tag SF_Clip).</summary>
@@ -438,6 +460,13 @@ public static class Scenes
 		GameObject head = Child(root, "rotate_y", typeof(MeshRenderer), typeof(TurretRotation));
 		foreach (string gun in new[] { "R_gun_effect", "L_gun_effect", "R_gun_effect1", "L_gun_effect1", "R_gun_effect2", "L_gun_effect2", "R_gun_effect3", "L_gun_effect3" })
 			Child(head, gun);
+		// a beam tower's beams: a trigger scaled along z to the range (its parent) and the attack effect
+		if (typeof(TowerLaserEnergy).IsAssignableFrom(script))
+		{
+			Child(head, "fx", typeof(TowerAttackFX));
+			for (int i = script == typeof(TowerLaserEnergyLV4) ? 2 : 1; i > 0; i--)
+				Child(Child(root, "beam" + i), "laser", typeof(BoxCollider), typeof(LaserEnergy)).GetComponent<BoxCollider>().isTrigger = true;
+		}
 		Child(root, "AttackRangeUI");
 		GameObject shield = Child(root, "Shield");
 		foreach (string side in new[] { "Shield_Front", "Shield_Back", "Shield_Right", "Shield_Left" })

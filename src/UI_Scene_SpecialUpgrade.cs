@@ -1086,6 +1086,11 @@ public class UI_Scene_SpecialUpgrade : Movie
 	/// </summary>
 	public override void Update()
 	{
+		if(showPopup)
+		{
+			showPopup = false;
+			PopupInit(SWF_UI_Broker.GetInstance.CreateSWF_UI(SWF_UI_Broker.SWF_CHECKBUTTON) as UI_Scene_CheckButton);
+		}
 		if(deleteTime > 0)
 		{
 			elapseTime += Time.deltaTime;

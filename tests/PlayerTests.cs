@@ -4,18 +4,19 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The start (player/): a script played from the logo to the stage 1 HUD, in-process on a fresh engine.
+// The start (player/): a script played in-process on a fresh engine, from the logo through a won
+// stage 1 and back to the main menu.
 [Collection("Game")]
 public class PlayerTests
 {
-	// Singletons other tests may have made against objects EngineLoop.Reset forgets: a fresh start needs new ones.
+	// Singletons (and the camera's flag) other tests may have made against objects EngineLoop.Reset forgets: a fresh start needs new ones.
 	static void Fresh<T>() where T : class
 	{
 		typeof(Singleton<T>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
 	[Fact]
-	public void ScriptGoesFromTheLogoToTheStage1Hud()
+	public void ScriptPlaysFromTheLogoThroughStage1BackToTheMainMenu()
 	{
 		EngineLoop.Reset();
 		Fresh<GameContext>();
@@ -24,27 +25,28 @@ public class PlayerTests
 		Fresh<TowerPool>();
 		Fresh<CorePool>();
 		Fresh<TimedEventHandler>();
-		EngineLoop.PersistentDataPath = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+		typeof(ScaleformCamera).GetField("isCreate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		string saves = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+		EngineLoop.PersistentDataPath = saves;
 		List<string> lines = new List<string>();
 		EngineLoop.Log = lines.Add;
 
 		Program.Run(new StringReader(string.Join("\n",
-			"wait 1",
-			"call LogoIntro EndFrameLogoIntro",
-			"wait 1",
-			"call Opening EndFrameOpening",
-			"wait 1",
-			"call Title OnScreen",
-			"wait 3",
-			"call MainMenu OnNo_warningClicked",
-			"call MainMenu Main_StartGame_Clicked",
-			"wait 1",
-			"call StageSelect OnBtnStageS 1",
-			"call StageSelect StartStage_Clicked 1",
-			"wait 4",
-			"call NoSuchScreen Press")));
+			"wait 1", "call LogoIntro EndFrameLogoIntro", "wait 1", "call Opening EndFrameOpening", "wait 1",
+			"call Title OnScreen", "wait 3",
+			"call MainMenu OnNo_warningClicked", "call MainMenu Main_StartGame_Clicked", "wait 1",
+			"call StageSelect OnBtnStageS 1", "call StageSelect StartStage_Clicked 1", "wait 4",
+			"call NoSuchScreen Press",
+			"call Tutorial OnCancel_tutorialClicked", "wait 1",
+			"tap 400 182", "wait 0.5", "call TowerBuildUI onTouchSubmachine", "call TowerBuildUI onTouchSubmachine", "wait 1",
+			"tap 400 272", "wait 0.5", "call TowerBuildUI onTouchAntiAir", "call TowerBuildUI onTouchAntiAir", "wait 1",
+			"tap 400 272", "wait 0.5", "call TowerBuildUI onTouchSubmachine", "call TowerBuildUI onTouchSubmachine",
+			"wait 90",
+			"call successAndfail OnClickPopupOK", "call successAndfail OnMainmenuClicked", "wait 4")));
+		Directory.Delete(saves, true);
 
-		string[] reached = { "LogoIntro.swf", "Opening.swf", "Title.swf", "MainMenu_LG.swf", "StageSelect_LG.swf", "InGameHUD.swf", "TowerBuildUI.swf" };
+		string[] reached = { "LogoIntro.swf", "Opening.swf", "Title.swf", "MainMenu_LG.swf", "StageSelect_LG.swf", "InGameHUD.swf",
+			"TowerBuildUI.swf", "successAndfail.swf", "MainMenu_LG.swf" };
 		int at = 0;
 		foreach (string screen in reached)
 		{
@@ -52,6 +54,8 @@ public class PlayerTests
 			Assert.True(at >= 0, screen + " not reached");
 		}
 		Assert.Contains("scene Stage21", lines);
-		Assert.StartsWith("! ArgumentException: no live movie named NoSuchScreen", lines[lines.Count - 1]);
+		Assert.Contains(lines, l => l.StartsWith("! ArgumentException: no live movie named NoSuchScreen"));
+		Assert.Contains("SF IngameText.swf flashValue.popupTEXT text = \"Mission complete!\"", lines);
+		Assert.Contains("SF successAndfail.swf flashValue1.title_TEXT.reward text = \"10\"", lines);
 	}
 }

@@ -70,17 +70,17 @@ namespace Scaleform
 
 		/// <summary>
 		/// Advances the movies. The timeline of a movie moves only while it advances (not held by
-		/// SetReserveAdvance, and not while Time.timeScale is 0 unless bAdvanceWhenGamePaused); the
-		/// stand-in's timeline is the first frame, played once. A movie whose first frame has played
+		/// SetReserveAdvance); the stand-in's timeline is the first frame, played once, also while
+		/// Time.timeScale is 0 (the silver eye window, UI_Scene_IngameEye, is opened during the
+		/// tutorial's pause and is shown then without bAdvanceWhenGamePaused). A movie whose first frame has played
 		/// gets its Update every frame, paused or not (UI_Scene_CheckButton's Update shows a message
 		/// set during a pause). A movie destroyed during the pass is skipped.
 		/// </summary>
 		public void Update()
 		{
-			bool paused = UnityEngine.Time.timeScale == 0f;
 			foreach (Movie movie in movies.ToArray())
 			{
-				if (!movie.firstFramePlayed && movie.advancing && (!paused || movie.bAdvanceWhenGamePaused))
+				if (!movie.firstFramePlayed && movie.advancing)
 				{
 					movie.firstFramePlayed = true;
 					PlayFirstFrame(movie);

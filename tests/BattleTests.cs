@@ -1,0 +1,288 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Scaleform;
+using UnityEngine;
+using Xunit;
+
+// A battle as the start plays it (player/: Program.Run from the logo to the main menu, then the stage
+// select's buttons), driven by taps on the bases, the build menu's buttons and frames: towers, cores,
+// the wave file's events, checkpoints and the endless mode.
+[Collection("Game")]
+public class BattleTests
+{
+	static readonly Type[] singletons = { typeof(GameContext), typeof(GameAssetManagers), typeof(TowerPool), typeof(UnitPool), typeof(CorePool),
+		typeof(TimedEventHandler), typeof(WeatherChange), typeof(processCycle), typeof(OptimizationeManager) };
+
+	// A fresh game (a new save; the engine and the game's singletons new) started by the start up to the
+	// main menu; then the stage select starts the stage (endless: once stage 1 is cleared, which opens
+	// that mode) and the frames run until its HUD is up.
+	static GameContext Play(int stage, bool endless = false)
+	{
+		EngineLoop.Reset();
+		EngineLoop.PersistentDataPath = Directory.CreateTempSubdirectory("battle").FullName;
+		EngineLoop.Log = line => { };
+		// As in a new process: the game's singletons, its static holds on engine objects and screens, and
+		// the flags its last battle left.
+		const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+		foreach (Type t in singletons)
+			typeof(Singleton<>).MakeGenericType(t).GetField("instance", statics).SetValue(null, null);
+		foreach (Type t in typeof(GameContext).Assembly.GetTypes())
+			foreach (FieldInfo f in t.GetFields(statics))
+			{
+				Type held = f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+				if (t.ContainsGenericParameters || f.IsInitOnly || !typeof(UnityEngine.Object).IsAssignableFrom(held) && !typeof(Scaleform.GFx.Movie).IsAssignableFrom(held))
+					continue;
+				if (f.FieldType == held)
+					f.SetValue(null, null);
+				else
+					(f.GetValue(null) as System.Collections.IList)?.Clear();
+			}
+		typeof(ScaleformCamera).GetField("isCreate", statics).SetValue(null, false);
+		UI_Scene_BattleField.isPausing = false;
+		BattleFieldCamera.clickPosition = Vector3.zero;
+		Program.Run(new StringReader("wait 1\ncall LogoIntro EndFrameLogoIntro\nwait 1\ncall Opening EndFrameOpening\nwait 1\ncall Title OnEndTitleAni\ncall Title OnScreen\nwait 3"));
+		GameContext context = GameContext.GetInstance;
+		if (endless)
+			context.gameData.SetClearMode(1);
+		SFManager.Call("MainMenu", "OnNo_warningClicked");
+		SFManager.Call("MainMenu", "Main_StartGame_Clicked");
+		Run(1);
+		SFManager.Call("StageSelect", "OnBtnStageS", stage);
+		if (endless)
+			SFManager.Call("StageSelect", "OnModeEndless");
+		SFManager.Call("StageSelect", "StartStage_Clicked", stage);
+		Run(4);
+		if (stage == 1 && !endless)
+			SFManager.Call("Tutorial", "OnCancel_tutorialClicked");
+		return context;
+	}
+
+	static void Run(float seconds)
+	{
+		for (float t = 0; t < seconds; t += Program.Step)
+			EngineLoop.Frame(Program.Step);
+	}
+
+	static void RunUntil(Func<bool> done)
+	{
+		for (int frame = 0; !done(); frame++)
+		{
+			Assert.True(frame < 200 * 30, "timed out");
+			EngineLoop.Frame(Program.Step);
+		}
+	}
+
+	static float StageTime { get { return GameContext.GetInstance.gameData.StageTime; } }
+	static IngameMapManager Map { get { return GameAssetManagers.GetInstance.ingameMapManager; } }
+
+	// Taps the middle of a base on the screen, then presses a button of the menu that opens (twice, as a
+	// player does: the first press selects it, the second builds). Gives what the build cost.
+	static int Build(int baseIndex, string button)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(Map.GetCurrenteMapTemplate().BaseTower[baseIndex]._v3PositionCenter);
+		EngineLoop.Tap(p.x, p.y);
+		Run(0.2f);
+		int money = GameContext.GetInstance.gameData.Money;
+		SFManager.Call("TowerBuildUI", button);
+		SFManager.Call("TowerBuildUI", button);
+		EngineLoop.Frame(Program.Step);
+		money -= GameContext.GetInstance.gameData.Money;
+		Run(0.1f);
+		return money;
+	}
+
+	static TowerBase TowerOn(int baseIndex)
+	{
+		return Map.GetBaseTowerbyIndex(baseIndex);
+	}
+
+	static bool Ready(int baseIndex, int model)
+	{
+		TowerBase t = TowerOn(baseIndex);
+		return t != null && t.towerModelID == model && !t.IsBuild();
+	}
+
+	static List<UnitBase> Units()
+	{
+		List<UnitBase> units = new List<UnitBase>();
+		IEnumerator<UnitBase> e = UnitPool.GetInstance.GetUnitEnumerator();
+		while (e.MoveNext())
+			units.Add(e.Current);
+		return units;
+	}
+
+	[Fact]
+	public void StageLoadsAndATappedBaseBuildsTheTowerForItsPrice()
+	{
+		GameContext context = Play(1);
+
+		Assert.Equal(4, Map.GetCurrenteMapTemplate().BaseTower.Count);
+		Assert.Equal(100f, CorePool.GetInstance.GetMainCoreListCurrentTotalHP());
+		Assert.Equal(211, TowerOn(3).towerModelID);
+		Assert.Equal(200, context.gameData.Money);
+
+		Assert.Equal(50, Build(0, "onTouchSubmachine"));
+		Assert.Equal(211, TowerOn(0).towerModelID);
+
+		// Short of the price the button refuses.
+		context.gameData.Money = 40;
+		Run(1);
+		Assert.Equal(0, Build(1, "onTouchSubmachine"));
+		Assert.Null(TowerOn(1));
+	}
+
+	// Stage 1's first walkers (bio, small) meet the towers on bases 0 and 3 (211: attack 4, range 2):
+	// the first hit lands on a unit in range of the tower whose turret faces it, and takes 4 x 1.3 x 1.3.
+	[Fact]
+	public void TowerTurnsToAUnitInItsRangeAndHitsItForItsDamage()
+	{
+		Play(1);
+		Build(0, "onTouchSubmachine");
+
+		RunUntil(() => Units().Exists(u => u.m_UnitEnegy < 40f));
+
+		UnitBase hit = Assert.Single(Units(), u => u.m_UnitEnegy < 40f);
+		Assert.Equal(40f - 4f * 1.3f * 1.3f, hit.m_UnitEnegy, 3);
+		TowerBase shooter = new List<TowerBase>(TowerPool.GetInstance.GetTowerList()).Find(t => (t.transform.position - hit.transform.position).magnitude <= 2f);
+		Vector3 aim = shooter.rotationAxis.transform.forward, toUnit = hit.getCenterWeight() - shooter.rotationAxis.transform.position;
+		Assert.True(Vector3.Angle(aim, toUnit) < 10f);
+	}
+
+	[Fact]
+	public void UpgradeCostsTheNewPriceAndSellingRefundsTheValue()
+	{
+		Play(1);
+		Build(0, "onTouchSubmachine");
+		RunUntil(() => Ready(0, 211));
+
+		Assert.Equal(70, Build(0, "onTouchMachine"));
+		RunUntil(() => Ready(0, 212));
+
+		Assert.Equal(-60, Build(0, "onTouchSalvage"));
+		Run(3);
+		Assert.Null(TowerOn(0));
+	}
+
+	// A laser upgraded to the beam (623) is aimed on the angle screen before it is built; the top beam
+	// (624) can be turned again with its rotate button.
+	[Fact]
+	public void BeamTowerIsAimedWhereThePlayerTurnsIt()
+	{
+		GameContext context = Play(5);
+		context.gameData.Money = 1000;
+		Build(0, "onTouchLaser");
+		RunUntil(() => Ready(0, 611));
+		Build(0, "onTouchTwin_Laser");
+		RunUntil(() => Ready(0, 612));
+
+		Build(0, "onTouchLaser_beam");
+		SFManager.Call("TowerAngle", "onWestClicked");
+		SFManager.Call("TowerAngle", "onOKClicked");
+		RunUntil(() => Ready(0, 623));
+		Assert.True(Vector3.Angle(Vector3.left, Beam()) < 1f);
+
+		Build(0, "onTouchEnergy_beam");
+		SFManager.Call("TowerAngle", "onOKClicked");
+		RunUntil(() => Ready(0, 624));
+		Build(0, "onTouchRotate");
+		SFManager.Call("TowerAngle", "onSouthClicked");
+		SFManager.Call("TowerAngle", "onOKClicked");
+		Run(0.5f);
+		Assert.True(Vector3.Angle(Vector3.back, Beam()) < 1f);
+	}
+
+	static Vector3 Beam()
+	{
+		return TowerOn(0).transform.root.GetComponentInChildren<LaserEnergy>().transform.parent.forward;
+	}
+
+	// Stage 1 with one tower of the player's: the walkers take the A* path and the flyers their route to
+	// the core, and hit it until it falls; the stage is lost.
+	[Fact]
+	public void UnitsReachTheCoreAndTheStageIsLostWhenItFalls()
+	{
+		GameContext context = Play(1);
+		Build(0, "onTouchSubmachine");
+
+		RunUntil(() => SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_STAGERESULT) != null);
+
+		Assert.True(context.stage.IsStageOver());
+		Assert.False(context.stage.IsStageClear());
+		Assert.Equal(0, (int)(CorePool.GetInstance.GetMainCoreListCurrentTotalHP() + 0.5f));
+		Vector3 core = Map.GetCurrenteMapTemplate().MainCoreList[0].CenterPos;
+		Assert.All(Units(), u => Assert.True((u.positionUnit - core).magnitude < 3f));
+		Assert.Contains(Units(), u => u is UnitFlying);
+		Assert.Contains(Units(), u => u is UnitWalking);
+	}
+
+	// Stage 5's wave file: rain at 5 s (a laser, 8 x 1.3 against bio, hits at 70 %), a checkpoint at 20 s,
+	// the map change at 25 s (its second layout has two bases), a second wave at 30 s; every unit dies and
+	// the stage is won. Score: 2 waves + 2 x money left + the most money held (300), 10 x core HP, 10 for
+	// the one tower built and 1 per 100 damage dealt (6 walkers of 40 HP, the last hits counted whole).
+	[Fact]
+	public void WaveFileEventsRunAndTheStageIsWonWithItsScore()
+	{
+		GameContext context = Play(5);
+		Build(0, "onTouchLaser");
+
+		RunUntil(() => StageTime > 6f);
+		Assert.Equal(Weather.Rainy, context.gameData.CurrentWeather);
+		RunUntil(() => Units().Exists(u => u.m_UnitEnegy < 40f));
+		Assert.Equal(40f - 8f * 0.7f * 1.3f, Assert.Single(Units(), u => u.m_UnitEnegy < 40f).m_UnitEnegy, 3);
+		RunUntil(() => StageTime > 21f);
+		Assert.Equal(5, context.gameData.CheckpointAvailable());
+		RunUntil(() => StageTime > 26f);
+		Assert.Equal(1, Map.m_MapIndex);
+		Assert.Equal(2, Map.GetCurrenteMapTemplate().BaseTower.Count);
+		RunUntil(() => SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_STAGERESULT) != null);
+		Run(0.1f);
+
+		Assert.True(context.stage.IsStageClear());
+		Assert.Equal(0, context.gameData.CheckpointAvailable());
+		GameScore score = context.gameData.gameScore;
+		Assert.Equal(2 * 1 + context.gameData.Money * 2 + 300 * 1, score.ResourceScore);
+		Assert.Equal(score.MainCoreRemainHP * 10, score.CoreScore);
+		Assert.Equal(score.ResourceScore + score.CoreScore + 10 + 2, score.TotalGameScore);
+	}
+
+	// Left after stage 5's checkpoint (20 s), the stage resumes from the main menu with its towers, money,
+	// time and weather.
+	[Fact]
+	public void CheckpointResumesTheStageFromTheMainMenu()
+	{
+		GameContext context = Play(5);
+		Build(0, "onTouchLaser");
+		RunUntil(() => context.gameData.CheckpointAvailable() > 0);
+		int money = context.gameData.Money, wave = GameAssetManagers.GetInstance.waveControl.GetWaveCount();
+
+		context.sceneMover.GotoMainMenu();
+		Run(4);
+		Assert.Null(context.stage);
+		SFManager.Call("MainMenu", "OnNo_warningClicked");
+		SFManager.Call("MainMenu", "Main_ResumeGame_Clicked");
+		Run(5);
+
+		Assert.Equal(611, TowerOn(0).towerModelID);
+		Assert.Equal(money, context.gameData.Money);
+		Assert.Equal(wave, GameAssetManagers.GetInstance.waveControl.GetWaveCount());	// its checkpoint row fired again
+		Assert.InRange(StageTime, 20f, 26f);
+		Assert.Equal(Weather.Rainy, context.gameData.CurrentWeather);
+	}
+
+	// The endless stage plays no wave file: a wave of its own every 15 s from 20 s on.
+	[Fact]
+	public void EndlessStageKeepsSendingWavesOfItsOwn()
+	{
+		GameContext context = Play(1, true);
+		Build(0, "onTouchSubmachine");
+
+		RunUntil(() => StageTime > 66f);
+
+		Assert.IsType<CEndlessStage>(context.stage);
+		Assert.Equal(5, GameAssetManagers.GetInstance.waveControl.GetWaveCount());
+		Assert.Equal(80f, GameAssetManagers.GetInstance.waveControl.GetCurrentWaveProperty().m_Time);
+		Assert.NotEmpty(Units());
+	}
+}
