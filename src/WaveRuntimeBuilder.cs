@@ -8,7 +8,7 @@ using UnityEngine;
 /// then takes the next enemy of that list, more of them, with more HP, shield, reward and speed. A
 /// wave is always waiting, so the endless stage can read the current wave at any time.
 /// </summary>
-public class WaveRuntimeBuilder : WaveControlBase
+public class WaveRuntimeBuilder : WaveControl
 {
 	/// <summary>
 	/// Stage time of the first wave (the wave bar's endless entry sits at 20 s too), and the time
@@ -24,9 +24,7 @@ public class WaveRuntimeBuilder : WaveControlBase
 	public const float SPEED_PER_WAVE = 0.01f;
 	public const float MAX_SPEED = 1.5f;
 	
-	protected List<WaveProperty> waves = new List<WaveProperty>();
 	protected List<WaveProperty> enemyPool = new List<WaveProperty>();
-	protected int waveCount;
 	protected int builtWaves;
 	protected float nextWaveTime;
 	
@@ -128,46 +126,6 @@ public class WaveRuntimeBuilder : WaveControlBase
 	}
 	
 	/// <summary>
-	/// Endless waves never run out, unless the stage gave no enemies to build them from.
-	/// </summary>
-	public override bool IsWaveComplete()
-	{
-		return waveCount >= waves.Count;
-	}
-	
-	public override WaveProperty GetCurrentWaveProperty()
-	{
-		return GetWave(waveCount);
-	}
-	
-	public override WaveProperty GetPrevWaveProperty()
-	{
-		return GetWave(waveCount - 1);
-	}
-	
-	public override WaveProperty GetNextWaveProperty()
-	{
-		return GetWave(waveCount + 1);
-	}
-	
-	protected WaveProperty GetWave(int index)
-	{
-		if(index < 0 || index >= waves.Count) {
-			return null;
-		}
-		
-		return waves[index];
-	}
-	
-	public override bool Update()
-	{
-		GameData gameData = GameContext.GetInstance.gameData;
-		WaveProperty current = GetCurrentWaveProperty();
-		
-		return current != null && gameData.isGameStart && current.m_Time <= gameData.StageTime;
-	}
-	
-	/// <summary>
 	/// There is no last wave.
 	/// </summary>
 	public override int GetEndWaveNumber()
@@ -175,35 +133,10 @@ public class WaveRuntimeBuilder : WaveControlBase
 		return 0;
 	}
 	
-	public override void SetWaveCountForSkipTutorial()
-	{
-		WaveProperty current = GetCurrentWaveProperty();
-		if(current != null) {
-			GameContext.GetInstance.gameData.StageTime = Mathf.Max(GameContext.GetInstance.gameData.StageTime, current.m_Time);
-		}
-	}
-	
 	public override void AddWaveCount()
 	{
 		waveCount++;
 		BuildWaves();
-	}
-	
-	public override void SubtractWaveCount()
-	{
-		if(waveCount > 0) {
-			waveCount--;
-		}
-	}
-	
-	public override int GetWaveCount()
-	{
-		return waveCount;
-	}
-	
-	public override int GetResourceScore(int scoreModifier)
-	{
-		return m_currentEnemyWave * scoreModifier;
 	}
 	
 	public override void SetWaveCount(int count)
@@ -227,14 +160,11 @@ public class WaveRuntimeBuilder : WaveControlBase
 	
 	protected override void AddWaveTime(EventArgs arg)
 	{
-		TimedEventHandler.TimedEventArgs timeArg = arg as TimedEventHandler.TimedEventArgs;
-		if(timeArg == null) {
-			return;
-		}
+		base.AddWaveTime(arg);
 		
-		for(int i = waveCount; i < waves.Count; i++) {
-			waves[i].m_Time += (int)timeArg.time;
+		TimedEventHandler.TimedEventArgs timeArg = arg as TimedEventHandler.TimedEventArgs;
+		if(timeArg != null) {
+			nextWaveTime += (int)timeArg.time;
 		}
-		nextWaveTime += (int)timeArg.time;
 	}
 }
