@@ -12,36 +12,13 @@ using Xunit;
 [Collection("Game")]
 public class BattleTests
 {
-	static readonly Type[] singletons = { typeof(GameContext), typeof(GameAssetManagers), typeof(TowerPool), typeof(UnitPool), typeof(CorePool),
-		typeof(TimedEventHandler), typeof(WeatherChange), typeof(processCycle), typeof(OptimizationeManager) };
-
 	// A fresh game (a new save; the engine and the game's singletons new) started by the start up to the
 	// main menu; then the stage select starts the stage (endless: once stage 1 is cleared, which opens
 	// that mode) and the frames run until its HUD is up.
 	static GameContext Play(int stage, bool endless = false)
 	{
-		EngineLoop.Reset();
-		EngineLoop.PersistentDataPath = Directory.CreateTempSubdirectory("battle").FullName;
+		FreshGame.Reset(Directory.CreateTempSubdirectory("battle").FullName);
 		EngineLoop.Log = line => { };
-		// As in a new process: the game's singletons, its static holds on engine objects and screens, and
-		// the flags its last battle left.
-		const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-		foreach (Type t in singletons)
-			typeof(Singleton<>).MakeGenericType(t).GetField("instance", statics).SetValue(null, null);
-		foreach (Type t in typeof(GameContext).Assembly.GetTypes())
-			foreach (FieldInfo f in t.GetFields(statics))
-			{
-				Type held = f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
-				if (t.ContainsGenericParameters || f.IsInitOnly || !typeof(UnityEngine.Object).IsAssignableFrom(held) && !typeof(Scaleform.GFx.Movie).IsAssignableFrom(held))
-					continue;
-				if (f.FieldType == held)
-					f.SetValue(null, null);
-				else
-					(f.GetValue(null) as System.Collections.IList)?.Clear();
-			}
-		typeof(ScaleformCamera).GetField("isCreate", statics).SetValue(null, false);
-		UI_Scene_BattleField.isPausing = false;
-		BattleFieldCamera.clickPosition = Vector3.zero;
 		Program.Run(new StringReader("wait 1\ncall LogoIntro EndFrameLogoIntro\nwait 1\ncall Opening EndFrameOpening\nwait 1\ncall Title OnEndTitleAni\ncall Title OnScreen\nwait 3"));
 		GameContext context = GameContext.GetInstance;
 		if (endless)

@@ -27,10 +27,7 @@ public class MenusTests : IDisposable
 	/// <summary>What a new process starts without: the engine, the game's singletons and the one-camera flag.</summary>
 	public void Dispose()
 	{
-		EngineLoop.Reset();
-		foreach (Type t in new[] { typeof(Singleton<GameContext>), typeof(Singleton<GameAssetManagers>), typeof(Singleton<CardSystemManager>) })
-			t.GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-		typeof(ScaleformCamera).GetField("isCreate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		FreshGame.Reset(null);
 	}
 
 	static string NewFolder()

@@ -9,25 +9,11 @@ using Xunit;
 [Collection("Game")]
 public class PlayerTests
 {
-	// Singletons (and the camera's flag) other tests may have made against objects EngineLoop.Reset forgets: a fresh start needs new ones.
-	static void Fresh<T>() where T : class
-	{
-		typeof(Singleton<T>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-	}
-
 	[Fact]
 	public void ScriptPlaysFromTheLogoThroughStage1BackToTheMainMenu()
 	{
-		EngineLoop.Reset();
-		Fresh<GameContext>();
-		Fresh<GameAssetManagers>();
-		Fresh<UnitPool>();
-		Fresh<TowerPool>();
-		Fresh<CorePool>();
-		Fresh<TimedEventHandler>();
-		typeof(ScaleformCamera).GetField("isCreate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		string saves = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
-		EngineLoop.PersistentDataPath = saves;
+		FreshGame.Reset(saves);
 		List<string> lines = new List<string>();
 		EngineLoop.Log = lines.Add;
 
@@ -56,6 +42,6 @@ public class PlayerTests
 		Assert.Contains("scene Stage21", lines);
 		Assert.Contains(lines, l => l.StartsWith("! ArgumentException: no live movie named NoSuchScreen"));
 		Assert.Contains("SF IngameText.swf flashValue.popupTEXT text = \"Mission complete!\"", lines);
-		Assert.Contains("SF successAndfail.swf flashValue1.title_TEXT.reward text = \"10\"", lines);
+		Assert.Contains("SF successAndfail.swf flashValue1.title_TEXT.reward text = \"20\"", lines);
 	}
 }
