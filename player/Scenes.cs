@@ -467,6 +467,14 @@ public static class Scenes
 			for (int i = script == typeof(TowerLaserEnergyLV4) ? 2 : 1; i > 0; i--)
 				Child(Child(root, "beam" + i), "laser", typeof(BoxCollider), typeof(LaserEnergy)).GetComponent<BoxCollider>().isTrigger = true;
 		}
+		// a flame tower's flame: a trigger reaching forward from the nozzle, its holder stretched to the range
+		if (script == typeof(TowerFlame))
+		{
+			Child(head, "EmitPosition");
+			BoxCollider flame = Child(Child(root, "flame"), "fire", typeof(BoxCollider), typeof(BulletFlame)).GetComponent<BoxCollider>();
+			flame.isTrigger = true;
+			flame.center = new Vector3(0f, 0f, 0.5f);
+		}
 		Child(root, "AttackRangeUI");
 		GameObject shield = Child(root, "Shield");
 		foreach (string side in new[] { "Shield_Front", "Shield_Back", "Shield_Right", "Shield_Left" })

@@ -14,15 +14,15 @@ public class BattleTests
 {
 	// A fresh game (a new save; the engine and the game's singletons new) started by the start up to the
 	// main menu; then the stage select starts the stage (endless: once stage 1 is cleared, which opens
-	// that mode) and the frames run until its HUD is up.
-	static GameContext Play(int stage, bool endless = false)
+	// that mode; cleared: played again, without its tutorial) and the frames run until its HUD is up.
+	static GameContext Play(int stage, bool endless = false, bool cleared = false)
 	{
 		FreshGame.Reset(Directory.CreateTempSubdirectory("battle").FullName);
 		EngineLoop.Log = line => { };
 		Program.Run(new StringReader("wait 1\ncall LogoIntro EndFrameLogoIntro\nwait 1\ncall Opening EndFrameOpening\nwait 1\ncall Title OnEndTitleAni\ncall Title OnScreen\nwait 3"));
 		GameContext context = GameContext.GetInstance;
-		if (endless)
-			context.gameData.SetClearMode(1);
+		if (endless || cleared)
+			context.gameData.SetClearMode(stage);
 		SFManager.Call("MainMenu", "OnNo_warningClicked");
 		SFManager.Call("MainMenu", "Main_StartGame_Clicked");
 		Run(1);
@@ -261,5 +261,35 @@ public class BattleTests
 		Assert.Equal(5, GameAssetManagers.GetInstance.waveControl.GetWaveCount());
 		Assert.Equal(80f, GameAssetManagers.GetInstance.waveControl.GetCurrentWaveProperty().m_Time);
 		Assert.NotEmpty(Units());
+	}
+
+	// Stage 2 (map 01), played again, offers the slow (711) and the flame up to the napalm (323). A walker
+	// in the slow's range walks at 711's 0.5 of its speed; the napalm's first hit (5 x 1.3 x 1.3) sets it
+	// burning (323: 3 HP a second for 3 s), and the burn takes its first 3 HP on the next frame.
+	[Fact]
+	public void SlowAndNapalmTowersSlowAndBurnTheWalkersInTheirRange()
+	{
+		GameContext context = Play(2, cleared: true);
+		context.gameData.Money = 1000;
+		Build(0, "onTouchSlow");
+		Build(2, "onTouchFlame");
+		RunUntil(() => Ready(2, 311));
+		Build(2, "onTouchLong_flame");
+		RunUntil(() => Ready(2, 312));
+		Build(2, "onTouchNapalm");
+
+		Vector3 slow = TowerOn(0).transform.position;
+		RunUntil(() => Units().Exists(u => (u.positionUnit - slow).magnitude < 1.8f));
+		UnitBase walker = Units().Find(u => (u.positionUnit - slow).magnitude < 1.8f);
+		Run(0.3f);
+		Assert.Equal(0.5f, walker.m_SecondState[(int)UnitBase.SECOND_STATE.DOWNSPEED].StateValue);
+		Assert.Equal(walker.speedmove * 0.5f, walker.GetComponent<UnitwalkingMover>().speed);
+
+		RunUntil(() => Units().Exists(u => u.m_UnitEnegy < 40f));
+		UnitBase burning = Assert.Single(Units(), u => u.m_UnitEnegy < 40f);
+		Assert.Equal(40f - 5f * 1.3f * 1.3f, burning.m_UnitEnegy, 3);
+		Assert.Equal(3f, burning.m_SecondState[(int)UnitBase.SECOND_STATE.POISON].StateValue);
+		EngineLoop.Frame(Program.Step);
+		Assert.Equal(40f - 5f * 1.3f * 1.3f - 3f, burning.m_UnitEnegy, 3);
 	}
 }
