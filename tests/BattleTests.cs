@@ -263,22 +263,24 @@ public class BattleTests
 		Assert.NotEmpty(Units());
 	}
 
-	// Stage 2 (map 01), played again, offers the slow (711) and the flame up to the napalm (323). A walker
-	// in the slow's range walks at 711's 0.5 of its speed; the napalm's first hit (5 x 1.3 x 1.3) sets it
-	// burning (323: 3 HP a second for 3 s), and the burn takes its first 3 HP on the next frame.
+	// Stage 2 (map 01), played again, offers the slow (711) and the flame up to the napalm (323); with the
+	// barricade in its pass sold, the walkers take the middle road between them. A walker in the slow's
+	// range walks at 711's 0.5 of its speed; the napalm's first hit (5 x 1.3 x 1.3) sets it burning (323:
+	// 3 HP a second for 3 s), and the burn takes its first 3 HP in the same frame.
 	[Fact]
 	public void SlowAndNapalmTowersSlowAndBurnTheWalkersInTheirRange()
 	{
 		GameContext context = Play(2, cleared: true);
 		context.gameData.Money = 1000;
-		Build(0, "onTouchSlow");
-		Build(2, "onTouchFlame");
-		RunUntil(() => Ready(2, 311));
-		Build(2, "onTouchLong_flame");
-		RunUntil(() => Ready(2, 312));
-		Build(2, "onTouchNapalm");
+		Build(2, "onTouchSalvage");
+		Build(3, "onTouchSlow");
+		Build(4, "onTouchFlame");
+		RunUntil(() => Ready(4, 311));
+		Build(4, "onTouchLong_flame");
+		RunUntil(() => Ready(4, 312));
+		Build(4, "onTouchNapalm");
 
-		Vector3 slow = TowerOn(0).transform.position;
+		Vector3 slow = TowerOn(3).transform.position;
 		RunUntil(() => Units().Exists(u => (u.positionUnit - slow).magnitude < 1.8f));
 		UnitBase walker = Units().Find(u => (u.positionUnit - slow).magnitude < 1.8f);
 		Run(0.3f);
@@ -287,9 +289,7 @@ public class BattleTests
 
 		RunUntil(() => Units().Exists(u => u.m_UnitEnegy < 40f));
 		UnitBase burning = Assert.Single(Units(), u => u.m_UnitEnegy < 40f);
-		Assert.Equal(40f - 5f * 1.3f * 1.3f, burning.m_UnitEnegy, 3);
-		Assert.Equal(3f, burning.m_SecondState[(int)UnitBase.SECOND_STATE.POISON].StateValue);
-		EngineLoop.Frame(Program.Step);
 		Assert.Equal(40f - 5f * 1.3f * 1.3f - 3f, burning.m_UnitEnegy, 3);
+		Assert.Equal(3f, burning.m_SecondState[(int)UnitBase.SECOND_STATE.POISON].StateValue);
 	}
 }
