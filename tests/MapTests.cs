@@ -119,8 +119,8 @@ public class MapTests
 		List<string> log = new List<string>();
 		EngineLoop.Log = log.Add;
 		GameContext context = GameContext.GetInstance;
-		context.StageNum = 20;
-		context.StageMapNum = 21;
+		context.StageNum = 2;
+		context.StageMapNum = 1;
 
 		Assert.True(TacticsAnalysis.IsEyeUsable());
 		TacticsAnalysis.StartTacticsAnalysis(false);
