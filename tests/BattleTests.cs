@@ -13,14 +13,16 @@ using Xunit;
 public class BattleTests
 {
 	// A fresh game (a new save; the engine and the game's singletons new) started by the start up to the
-	// main menu; then the stage select starts the stage (endless: once stage 1 is cleared, which opens
-	// that mode; cleared: played again, without its tutorial) and the frames run until its HUD is up.
-	static GameContext Play(int stage, bool endless = false, bool cleared = false)
+	// main menu, with the stage open as the one before it opens it; then the stage select starts the stage
+	// (endless: once stage 1 is cleared, which opens that mode; cleared: played again, without its
+	// tutorial) and the frames run until its HUD is up.
+	internal static GameContext Play(int stage, bool endless = false, bool cleared = false)
 	{
 		FreshGame.Reset(Directory.CreateTempSubdirectory("battle").FullName);
 		EngineLoop.Log = line => { };
 		Program.Run(new StringReader("wait 1\ncall LogoIntro EndFrameLogoIntro\nwait 1\ncall Opening EndFrameOpening\nwait 1\ncall Title OnEndTitleAni\ncall Title OnScreen\nwait 3"));
 		GameContext context = GameContext.GetInstance;
+		context.gameData.UnlockStage(stage);
 		if (endless || cleared)
 			context.gameData.SetClearMode(stage);
 		SFManager.Call("MainMenu", "OnNo_warningClicked");
@@ -36,13 +38,13 @@ public class BattleTests
 		return context;
 	}
 
-	static void Run(float seconds)
+	internal static void Run(float seconds)
 	{
 		for (float t = 0; t < seconds; t += Program.Step)
 			EngineLoop.Frame(Program.Step);
 	}
 
-	static void RunUntil(Func<bool> done)
+	internal static void RunUntil(Func<bool> done)
 	{
 		for (int frame = 0; !done(); frame++)
 		{
@@ -56,7 +58,7 @@ public class BattleTests
 
 	// Taps the middle of a base on the screen, then presses a button of the menu that opens (twice, as a
 	// player does: the first press selects it, the second builds). Gives what the build cost.
-	static int Build(int baseIndex, string button)
+	internal static int Build(int baseIndex, string button)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(Map.GetCurrenteMapTemplate().BaseTower[baseIndex]._v3PositionCenter);
 		EngineLoop.Tap(p.x, p.y);
@@ -70,7 +72,7 @@ public class BattleTests
 		return money;
 	}
 
-	static TowerBase TowerOn(int baseIndex)
+	internal static TowerBase TowerOn(int baseIndex)
 	{
 		return Map.GetBaseTowerbyIndex(baseIndex);
 	}
@@ -81,7 +83,7 @@ public class BattleTests
 		return t != null && t.towerModelID == model && !t.IsBuild();
 	}
 
-	static List<UnitBase> Units()
+	internal static List<UnitBase> Units()
 	{
 		List<UnitBase> units = new List<UnitBase>();
 		IEnumerator<UnitBase> e = UnitPool.GetInstance.GetUnitEnumerator();
@@ -147,7 +149,7 @@ public class BattleTests
 	[Fact]
 	public void BeamTowerIsAimedWhereThePlayerTurnsIt()
 	{
-		GameContext context = Play(5);
+		GameContext context = Play(4, cleared: true);
 		context.gameData.Money = 1000;
 		Build(0, "onTouchLaser");
 		RunUntil(() => Ready(0, 611));
@@ -194,14 +196,14 @@ public class BattleTests
 		Assert.Contains(Units(), u => u is UnitWalking);
 	}
 
-	// Stage 5's wave file: rain at 5 s (a laser, 8 x 1.3 against bio, hits at 70 %), a checkpoint at 20 s,
+	// Stage 4's wave file: rain at 5 s (a laser, 8 x 1.3 against bio, hits at 70 %), a checkpoint at 20 s,
 	// the map change at 25 s (its second layout has two bases), a second wave at 30 s; every unit dies and
 	// the stage is won. Score: 2 waves + 2 x money left + the most money held (300), 10 x core HP, 10 for
 	// the one tower built and 1 per 100 damage dealt (6 walkers of 40 HP, the last hits counted whole).
 	[Fact]
 	public void WaveFileEventsRunAndTheStageIsWonWithItsScore()
 	{
-		GameContext context = Play(5);
+		GameContext context = Play(4, cleared: true);
 		Build(0, "onTouchLaser");
 
 		RunUntil(() => StageTime > 6f);
@@ -209,7 +211,7 @@ public class BattleTests
 		RunUntil(() => Units().Exists(u => u.m_UnitEnegy < 40f));
 		Assert.Equal(40f - 8f * 0.7f * 1.3f, Assert.Single(Units(), u => u.m_UnitEnegy < 40f).m_UnitEnegy, 3);
 		RunUntil(() => StageTime > 21f);
-		Assert.Equal(5, context.gameData.CheckpointAvailable());
+		Assert.Equal(4, context.gameData.CheckpointAvailable());
 		RunUntil(() => StageTime > 26f);
 		Assert.Equal(1, Map.m_MapIndex);
 		Assert.Equal(2, Map.GetCurrenteMapTemplate().BaseTower.Count);
@@ -224,12 +226,12 @@ public class BattleTests
 		Assert.Equal(score.ResourceScore + score.CoreScore + 10 + 2, score.TotalGameScore);
 	}
 
-	// Left after stage 5's checkpoint (20 s), the stage resumes from the main menu with its towers, money,
+	// Left after stage 4's checkpoint (20 s), the stage resumes from the main menu with its towers, money,
 	// time and weather.
 	[Fact]
 	public void CheckpointResumesTheStageFromTheMainMenu()
 	{
-		GameContext context = Play(5);
+		GameContext context = Play(4, cleared: true);
 		Build(0, "onTouchLaser");
 		RunUntil(() => context.gameData.CheckpointAvailable() > 0);
 		int money = context.gameData.Money, wave = GameAssetManagers.GetInstance.waveControl.GetWaveCount();

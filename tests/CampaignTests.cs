@@ -1,0 +1,79 @@
+using System.IO;
+using Scaleform;
+using UnityEngine;
+using Xunit;
+
+// The campaign's stages 2 to 4 as a player meets them: stage 2's tutorial by play (player/campaign.txt),
+// walkers that find every road barricaded and attack what blocks them, and the silver eye's price on stage 4.
+[Collection("Game")]
+public class CampaignTests
+{
+	static GameData Data { get { return GameContext.GetInstance.gameData; } }
+
+	// The campaign script from a fresh game up to stage 3: stage 1 and stage 2 by play, stage 2's tutorial
+	// (eye, two barricades, the pass's barricade sold) to its last step, and the stage cleared.
+	[Fact]
+	public void StageTwosTutorialRunsToItsEndByPlay()
+	{
+		FreshGame.Reset(Directory.CreateTempSubdirectory("campaign").FullName);
+		EngineLoop.Log = line => { };
+		string script = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "player", "campaign.txt"));
+		Program.Run(new StringReader(script.Substring(0, script.IndexOf("# stage 3"))));
+
+		Assert.Equal(24, Data.TutorialCurrentState);
+		Assert.Equal(4, Data.GetClearMode(2) & 4);
+		Assert.True(Data.IsSilverEyeUsed());
+	}
+
+	// Stage 2 played again: its pass is barricaded; barricades on the left and right roads close the
+	// others, so the walkers take the pass and attack its barricade.
+	[Fact]
+	public void WalkersAttackTheBarricadeThatClosesTheirLastRoad()
+	{
+		GameContext context = BattleTests.Play(2, cleared: true);
+		context.gameData.Money = 50;	// this save never played stage 1's tutorial, which stage 2's money waits for
+		BattleTests.Build(0, "onTouchBarricade");
+		BattleTests.Build(1, "onTouchBarricade");
+		TowerBase pass = BattleTests.TowerOn(2);
+		float hp = pass.m_TowerHp;
+
+		BattleTests.RunUntil(() => pass.m_TowerHp < hp);
+
+		Assert.Equal(811, pass.towerModelID);
+		Assert.Contains(BattleTests.Units(), u => u is UnitWalking && (u.positionUnit - pass.transform.position).magnitude < 1.5f);
+		Assert.Equal(1200f, BattleTests.TowerOn(0).m_TowerHp);
+	}
+
+	// Stage 4's first play: after the ether skills' five tips the eye costs 20 crystals; with fewer the
+	// window refuses and the eye stays unbought, with enough it is bought and the crystals are saved.
+	[Fact]
+	public void StageFoursEyeCostsTwentyCrystalsAndIsRefusedWithFewer()
+	{
+		Eye(1000 - 19);
+		Assert.Equal(19, Data.GetUserCrystal);
+		Assert.False(Data.IsSilverEyeUsed());
+		Assert.NotNull(SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_INGAME_EYE));
+
+		Eye(0);
+		Assert.Equal(980, Data.GetUserCrystal);
+		Assert.True(Data.IsSilverEyeUsed());
+		Data.Load();
+		Assert.Equal(980, Data.GetUserCrystal);
+	}
+
+	static void Eye(int spent)
+	{
+		BattleTests.Play(4);
+		Data.CrystalTransaction(TRANSACTION_TYPE.CARD_SYSTEM_PURCHASE, -spent);
+		for (int tip = 0; tip < 5; tip++)
+		{
+			SFManager.Call("Tutorial", "OnOK_TipClicked");
+			BattleTests.Run(0.5f);
+		}
+		Assert.Equal(31, Data.TutorialCurrentState);
+		SFManager.Call("InGameHUD", "OnEyeClicked");
+		BattleTests.Run(1);
+		SFManager.Call("IngameEYE", "OnYes_eyeClicked");
+		BattleTests.Run(0.5f);
+	}
+}
