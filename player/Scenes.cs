@@ -344,6 +344,22 @@ public static class Scenes
 			HudClip(arrow, "NaviArrow");
 			arrow.AddComponent<SpawnArrow_SF>();
 		}
+		// a cruiser over a start base (Cruise_StageNN_KK): it arrives (its default clip, playing), idles and
+		// leaves, with the sound player its CruiseAnimation finds
+		if (path.StartsWith("Cruise_"))
+		{
+			Animation cruise = blank.AddComponent<Animation>();
+			foreach (string n in new[] { "Arrive", "Idle", "Leave" })
+			{
+				Clip(cruise, n, 1f);
+				cruise.GetClip(n).name = n;
+			}
+			cruise.Play("Arrive");
+			blank.AddComponent<EffectSoundPlayer>();
+			Sound(blank, "SE_CRUISER_MOVE");
+			Sound(blank, "SE_CRUISER_IDLE");
+			blank.AddComponent<CruiseAnimation>();
+		}
 		return blank;
 	}
 

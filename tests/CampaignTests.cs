@@ -44,6 +44,22 @@ public class CampaignTests
 		Assert.Equal(1200f, BattleTests.TowerOn(0).m_TowerHp);
 	}
 
+	// Stage 2's wave file brings a cruiser over the start base at 15 s (it arrives, then idles; the clock runs from the first
+	// tower built); the next one, at 40 s, sends the first away (it leaves and is gone) and takes its place.
+	[Fact]
+	public void CruiserArrivesAndLeavesWhenTheNextOneComes()
+	{
+		BattleTests.Play(2, cleared: true).gameData.Money = 25;
+		BattleTests.Build(0, "onTouchBarricade");
+		BattleTests.RunUntil(() => Data.StageTime > 17f);
+		CruiseAnimation first = (CruiseAnimation)Assert.Single(Object.FindObjectsOfType(typeof(CruiseAnimation)));
+		Assert.Equal("Idle", first.animation.clip.name);
+
+		BattleTests.RunUntil(() => Data.StageTime > 42f);
+		CruiseAnimation second = (CruiseAnimation)Assert.Single(Object.FindObjectsOfType(typeof(CruiseAnimation)));
+		Assert.NotSame(first, second);
+	}
+
 	// Stage 4's first play: after the ether skills' five tips the eye costs 20 crystals; with fewer the
 	// window refuses and the eye stays unbought, with enough it is bought and the crystals are saved.
 	[Fact]
