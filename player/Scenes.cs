@@ -332,6 +332,16 @@ public static class Scenes
 		}
 		if (path == "BuildingDamageFXControl")
 			blank.AddComponent<BuildingDamageFXControl>().BDDamageFXs = new[] { (GameObject)Resources.Load(path + "/melee"), (GameObject)Resources.Load(path + "/shoot") };
+		if (path == "EtherAtkTargetPos")
+		{
+			HudClip(blank, path);
+			blank.AddComponent<EtherAtkTargetPos>();
+		}
+		if (path == "BulletEther")
+		{
+			blank.AddComponent<BulletEtherAttack>();
+			Sounds(blank, "SE_CORE_BOOM");
+		}
 		if (path == "EnviFX/fx_TelePort")
 			blank.AddComponent<AudioSource>();
 		if (path.StartsWith("NaviClip_") && !path.Contains("/"))
@@ -425,22 +435,79 @@ public static class Scenes
 		typeof(TowerEmp), typeof(TowerEmpSlow), typeof(TowerEmpPowerUp), typeof(TowerEmpPowerUp), typeof(TowerEmpAttackSpeed), typeof(TowerEmpAttackSpeed),
 		typeof(TowerSuicide) };
 
+	/// <summary>The shell each launcher fires (its bulletObject): the bullet script its code looks up.</summary>
+	static readonly Dictionary<Type, Type> shells = new Dictionary<Type, Type>
+	{
+		{ typeof(TowerMissileSmallLV1), typeof(BulletMissile) }, { typeof(TowerMissileSmallLV2), typeof(BulletMissile) },
+		{ typeof(TowerMissileMultyLv3), typeof(BulletMissile) }, { typeof(TowerMissileMultyLv4), typeof(BulletMissile) },
+		{ typeof(TowerMissileAirMineLV3), typeof(BulletMissileAirMine) }, { typeof(TowerMissileAirMineLV4), typeof(BulletMissileAirMine) },
+		{ typeof(TowerMortarCannon), typeof(BulletMortarCannon) }, { typeof(TowerMortarLead), typeof(BulletMortarLead) },
+		{ typeof(TowerMortarLeadLV4), typeof(BulletMortarLead) }, { typeof(TowerMortarChild), typeof(BulletMortarChild) },
+	};
+
 	static void TowerFactory()
 	{
 		GameObject f = Make("TowerFactory");
 		f.tag = "TowerFactory";
 		GameObject[] t = Templates(f, towerIds, null);
-		GameObject[] bullets = Blanks(f, "Missile", 2);
-		bullets[0].AddComponent<BulletMissile>();
-		bullets[1].AddComponent<BulletMissileAirMine>();
-		foreach (GameObject b in bullets)
-			b.AddComponent<SphereCollider>().isTrigger = true;
+		Dictionary<Type, GameObject> bullets = Shells(f);
 		for (int i = 0; i < t.Length; i++)
 		{
 			Component tower = Tower(t[i], towerScripts[i]);
-			Set(tower, "bulletObject", towerIds[i].StartsWith("052") ? bullets[1] : bullets[0]);
+			if (shells.ContainsKey(towerScripts[i]))
+				Set(tower, "bulletObject", bullets[shells[towerScripts[i]]]);
 		}
 		f.AddComponent<CTowerFactory>().Tower = t;
+	}
+
+	/// <summary>
+	/// The shells, with the parts, clips and sound player (a child: it stays behind as the shell
+	/// is reused) their scripts look up; the cluster shell's body, its small shells and its effects.
+	/// </summary>
+	static Dictionary<Type, GameObject> Shells(GameObject f)
+	{
+		Dictionary<Type, GameObject> b = new Dictionary<Type, GameObject>();
+		Type[] types = { typeof(BulletMissile), typeof(BulletMissileAirMine), typeof(BulletMortarCannon), typeof(BulletMortarLead), typeof(BulletMortarChild) };
+		GameObject[] t = Templates(f, Array.ConvertAll(types, s => s.Name), types);
+		for (int i = 0; i < t.Length; i++)
+			b[types[i]] = t[i];
+		b[typeof(BulletMissile)].AddComponent<SphereCollider>().isTrigger = true;
+		Sounds(b[typeof(BulletMissile)], "SE_MISSILE_BOOM");
+		GameObject mine = b[typeof(BulletMissileAirMine)];
+		mine.AddComponent<SphereCollider>().isTrigger = true;
+		Clips(mine.AddComponent<Animation>(), "ani0");
+		Sounds(mine, "SE_AIR_ATTACK1", "SE_AIR_ATTACK2");
+		GameObject mortar = b[typeof(BulletMortarCannon)];
+		Child(mortar, "fx_trail_line_moter_01", typeof(TrailRenderer));
+		List<string> booms = new List<string>();
+		foreach (KeyValuePair<string, string> s in GameContext.GetInstance.soundManager.towerData)
+			if (s.Key.EndsWith("_" + (int)EffectSoundPlayer.TOWER_STATE.EXPLOSION))
+				booms.Add(s.Value);
+		Sounds(mortar, booms.ToArray());
+		GameObject lead = b[typeof(BulletMortarLead)];
+		Clips(lead.AddComponent<Animation>(), "ani0");
+		Child(lead, "fx_cannon_02_fire_cir", typeof(ParticleEmitter));
+		Child(lead, "fx_trail_line_Guided");
+		Sounds(lead, "SE_MISSILE_BOOM");
+		BulletMortarChild cluster = b[typeof(BulletMortarChild)].GetComponent<BulletMortarChild>();
+		cluster.m_DefaultBullet = Child(cluster.gameObject, "bullet");
+		cluster.m_SmallBullets = new GameObject[4];
+		for (int i = 0; i < cluster.m_SmallBullets.Length; i++)
+			cluster.m_SmallBullets[i] = Child(cluster.gameObject, "small" + i);
+		GameObject[] fx = Blanks(f, "ClusterEffect", 3);
+		cluster.StartEffect = fx[0];
+		cluster.TopEffect = fx[1];
+		cluster.ExplosionEffect = fx[2];
+		Sounds(cluster.gameObject);
+		return b;
+	}
+
+	/// <summary>A sound player on a child, with its clips.</summary>
+	static void Sounds(GameObject g, params string[] clips)
+	{
+		GameObject player = Child(g, "sound", typeof(EffectSoundPlayer));
+		foreach (string c in clips)
+			Sound(player, c);
 	}
 
 	/// <summary>
@@ -460,10 +527,12 @@ public static class Scenes
 		GameObject head = Child(root, "rotate_y", typeof(MeshRenderer), typeof(TurretRotation));
 		foreach (string gun in new[] { "R_gun_effect", "L_gun_effect", "R_gun_effect1", "L_gun_effect1", "R_gun_effect2", "L_gun_effect2", "R_gun_effect3", "L_gun_effect3" })
 			Child(head, gun);
-		// a beam tower's beams: a trigger scaled along z to the range (its parent) and the attack effect
+		// the attack effect: a railgun shoots from between it and the tower, a mortar's shells start at it
+		if (typeof(TowerLaserEnergy).IsAssignableFrom(script) || script == typeof(TowerRailgun) || script == typeof(TowerMortarCannon))
+			Child(head, "fx", typeof(TowerAttackFX));
+		// a beam tower's beams: a trigger scaled along z to the range (its parent)
 		if (typeof(TowerLaserEnergy).IsAssignableFrom(script))
 		{
-			Child(head, "fx", typeof(TowerAttackFX));
 			for (int i = script == typeof(TowerLaserEnergyLV4) ? 2 : 1; i > 0; i--)
 				Child(Child(root, "beam" + i), "laser", typeof(BoxCollider), typeof(LaserEnergy)).GetComponent<BoxCollider>().isTrigger = true;
 		}
@@ -474,6 +543,13 @@ public static class Scenes
 			BoxCollider flame = Child(Child(root, "flame"), "fire", typeof(BoxCollider), typeof(BulletFlame)).GetComponent<BoxCollider>();
 			flame.isTrigger = true;
 			flame.center = new Vector3(0f, 0f, 0.5f);
+		}
+		// a flame mortar's fire: a trigger reaching forward on the turret, its holder stretched to the range
+		if (script == typeof(TowerFlameBall))
+		{
+			BoxCollider fire = Child(Child(head, "fireball"), "fire", typeof(BoxCollider), typeof(FrameEnergy)).GetComponent<BoxCollider>();
+			fire.isTrigger = true;
+			fire.center = new Vector3(0f, 0f, 0.5f);
 		}
 		Child(root, "AttackRangeUI");
 		GameObject shield = Child(root, "Shield");
