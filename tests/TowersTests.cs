@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Scaleform;
 using UnityEngine;
 using Xunit;
@@ -11,65 +10,12 @@ using Xunit;
 [Collection("Game")]
 public class TowersTests
 {
-	// A fresh game started by the start up to the main menu, then stage 1 in endless mode (open once
-	// stage 1 is cleared) until its HUD is up.
-	static GameContext PlayEndless()
-	{
-		FreshGame.Reset(Directory.CreateTempSubdirectory("towers").FullName);
-		EngineLoop.Log = line => { };
-		Program.Run(new StringReader("wait 1\ncall LogoIntro EndFrameLogoIntro\nwait 1\ncall Opening EndFrameOpening\nwait 1\ncall Title OnEndTitleAni\ncall Title OnScreen\nwait 3"));
-		GameContext context = GameContext.GetInstance;
-		context.gameData.SetClearMode(1);
-		SFManager.Call("MainMenu", "OnNo_warningClicked");
-		SFManager.Call("MainMenu", "Main_StartGame_Clicked");
-		Run(1);
-		SFManager.Call("StageSelect", "OnBtnStageS", 1);
-		SFManager.Call("StageSelect", "OnModeEndless");
-		SFManager.Call("StageSelect", "StartStage_Clicked", 1);
-		Run(4);
-		return context;
-	}
-
-	static void Run(float seconds)
-	{
-		for (float t = 0; t < seconds; t += Program.Step)
-			EngineLoop.Frame(Program.Step);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int frame = 0; !done(); frame++)
-		{
-			Assert.True(frame < 200 * 30, "timed out");
-			EngineLoop.Frame(Program.Step);
-		}
-	}
-
 	static IngameMapManager Map { get { return GameAssetManagers.GetInstance.ingameMapManager; } }
-
-	// A tap on the middle of a base, then a button of the menu that opens, pressed twice (select, build).
-	static void Build(int baseIndex, string button)
-	{
-		Tap(Map.GetCurrenteMapTemplate().BaseTower[baseIndex]._v3PositionCenter);
-		Run(0.2f);
-		SFManager.Call("TowerBuildUI", button);
-		SFManager.Call("TowerBuildUI", button);
-		Run(0.2f);
-	}
 
 	static void Tap(Vector3 world)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(world);
 		EngineLoop.Tap(p.x, p.y);
-	}
-
-	static List<UnitBase> Units()
-	{
-		List<UnitBase> units = new List<UnitBase>();
-		IEnumerator<UnitBase> e = UnitPool.GetInstance.GetUnitEnumerator();
-		while (e.MoveNext())
-			units.Add(e.Current);
-		return units;
 	}
 
 	// Base 3's tower sold, the tower is built on base 0 and upgraded along its tree (each step once the
@@ -82,14 +28,14 @@ public class TowersTests
 	[InlineData(523, "onTouchAntiAir", "onTouchAir_missileII", "onTouchQuad_airmine")]
 	public void ShellTowerDamagesAnEnemyInItsRange(int model, params string[] buttons)
 	{
-		GameContext context = PlayEndless();
+		GameContext context = BattleTests.Play(1, endless: true);
 		context.gameData.Money = 1000;
-		Build(3, "onTouchSalvage");
+		BattleTests.Build(3, "onTouchSalvage");
 		foreach (string button in buttons)
 		{
 			TowerBase last = Map.GetBaseTowerbyIndex(0);
-			Build(0, button);
-			RunUntil(() => Map.GetBaseTowerbyIndex(0) != last && !Map.GetBaseTowerbyIndex(0).IsBuild());
+			BattleTests.Build(0, button);
+			BattleTests.RunUntil(() => Map.GetBaseTowerbyIndex(0) != last && !Map.GetBaseTowerbyIndex(0).IsBuild());
 		}
 		TowerBase tower = Map.GetBaseTowerbyIndex(0);
 		Assert.Equal(model, tower.towerModelID);
@@ -97,9 +43,9 @@ public class TowersTests
 
 		Dictionary<UnitBase, float> health = new Dictionary<UnitBase, float>();
 		UnitBase hit = null;
-		RunUntil(() =>
+		BattleTests.RunUntil(() =>
 		{
-			foreach (UnitBase u in Units())
+			foreach (UnitBase u in BattleTests.Units())
 				if (!health.ContainsKey(u))
 					health[u] = u.m_UnitEnegy + u.m_UnitShield;
 			hit = new List<UnitBase>(health.Keys).Find(u => u.m_UnitEnegy + u.m_UnitShield < health[u]);
@@ -116,32 +62,32 @@ public class TowersTests
 	[Fact]
 	public void CoreLaserDestroysTheEnemyWhereItFalls()
 	{
-		PlayEndless();
-		Build(0, "onTouchBarricade");
+		BattleTests.Play(1, endless: true);
+		BattleTests.Build(0, "onTouchBarricade");
 		Vector3 core = Map.GetCurrenteMapTemplate().MainCoreList[0].CenterPos;
 		Predicate<UnitBase> walker = u => u is UnitWalking && (u.positionUnit - core).magnitude > 3f;
-		RunUntil(() => Units().Exists(walker));
+		BattleTests.RunUntil(() => BattleTests.Units().Exists(walker));
 		CorePool.GetInstance.CurrentEtherCount = 2;
 		SFManager.Call("InGameHUD", "Eter_TimeStop_Clicked");
-		Run(0.2f);
-		UnitBase target = Units().Find(walker);
+		BattleTests.Run(0.2f);
+		UnitBase target = BattleTests.Units().Find(walker);
 		Vector3 at = target.positionUnit;
 
 		SFManager.Call("InGameHUD", "Eter_Attack_Clicked");
-		Run(0.2f);
+		BattleTests.Run(0.2f);
 		Tap(at);
-		Run(0.2f);
+		BattleTests.Run(0.2f);
 		CoreBase main = CorePool.GetInstance.GetMainCoreList()[0];
 		Assert.Equal(ETHER_TYPE.CORE_BEAM, main.EtherMode);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(EtherAtkTargetPos)));
-		Run(9f);
+		BattleTests.Run(9f);
 		Assert.False(target.IsUnitDie());
 
-		RunUntil(() => main.EtherMode == ETHER_TYPE.NONE);
-		Run(1f);
+		BattleTests.RunUntil(() => main.EtherMode == ETHER_TYPE.NONE);
+		BattleTests.Run(1f);
 		Assert.True(target.IsUnitDie());
 		Assert.Equal(0f, target.m_UnitEnegy);
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(EtherAtkTargetPos)));
-		RunUntil(() => CoreTimedEther.GetCurrentEtherMode() == ETHER_TYPE.NONE);	// its flags are static: the time stop ends here
+		BattleTests.RunUntil(() => CoreTimedEther.GetCurrentEtherMode() == ETHER_TYPE.NONE);	// its flags are static: the time stop ends here
 	}
 }
