@@ -365,9 +365,7 @@ public static class Scenes
 				cruise.GetClip(n).name = n;
 			}
 			cruise.Play("Arrive");
-			blank.AddComponent<EffectSoundPlayer>();
-			Sound(blank, "SE_CRUISER_MOVE");
-			Sound(blank, "SE_CRUISER_IDLE");
+			Sounds(blank, "SE_CRUISER_MOVE", "SE_CRUISER_IDLE");
 			blank.AddComponent<CruiseAnimation>();
 		}
 		return blank;
