@@ -354,8 +354,8 @@ public static class Scenes
 			HudClip(arrow, "NaviArrow");
 			arrow.AddComponent<SpawnArrow_SF>();
 		}
-		// a cruiser over a start base (Cruise_StageNN_KK): it arrives (its default clip, playing), idles and
-		// leaves, with the sound player its CruiseAnimation finds
+		// a cruiser over a start base (Cruise_StageNN_KK): each copy arrives (its default clip, played as it
+		// is made), idles (looping) and leaves, with the sound player its CruiseAnimation finds
 		if (path.StartsWith("Cruise_"))
 		{
 			Animation cruise = blank.AddComponent<Animation>();
@@ -364,7 +364,9 @@ public static class Scenes
 				Clip(cruise, n, 1f);
 				cruise.GetClip(n).name = n;
 			}
-			cruise.Play("Arrive");
+			cruise["Idle"].wrapMode = WrapMode.Loop;
+			cruise.clip = cruise.GetClip("Arrive");
+			cruise.playAutomatically = true;
 			Sounds(blank, "SE_CRUISER_MOVE", "SE_CRUISER_IDLE");
 			blank.AddComponent<CruiseAnimation>();
 		}
@@ -558,12 +560,13 @@ public static class Scenes
 			flame.isTrigger = true;
 			flame.center = new Vector3(0f, 0f, 0.5f);
 		}
-		// a flame mortar's fire: a trigger reaching forward on the turret, its holder stretched to the range
+		// a flame mortar's fire: a trigger around the tower, its holder stretched along z to the range (a
+		// sphere takes its largest scale, so the fire covers the range all round)
 		if (script == typeof(TowerFlameBall))
 		{
-			BoxCollider fire = Child(Child(head, "fireball"), "fire", typeof(BoxCollider), typeof(FrameEnergy)).GetComponent<BoxCollider>();
+			SphereCollider fire = Child(Child(head, "fireball"), "fire", typeof(SphereCollider), typeof(FrameEnergy)).GetComponent<SphereCollider>();
 			fire.isTrigger = true;
-			fire.center = new Vector3(0f, 0f, 0.5f);
+			fire.radius = 1f;
 		}
 		Child(root, "AttackRangeUI");
 		GameObject shield = Child(root, "Shield");
@@ -577,7 +580,11 @@ public static class Scenes
 	static readonly string[] unitIds = { "1", "5", "1010", "100", "1100" };
 	static readonly Type[] unitScripts = { typeof(UnitWalking), typeof(UnitWalking), typeof(UnitFlying), typeof(UnitWalkingArrowUI), typeof(UnitFlyingArrowUI) };
 
-	/// <summary>Unit models: a walker moves by Seeker and UnitwalkingMover; each has its body collider on UnitNavi.</summary>
+	/// <summary>
+	/// Unit models: a walker moves by Seeker and UnitwalkingMover; each has its body collider on UnitNavi
+	/// holding the point towers aim at. The path arrows (100, 1100) carry no range; the walking one moves by
+	/// UIArrowMover, and DrawNaviLine (on a child, which goes once the line is drawn) draws its path.
+	/// </summary>
 	static void UnitFactory()
 	{
 		GameObject f = Make("UnitFactory");
@@ -586,21 +593,29 @@ public static class Scenes
 		GameObject[] rewards = Blanks(f, "Reward", 3);
 		for (int i = 0; i < t.Length; i++)
 		{
+			bool arrow = unitScripts[i] == typeof(UnitWalkingArrowUI) || unitScripts[i] == typeof(UnitFlyingArrowUI);
 			if (typeof(UnitWalking).IsAssignableFrom(unitScripts[i]))
 			{
 				t[i].AddComponent<Seeker>();
-				t[i].AddComponent<UnitwalkingMover>();
+				t[i].AddComponent(arrow ? typeof(UIArrowMover) : typeof(UnitwalkingMover));
 			}
+			if (unitScripts[i] == typeof(UnitWalkingArrowUI))
+				Child(t[i], "line", typeof(DrawNaviLine)).GetComponent<DrawNaviLine>().mover = t[i].GetComponent<UIArrowMover>();
 			Clips(t[i].AddComponent<Animation>(), "spawn", "move", "attack", "die");
 			t[i].AddComponent<EffectSoundPlayer>();
 			foreach (string clip in new List<string>(GameContext.GetInstance.soundManager.unitData.Values) { "SE_BIO_KILL", "SE_MECHA_KILL" })
 				Sound(t[i], clip);
-			t[i].AddComponent<SphereCollider>().radius = 0.2f;
+			// the body: 0.4 wide, from the feet (which the units' crowding looks for) to twice the aim point
+			BoxCollider body = t[i].AddComponent<BoxCollider>();
 			t[i].layer = LayerMask.NameToLayer("UnitNavi");
-			Component unit = t[i].AddComponent(unitScripts[i]);
+			UnitBase unit = (UnitBase)t[i].AddComponent(unitScripts[i]);
+			body.center = Vector3.up * unit.centerHeight;
+			body.size = new Vector3(0.4f, 2f * unit.centerHeight, 0.4f);
 			if (unit is UnitWalking)
 				for (int r = 0; r < 3; r++)
 					Set(unit, "rewardObject" + (r + 1), rewards[r]);
+			if (arrow)
+				continue;
 			GameObject range = Child(t[i], "range", typeof(SphereCollider), typeof(UnitWalking).IsAssignableFrom(unitScripts[i]) ? typeof(UnitRangeWalking) : typeof(UnitRange));
 			range.GetComponent<SphereCollider>().isTrigger = true;
 		}

@@ -177,6 +177,24 @@ public class BattleTests
 		return TowerOn(0).transform.root.GetComponentInChildren<LaserEnergy>().transform.parent.forward;
 	}
 
+	// The options' navi line, on in a new game: from each start base a path arrow walks its A* path to the
+	// core, and DrawNaviLine draws that path point by point (0.05 above it) as a line.
+	[Fact]
+	public void RouteLineHoldsThePathTheArrowWalksToTheCore()
+	{
+		Play(1);
+		Run(2);
+
+		UIArrowMover arrow = (UIArrowMover)Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(UIArrowMover)));
+		Vector3 start = Map.GetCurrenteMapTemplate().StartbaseList[0].CenterPos, core = Map.GetCurrenteMapTemplate().MainCoreList[0].CenterPos;
+		VectorLine line = GameAssetManagers.GetInstance.unitSpawnManager.VectorLineObjects.FindLast(l => l != null);
+		Assert.Equal("DrawnLine", line.name);
+		Assert.Equal(arrow.path, line.points3);
+		Assert.True((arrow.path[0] - start).magnitude < 0.5f);
+		Assert.True((arrow.path[arrow.path.Length - 1] - core).magnitude < 1f);
+		Assert.True((arrow.transform.position - start).magnitude > 0.5f);
+	}
+
 	// Stage 1 with one tower of the player's: the walkers take the A* path and the flyers their route to
 	// the core, and hit it until it falls; the stage is lost.
 	[Fact]
@@ -265,10 +283,23 @@ public class BattleTests
 		Assert.NotEmpty(Units());
 	}
 
+	// The endless portal takes a life for each enemy that passes it; the path arrows, sent again at each
+	// tower built, are not enemies and take none.
+	[Fact]
+	public void PathArrowsTakeNoLifeAtTheEndlessPortal()
+	{
+		Play(1, true);
+		Build(0, "onTouchSubmachine");
+		Build(1, "onTouchSubmachine");
+		Run(5);
+
+		Assert.Equal(15f, CorePool.GetInstance.GetMainCoreListCurrentTotalHP());
+	}
+
 	// Stage 2 (map 01), played again, offers the slow (711) and the flame up to the napalm (323); with the
 	// barricade in its pass sold, the walkers take the middle road between them. A walker in the slow's
-	// range walks at 711's 0.5 of its speed; the napalm's first hit (5 x 1.3 x 1.3) sets it burning (323:
-	// 3 HP a second for 3 s), and the burn takes its first 3 HP in the same frame.
+	// range walks at 711's 0.5 of its speed; the napalm's first hit (5 x 1.3 x 1.3, on each walker in its
+	// flame) sets it burning (323: 3 HP a second for 3 s), and the burn takes its first 3 HP in the same frame.
 	[Fact]
 	public void SlowAndNapalmTowersSlowAndBurnTheWalkersInTheirRange()
 	{
@@ -290,7 +321,7 @@ public class BattleTests
 		Assert.Equal(walker.speedmove * 0.5f, walker.GetComponent<UnitwalkingMover>().speed);
 
 		RunUntil(() => Units().Exists(u => u.m_UnitEnegy < 40f));
-		UnitBase burning = Assert.Single(Units(), u => u.m_UnitEnegy < 40f);
+		UnitBase burning = Units().Find(u => u.m_UnitEnegy < 40f);
 		Assert.Equal(40f - 5f * 1.3f * 1.3f - 3f, burning.m_UnitEnegy, 3);
 		Assert.Equal(3f, burning.m_SecondState[(int)UnitBase.SECOND_STATE.POISON].StateValue);
 	}

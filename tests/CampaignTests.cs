@@ -45,7 +45,7 @@ public class CampaignTests
 	}
 
 	// Stage 2's wave file brings a cruiser over the start base at 15 s (it arrives, then idles; the clock runs from the first
-	// tower built); the next one, at 40 s, sends the first away (it leaves and is gone) and takes its place.
+	// tower built); the next one, at 40 s, arrives in its turn and sends the first away (it leaves and is gone).
 	[Fact]
 	public void CruiserArrivesAndLeavesWhenTheNextOneComes()
 	{
@@ -53,11 +53,15 @@ public class CampaignTests
 		BattleTests.Build(0, "onTouchBarricade");
 		BattleTests.RunUntil(() => Data.StageTime > 17f);
 		CruiseAnimation first = (CruiseAnimation)Assert.Single(Object.FindObjectsOfType(typeof(CruiseAnimation)));
-		Assert.Equal("Idle", first.animation.clip.name);
+		Assert.True(first.animation.IsPlaying("Idle"));
 
-		BattleTests.RunUntil(() => Data.StageTime > 42f);
-		CruiseAnimation second = (CruiseAnimation)Assert.Single(Object.FindObjectsOfType(typeof(CruiseAnimation)));
-		Assert.NotSame(first, second);
+		BattleTests.RunUntil(() => Object.FindObjectsOfType(typeof(CruiseAnimation)).Length == 2);
+		CruiseAnimation second = System.Array.Find((CruiseAnimation[])Object.FindObjectsOfType(typeof(CruiseAnimation)), c => c != first);
+		Assert.True(second.animation.IsPlaying("Arrive"));
+		Assert.Equal("Leave", first.animation.clip.name);
+		BattleTests.Run(1.5f);
+		Assert.Same(second, Assert.Single(Object.FindObjectsOfType(typeof(CruiseAnimation))));
+		Assert.True(second.animation.IsPlaying("Idle"));
 	}
 
 	// Stage 4's first play: after the ether skills' five tips the eye costs 20 crystals; with fewer the

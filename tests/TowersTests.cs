@@ -20,13 +20,16 @@ public class TowersTests
 
 	// Base 3's tower sold, the tower is built on base 0 and upgraded along its tree (each step once the
 	// last is up); then, alone on the field, it takes energy or shield off an enemy within its range
-	// (Tower.tpd): the mortar's shell (411), the railgun's shot (233, through 211 and 212), the air
-	// mine (523, through 511 and 512) that drifts up and homes in on a flyer.
+	// (Tower.tpd): the mortar's shell (411), the railgun's shot (233, through 211 and 212) at a walker
+	// on the road, the flame mortar's fire (333, through 311 and 312) all round it, the air mine (523,
+	// through 511 and 512) that drifts up and homes in on a flyer. The first two hit the first walker
+	// to come within range, within 2 s of its coming.
 	[Theory]
-	[InlineData(411, "onTouchMortar")]
-	[InlineData(233, "onTouchSubmachine", "onTouchMachine", "onTouchRailgun")]
-	[InlineData(523, "onTouchAntiAir", "onTouchAir_missileII", "onTouchQuad_airmine")]
-	public void ShellTowerDamagesAnEnemyInItsRange(int model, params string[] buttons)
+	[InlineData(411, false, "onTouchMortar")]
+	[InlineData(233, true, "onTouchSubmachine", "onTouchMachine", "onTouchRailgun")]
+	[InlineData(333, true, "onTouchFlame", "onTouchLong_flame", "onTouchFlame_mortar")]
+	[InlineData(523, false, "onTouchAntiAir", "onTouchAir_missileII", "onTouchQuad_airmine")]
+	public void ShellTowerDamagesAnEnemyInItsRange(int model, bool walker, params string[] buttons)
 	{
 		GameContext context = BattleTests.Play(1, endless: true);
 		context.gameData.Money = 1000;
@@ -41,18 +44,31 @@ public class TowersTests
 		Assert.Equal(model, tower.towerModelID);
 		Assert.Single(TowerPool.GetInstance.GetTowerList());
 
+		float range = GameAssetManagers.GetInstance.towerConstructionManager.GetDefaultTowerInfoReference(model).m_AttackMaxRange;
 		Dictionary<UnitBase, float> health = new Dictionary<UnitBase, float>();
-		UnitBase hit = null;
+		UnitBase hit = null, first = null;
+		float entered = 0f;
 		BattleTests.RunUntil(() =>
 		{
 			foreach (UnitBase u in BattleTests.Units())
+			{
 				if (!health.ContainsKey(u))
 					health[u] = u.m_UnitEnegy + u.m_UnitShield;
-			hit = new List<UnitBase>(health.Keys).Find(u => u.m_UnitEnegy + u.m_UnitShield < health[u]);
+				if (first == null && u is UnitWalking && (u.positionUnit - tower.transform.position).magnitude < range)
+				{
+					first = u;
+					entered = context.gameData.StageTime;
+				}
+			}
+			hit = new List<UnitBase>(health.Keys).Find(u => (!walker || u is UnitWalking) && u.m_UnitEnegy + u.m_UnitShield < health[u]);
 			return hit != null;
 		});
-		float range = GameAssetManagers.GetInstance.towerConstructionManager.GetDefaultTowerInfoReference(model).m_AttackMaxRange;
 		Assert.InRange((hit.positionUnit - tower.transform.position).magnitude, 0f, range);
+		if (walker)
+		{
+			Assert.Same(first, hit);
+			Assert.InRange(context.gameData.StageTime - entered, 0f, 2f);
+		}
 	}
 
 	// The laser armed on the HUD, a tap on an enemy marks the ground under it (the HUD's target mark);

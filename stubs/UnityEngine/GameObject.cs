@@ -81,6 +81,8 @@ namespace UnityEngine
 				if (!b.awoken) MonoBehaviour.Wake(b);
 				else if (b.en) Messages.Send(b, "OnEnable");
 			}
+			foreach (Component c in comps.ToArray())
+				if (c is Animation && !c.destroyed) ((Animation)c).Wake();
 		}
 
 		void Disable()
@@ -99,6 +101,7 @@ namespace UnityEngine
 			if (!inScene || !activeInHierarchy) return;
 			foreach (Component c in comps.ToArray())
 				if (c is MonoBehaviour && !c.destroyed && !((MonoBehaviour)c).awoken) MonoBehaviour.Wake((MonoBehaviour)c);
+				else if (c is Animation && !c.destroyed) ((Animation)c).Wake();
 			foreach (Transform t in tr.children.ToArray()) if (!t.destroyed) t.gameObject.WakeTree();
 		}
 

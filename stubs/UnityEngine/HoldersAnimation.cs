@@ -90,6 +90,18 @@ namespace UnityEngine
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
 
+		// The default clip plays when the object first becomes active in a scene (a copy: when it is made).
+		// Off unless set: here AddClip makes the first clip the default, which Unity does not.
+		public bool playAutomatically { get; set; }
+		int m_Woken;	// instance id of the Animation that has been woken (a copy is woken anew)
+
+		internal void Wake()
+		{
+			if (m_Woken == GetInstanceID()) return;
+			m_Woken = GetInstanceID();
+			if (playAutomatically) Play();
+		}
+
 		List<AnimationState> States
 		{
 			get
