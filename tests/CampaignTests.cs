@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Scaleform;
 using UnityEngine;
 using Xunit;
@@ -79,6 +81,21 @@ public class CampaignTests
 		Assert.True(Data.IsSilverEyeUsed());
 		Data.Load();
 		Assert.Equal(980, Data.GetUserCrystal);
+	}
+
+	// The eye bought on stage 4 draws its route (TacticalAnalysis/Stage03_00.pdt, as the game's
+	// CollectTacticsAnalysisData wrote it): the path the navigation arrow, sent as a tower is built,
+	// walks from the start base.
+	[Fact]
+	public void EyeDrawsThePathTheNavigationArrowWalks()
+	{
+		Eye(0);
+		BattleTests.Build(0, "onTouchLaser");
+		BattleTests.Run(1);
+
+		UIArrowMover arrow = (UIArrowMover)Assert.Single(Object.FindObjectsOfType(typeof(UIArrowMover)));
+		List<VectorLine> drawn = (List<VectorLine>)typeof(TacticsAnalysis).GetField("routeLines", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		Assert.Equal(arrow.path, Assert.Single(drawn).points3);
 	}
 
 	static void Eye(int spent)
