@@ -18,6 +18,13 @@ public class BGFX_textAnim : MonoBehaviour
 	int numberOfFrames;
 	Vector2 size;
 	Vector2 offset;
+	float startTime;
+
+	void OnEnable(){
+		if(oneShot){
+			startTime = Time.time;
+		}
+	}
 
 	void Start(){
 		size = new Vector2(1.0f/tileX, 1.0f/tileY);
@@ -29,9 +36,9 @@ public class BGFX_textAnim : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-	 	// Derived from global time, so every instance on the same sheet stays in step. Example: 10
-	 	// fps at 2.35 s gives index 23.
-	 	index = (int)(framePerSecond * Time.time);
+	 	// Looping instances derive it from global time, so every one on the same sheet stays in step;
+	 	// one-shot instances count from when they were enabled. Example: 10 fps at 2.35 s gives index 23.
+	 	index = (int)(framePerSecond * (Time.time - startTime));
 	 	if(index >= numberOfFrames && oneShot){
 	 		this.gameObject.SetActive(false);
 	 	}
@@ -41,8 +48,8 @@ public class BGFX_textAnim : MonoBehaviour
         uIndex = index % tileX;
         vIndex = index / tileX;
         
-        // This v has no minus size.y, so row 0 starts at v 1.0 and relies on the texture wrapping.
-        offset = new Vector2(uIndex * size.x, 1.0f - vIndex * size.y);
+        // Row 0 is the top row of the sheet, starting at v 1.0 minus one row height.
+        offset = new Vector2(uIndex * size.x, 1.0f - size.y - vIndex * size.y);
         renderer.material.SetTextureOffset("_MainTex", offset);
 	}
 	
