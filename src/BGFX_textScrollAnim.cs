@@ -65,7 +65,7 @@ public class BGFX_textScrollAnim : MonoBehaviour
 		///////////////////////////////////////////////
 		//アニメーションの処理
 		///////////////////////////////////////////////
-	 	 index = (int)(framePerSecond * Time.time);
+	 	 index = (int)(framePerSecond * time);
 	 	if(index >= numberOfFrames && oneShot){
 	 		this.gameObject.SetActive(false);
 	 	}
@@ -76,7 +76,7 @@ public class BGFX_textScrollAnim : MonoBehaviour
         
         // The frame cell offset is added on top of the scroll offset, so both move the same
         // texture lines.
-        offset += new Vector2(uIndex * size.x, 1.0f - vIndex * size.y);
+        offset += new Vector2(uIndex * size.x, 1.0f - size.y - vIndex * size.y);
 		
 		
 		////////////////////////////////////////////////// Apply
