@@ -213,6 +213,7 @@ public class BattleFieldCamera : MonoBehaviour
 			}
 
 			transform.position = Vector3.Lerp(transform.position, CameraMoveVector, Mathf.Clamp01(Time.deltaTime * 5.0f));
+			__newPosition = transform.position;
 		}
 		else
 		{
