@@ -221,7 +221,7 @@ public class BattleFieldMain : MonoBehaviour
             }
         }
 
-        if (Input.GetKeyDown(KeyCode.L))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.L))
         {
             GameContext.GetInstance.gameData.Money += 1000;
         }

@@ -373,7 +373,7 @@ public class CNormalStage : CStageBase
             }
 
             //================================== Cheat Code : Speed Progress ==================================//
-            if (Input.GetKeyDown(KeyCode.H) && !unitSpawner.isRemainQueueData)
+            if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.H) && !unitSpawner.isRemainQueueData)
             {
                 GameContext.GetInstance.gameData.StageTime = waveControl.GetCurrentWaveProperty().m_Time;
             }
