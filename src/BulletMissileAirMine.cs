@@ -156,7 +156,7 @@ public class BulletMissileAirMine : MonoBehaviour {
         // are skipped.
         foreach (int i in TargetUnitidList) {
             unit = poolInstance[i];
-            if (unit != null) break;
+            if (unit != null && !unit.IsUnitDie()) break;
         }
 
         if (unit != null && !unit.IsUnitDie()) {
