@@ -262,6 +262,10 @@ public class BulletMortarChild : MonoBehaviour
         // Small shells stay active until the full flight time has passed, then all still active
         // are replaced by explosion effects.
         if (m_CurrenteTime <= m_EndTime) {
+            for (int i = 0; i < m_SmallBulletControls.Length; ++i) {
+                if (m_SmallBullets[i] && m_SmallBullets[i].active && m_SmallBulletControls[i] != null && m_MoveDir != Vector3.zero)
+                    m_SmallBulletControls[i].Move(m_CurrenteTime - m_EndTime * 0.5f, m_MoveDir);
+            }
             return;
         } else {
             foreach (GameObject smallBullet in m_SmallBullets) {
