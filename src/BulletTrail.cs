@@ -98,9 +98,9 @@ public  class BulletTrail : MonoBehaviour
            for (int i = 0; i < sections.Length; i++)
            {
                float u = ((float)i) * 10 - time * shootingSpeed;
-               // The subtraction uses total elapsed time, not the frame delta, so the countdown
-               // speeds up every frame. At 20 speed after 1 second, each section removes 20.
-               DestroyTime -= time * shootingSpeed;
+               // The subtraction uses the frame delta, so the countdown runs at a steady rate.
+               // At 20 speed, each section removes 20 per second.
+               DestroyTime -= Time.deltaTime * shootingSpeed;
                uvs[i * 2] = new Vector2(u, 0);
                uvs[(i * 2) + 4] = new Vector2(u, 0);
                uvs[(i * 2) + 1] = new Vector2(u, 1);
