@@ -15,13 +15,14 @@ public class CMapFactory : MonoBehaviour {
     public CMapFactory() {}
 
     /// <summary>
-    /// Unlike the camera path, this has no slash after "Map", and a missing resource is passed on
-    /// to Instantiate.
+    /// mapName carries its leading "/" (e.g. "/Stage03_01"), so no slash is added after "Map". A
+    /// missing resource gives null, as in the camera path.
     /// </summary>
     public GameObject NewNaviMapInstantiate(string mapName)
     {
         if (mapName == null) return null;
         GameObject loadedMaps = (GameObject)Resources.Load("Map" + mapName);
+        if (loadedMaps == null) return null;
         GameObject map = (GameObject)Instantiate(loadedMaps);
         
         return map;
