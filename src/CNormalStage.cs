@@ -209,9 +209,9 @@ public class CNormalStage : CStageBase
             FlurryManager.GetInstance.LogEvent(FlurryManager.FLURRY_EVENT_TYPE.ON_COUNT_TOWER);
         }
 
-        // This has no guard for an existing result movie, so it depends on CreateSWF_UI not adding
-        // a duplicate.
-        if (!ingameUI.MessageTextUI.isIngameMsg && !gameContext.IsStorageActive)
+        // The extra lookup keeps a second result movie from being created on later frames.
+        if (!ingameUI.MessageTextUI.isIngameMsg && !gameContext.IsStorageActive &&
+            SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_STAGERESULT) == null)
         {
             UI_Scene_StageResult result = SWF_UI_Broker.GetInstance.CreateSWF_UI(SWF_UI_Broker.SWF_STAGERESULT, false) as UI_Scene_StageResult;
             if (result != null)
