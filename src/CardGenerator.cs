@@ -86,12 +86,12 @@ public class CardGenerator
 
 	public static CardBase[] CreateForifiedPackage(int maxLevel, int num)
 	{
-		// Builds num * 2(maxLevel-1) level 1 cards, then runs maxLevel-1 rounds, each merging
-		// adjacent pairs and halving the list.
+		// Builds num * 2^(maxLevel-1) level 1 cards, then runs maxLevel-1 rounds, each merging
+		// adjacent pairs and halving the list. For maxLevel 1 the result is empty.
 		int forificationRatio = maxLevel - 1;
 
 		List<CardBase> cards = new List<CardBase>();
-		for (int iter = 0; iter < ((num * (forificationRatio * 2))); ++iter)
+		for (int iter = 0; iter < ((num * (forificationRatio > 0 ? (1 << forificationRatio) : 0))); ++iter)
 		{
 			cards.Add(CreateLevelFixedCardRandomly(1));
 		}
