@@ -164,9 +164,9 @@ public class CardSlot : System.ICloneable {
 		
 		CardBase retVal = slots[slotNumber];
 		
-		// An empty target slot makes retVal null, and this line then throws a
-		// NullReferenceException.
-		retVal.IsCardEquip = false;
+		// An empty target slot makes retVal null, so there is no old card to flag.
+		if(retVal != null)
+			retVal.IsCardEquip = false;
 		card.IsCardEquip = true;
 		slots[slotNumber] = card;
 		return retVal;
