@@ -308,7 +308,7 @@ public class CardSystemManager{
 	}
 
 	/// <summary>
-	/// Starts with num*2*(maxLevel-1) level-1 cards. Each round merges neighbouring pairs and
+	/// Starts with num*2^(maxLevel-1) level-1 cards. Each round merges neighbouring pairs and
 	/// halves the list, so after maxLevel-1 rounds roughly num cards remain. For maxLevel 1 the
 	/// result is empty.
 	/// </summary>
@@ -316,7 +316,7 @@ public class CardSystemManager{
 		int fortifyNum = maxLevel-1;
 		
 		List<CardBase> picaLegionary = new List<CardBase>();
-		for(int i=0; i<num*(fortifyNum*2); i++) {
+		for(int i=0; i<num*(fortifyNum > 0 ? (1<<fortifyNum) : 0); i++) {
 			picaLegionary.Add( CreateLevelFixedCardRandomly(1) ); 
 		}
 		
