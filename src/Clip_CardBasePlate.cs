@@ -161,6 +161,7 @@ public class Clip_CardBasePlate : UIClip{
 			// On release dragLimit is 0, so basex is not shifted again. The gesture only picks the
 			// direction and the plate is clamped back inside the limits.
 			ProecessDragging(curMovedDistance);
+			isMoving = true;
 		}
 	}
 
@@ -198,6 +199,7 @@ public class Clip_CardBasePlate : UIClip{
 			deltaPosX = Mathf.Abs(curMovedDistance);
 			
 			ProecessDragging(curMovedDistance);
+			isMoving = true;
 		}
 	}
 
