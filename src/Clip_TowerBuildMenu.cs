@@ -115,10 +115,13 @@ public class Clip_TowerBuildMenu : Scaleform.GFx.Value
                 return;
             }
             _member.GotoAndStop(2); // 선택가능상태 --> 선택상태로 
-            // The earlier selection goes back to frame 1 even though it may no longer be
-            // affordable.
+            // The earlier selection goes back to frame 1 if it shows as selected, even though it
+            // may no longer be affordable.
             _member = GetMember(m_towerNameLists[m_currentSelectedTowerMenu]);
-            _member.GotoAndStop(1); // 선택상태 --> 선택가능 상태로
+            if (GetMenuState(m_currentSelectedTowerMenu) == TOWERMENUSTATE.SELECT)
+            {
+                _member.GotoAndStop(1); // 선택상태 --> 선택가능 상태로
+            }
             m_currentSelectedTowerMenu = towerID;
         }
     }
