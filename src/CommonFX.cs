@@ -30,9 +30,10 @@ public class CommonFX : MonoBehaviour
 
         if (DelayStart == true)
         {
-            // The object is hidden until the start delay passes. Update still runs only if
-            // something keeps this component active.
-            transform.gameObject.SetActiveRecursively(false);
+            // The child objects are hidden until the start delay passes, so this component
+            // stays active and Update keeps running.
+            foreach (Transform child in transform)
+                child.gameObject.SetActiveRecursively(false);
         }
 
         // Start and life times are each jittered by ±RandomTime/2. For example, 5 with RandomTime
