@@ -73,11 +73,11 @@ public class CorePool
     public CoreBase FindCoreModel(int id)
     {
         // The top byte of an id marks the kind of core. For example, 0x01000005 >> 24 gives 1,
-        // which is a main core. Every other value is looked up among the sub cores.
+        // which is a main core, and 3 is a portal core. Every other value is looked up among the sub cores.
         int coreType = id >> 24;
 
         // Main or Portal Cores
-        if (coreType == 1)
+        if (coreType == 1 || coreType == 3)
         {
             return FindCoreModelFromMainCores(id);
         }
