@@ -11,6 +11,8 @@ public class CoreTimedEther : MonoBehaviour
 
     private static bool isCreated = false;
 
+    private bool isRunning = false;
+
     /// <summary>
     /// One flag per ether type, so at most one effect of each kind runs at a time.
     /// </summary>
@@ -34,6 +36,7 @@ public class CoreTimedEther : MonoBehaviour
                 // else changes boost meanwhile.
                 TowerPool.GetInstance.BroadcastBoostMode(2f);
                 activatedTimer[(int)ETHER_TYPE.BOOST_TOWER] = true;
+                isRunning = true;
                 break;
             case ETHER_TYPE.TIME_STOP:
                 UnitPool.GetInstance.NotifyMoveCommandToAllUnits(false);
@@ -45,9 +48,19 @@ public class CoreTimedEther : MonoBehaviour
                 TimedEventHandler.GetInstance.PostMessage(TimedEventHandler.TIMEEVENT_TYPE.TIME_STOP, args);               
 
                 activatedTimer[(int)ETHER_TYPE.TIME_STOP] = true;
+                isRunning = true;
 
 
                 break;
+        }
+    }
+
+    private void OnDestroy()
+    {
+        if (isRunning)
+        {
+            activatedTimer[(int)effectType] = false;
+            isRunning = false;
         }
     }
 
@@ -74,6 +87,7 @@ public class CoreTimedEther : MonoBehaviour
 
                     break;
             }
+            isRunning = false;
             Destroy(this.gameObject);
         }
     }
