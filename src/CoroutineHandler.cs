@@ -4,17 +4,23 @@ using System.Collections;
 public class CoroutineHandler : MonoBehaviour
 {
     private IEnumerator enumerator;
+    private bool finished;
     void Coroutine(IEnumerator coro)
     {
         enumerator = coro;
-        StartCoroutine(coro);
+        StartCoroutine(Run(coro));
+    }
+
+    private IEnumerator Run(IEnumerator coro)
+    {
+        yield return StartCoroutine(coro);
+        finished = true;
     }
 
     void Update()
     {
-        // Current is null until the first step and after each plain yield return null, so the
-        // handler can be destroyed early then.
-        if (enumerator != null && enumerator.Current == null)
+        // The handler is destroyed once the coroutine has run to its end.
+        if (enumerator != null && finished)
         {
             Destroy(gameObject);
         }
