@@ -98,7 +98,7 @@ public class EffectSoundPlayer : MonoBehaviour {
 	
 	public void ApplyVolume()
 	{
-		if(audioSource != null && currentFile != null)
+		if(audioSource != null && currentFile != null && audioSources.ContainsKey(currentFile))
 		{
 			audioSource.volume = audioSources[currentFile].volume * soundManager.SEVolume;
 		}
