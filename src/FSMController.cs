@@ -43,6 +43,9 @@ public class FSMController<T, K, A> where T : class where A : class
 
         stateMap.Add(key, initialState);
 		currentKey = previousKey = key;
+
+        initialState.Enter();
+        controllerStatus = Status.RUN;
 	}
 
     public void AddState(K key, FSMState<T, A> state)
@@ -65,8 +68,13 @@ public class FSMController<T, K, A> where T : class where A : class
 
     public void Update()
     {
-        // Every registered state executes each update, not only the current one.
-        foreach (FSMState<T, A> fsmState in stateMap.Values)
+        // Only the current state executes each update, and nothing runs while paused or idle.
+        if (Status.PAUSE == controllerStatus || Status.IDLE == controllerStatus)
+        {
+            return;
+        }
+        FSMState<T, A> fsmState;
+        if (true == stateMap.TryGetValue(currentKey, out fsmState))
         {
             fsmState.Execute();
         }
@@ -74,7 +82,7 @@ public class FSMController<T, K, A> where T : class where A : class
 
     public IEnumerator ChangeState(K key, float delay = 0f)
     {
-        // With no change running, the status is only RUN after a change ends, so a call made from
+        // The status is RUN after Init and after a change ends, so a call made from
         // the IDLE status does nothing.
         if (controllerStatus == Status.RUN && true == stateMap.ContainsKey(key))
         {
