@@ -758,12 +758,14 @@ public class GalrarexWrapper : MonoBehaviour
         {
             Debug.Log("AUTOLOGIN SUCCESS");
             SetPlayerInfo();
-            OnSuccess = null;
+            if(OnSuccess != null)
+                OnSuccess();
         } 
         else 
         {
             Debug.Log("AUTOLOGIN FAIL");
-            OnFail = null;
+            if(OnFail != null)
+                OnFail();
         }       
     }
 
