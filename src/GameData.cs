@@ -799,8 +799,9 @@ public class GameData : MonoBehaviour
 						continue;													// TowerCardType 로드, Reserved 된 타워 ID 체크하여 문제 있으면 continue.
 					}
 					break;
-				// This skip does not advance the loader with NextLine before moving on.
+				// This skip advances the loader with NextLine before moving on.
 				case CardType.None:													// CardType 이 None 일경우 skip
+					data.NextLine ();
 					continue;
 				}
 
@@ -921,7 +922,9 @@ public class GameData : MonoBehaviour
     }
 
 	public void ReportLeaderboard() {
-		gmsData.SendRankRecord();
+		if(gmsData != null) {
+			gmsData.SendRankRecord();
+		}
     }
 
 	public void AddKillCount() {
