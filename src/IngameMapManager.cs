@@ -172,7 +172,7 @@ public class IngameMapManager
         // Remap tower and particle triangle indices before the old model is destroyed and before
         // the blocked-triangle list below is filled, because both must already use the new mesh's
         // triangle numbering.
-        ChangeBuiltTowerNaviMeshIndex(index);
+        ChangeBuiltTowerNaviMeshIndex(index, oldIndex);
 		GameObject.Destroy(oldObj);
 		// 빌드된 타워의 네비매쉬 프리팹을 MapTemplate GroundBlockRoadPoint_List에 추가
 		foreach (KeyValuePair<int, TowerBase> pair in _buildTowerNaviMeshIndex)
@@ -406,8 +406,9 @@ public class IngameMapManager
 				m_ArtMapModel.animation[Str].time = m_ArtMapModel.animation[Str].length;
 				
                 m_ArtMapModel.animation.Sample();
-				m_MapIndex = index;
-	       		SetNaviMapModel(m_MapIndex);			
+				// One layout at a time, so each switch takes its own queued diff.
+				while (m_MapIndex < index)
+	       			SetNaviMapModel(++m_MapIndex);
 			}
 		}	
 	}
