@@ -257,6 +257,10 @@ public class InputManager
 		{
 			// Directions are rebuilt from scratch every frame; a true only lasts one frame.
 			crossPads[i].reset();
+			crossPads[i].prevLT = crossPads[i].curLT;
+			crossPads[i].curLT = GetAxis( i, InputAxis.X360_LT );
+			crossPads[i].prevRT = crossPads[i].curRT;
+			crossPads[i].curRT = GetAxis( i, InputAxis.X360_RT );
 
 			// While cooling down, the pad stays all false, so repeated cross input is suppressed.
 			// The count drops by one per Update, so the cool time is measured in frames, not
@@ -371,8 +375,8 @@ public class InputManager
 		switch( button )
 		{
 		// X360_LT/X360_RT 等価
-		case InputButton.PS3_R2: return GetAxis( player, InputAxis.X360_RT ) < 0.3f;
-		case InputButton.PS3_L2: return GetAxis( player, InputAxis.X360_LT ) < 0.3f;
+		case InputButton.PS3_R2: return crossPads[player].prevRT > 0.3f && crossPads[player].curRT <= 0.3f;
+		case InputButton.PS3_L2: return crossPads[player].prevLT > 0.3f && crossPads[player].curLT <= 0.3f;
 
 		case InputButton.GENERAL_SUBMIT: return invertFlag?Input.GetButtonUp( GetButtonName( player, InputButton.X360_B ) ):Input.GetButtonUp( GetButtonName( player, InputButton.X360_A ) );
 		case InputButton.GENERAL_CANCEL: return invertFlag?Input.GetButtonUp( GetButtonName( player, InputButton.X360_A ) ):Input.GetButtonUp( GetButtonName( player, InputButton.X360_B ) );
@@ -428,6 +432,7 @@ public class GamePadInfo
 {
 	public bool[] pad = new bool[4];
 	public float keypadCool;
+	public float prevLT, curLT, prevRT, curRT;
 	public Dictionary< uint, string > buttonName;
 	public Dictionary< uint, string > axisName;
 	
