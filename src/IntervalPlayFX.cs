@@ -53,7 +53,15 @@ public class IntervalPlayFX : MonoBehaviour
 
         if (StructFX == true)
         {
-			refGameObject.SetActiveRecursively(false);
+			if (LifeTime > 0.0f)
+			{
+				foreach (Transform child in fxTransform)
+					child.gameObject.SetActiveRecursively(false);
+			}
+			else
+			{
+				refGameObject.SetActiveRecursively(false);
+			}
         }
 
         StartTimeResult = StartTime + Random.Range(-RandomTime / 2.0f, RandomTime / 2.0f);
@@ -99,7 +107,15 @@ public class IntervalPlayFX : MonoBehaviour
 		}
 		if (StructFX == true)
 		{
-			refGameObject.SetActiveRecursively(false);
+			if (LifeTime > 0.0f)
+			{
+				foreach (Transform child in fxTransform)
+					child.gameObject.SetActiveRecursively(false);
+			}
+			else
+			{
+				refGameObject.SetActiveRecursively(false);
+			}
 		}
 		// Marks the effect as ready to play again and stops the Update cycle.
 		_effectState = true;
