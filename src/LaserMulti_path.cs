@@ -203,9 +203,9 @@ public class LaserMulti_path : MonoBehaviour
                 }
                 else
                 {
-                    // The offset chosen at the start is carried to every later point by that
-                    // segment's rotation, so each laser stays roughly parallel to the path.
-                    arrPositionResult[k] = (PositionPath[k] + ((arrDirResult[iIndexKey]._quatAnglePath) * v3DirStart));
+                    // The offset chosen at the start is carried to every later point by the turn
+                    // from the first segment to that segment, so each laser stays roughly parallel to the path.
+                    arrPositionResult[k] = (PositionPath[k] + ((arrDirResult[iIndexKey]._quatAnglePath * Quaternion.Inverse(arrDirResult[0]._quatAnglePath)) * v3DirStart));
                 }
             }
 
@@ -225,9 +225,8 @@ public class LaserMulti_path : MonoBehaviour
 
         float timeNext = Time.time;
 
-        // endTimeLaser is compared with Time.time, which counts from startup, not with time since
-        // the laser started.
-        if (loopLaser == false && timeNext > endTimeLaser)
+        // endTimeLaser is compared with the time since the laser started.
+        if (loopLaser == false && timeNext - m_fTimeInit > endTimeLaser)
         {
             if (m_arrTrailLaser == null)
                 return; 
