@@ -71,6 +71,7 @@ public class LaserSingle_path : MonoBehaviour
         if (ArrayPositionPath.Length < 2)
         {
             Debug.Log("Notice. ArrayPositionPath.Length < 2" + "//" + Random.Range(1f, 1000f));
+            m_bProcessLaser = false;
             return;
         }
 
@@ -90,7 +91,7 @@ public class LaserSingle_path : MonoBehaviour
 
         m_trailLaser_path = (TrailLinked_path)Instantiate(trailLinked_path_src);
         m_trailLaser_path.initPropertyTrailLaser(DistEachSectionTrail, speedNoiseTrail,
-        rangeNoiseTrail, colorStartTrail, colorStartTrail, billboardTrail, skipnoiseend,0.0f);
+        rangeNoiseTrail, colorStartTrail, colorEndTrail, billboardTrail, skipnoiseend,0.0f);
         m_trailLaser_path.buildTrailLinked_path(ArrayPositionPath, scaleTrailResult);
         m_trailLaser_path.updateTMTrailTron(transform.root);
         m_trailLaser_path.transform.parent = transform.root;
@@ -104,9 +105,9 @@ public class LaserSingle_path : MonoBehaviour
 
         float timeNext = Time.time;
 
-        // As in the multi laser, this compares against time since startup. It also erases again on
-        // every frame after the end time.
-        if (loopLaser == false && timeNext > endTimeLaser)
+        // As in the multi laser, this compares against the time since the laser started. It also
+        // erases again on every frame after the end time.
+        if (loopLaser == false && timeNext - m_fTimeInit > endTimeLaser)
         {
             m_trailLaser_path.eraseAllTrailLaser();
         }
