@@ -20,6 +20,12 @@ namespace UnityEngine
 			set { SetFirst(value); m_InstancedBy = 0; }
 		}
 
+		public Material[] sharedMaterials
+		{
+			get { return (Material[])m_Materials.Clone(); }
+			set { m_Materials = (Material[])value.Clone(); m_InstancedBy = 0; }
+		}
+
 		// The first read gives this renderer its own copies of its materials, as Unity does; a renderer
 		// with no material gets a blank one.
 		public Material material
