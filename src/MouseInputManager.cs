@@ -13,12 +13,14 @@ public class MouseInputManager {
 
     public void Update()
     {
+        currentMouseEvent = MOUSE_EVENT_PHASE.NONE;
         currentInput = Input.mousePosition;
 
         // A change larger than float.Epsilon on either axis, measured against previousInput,
         // counts as a move.
         if (Mathf.Abs(previousInput.x - currentInput.x) > float.Epsilon || Mathf.Abs(previousInput.y - currentInput.y) > float.Epsilon)
             currentMouseEvent = MOUSE_EVENT_PHASE.MOVE;
+        previousInput = currentInput;
 
     }
 }
