@@ -66,9 +66,9 @@ public class PoolObject
 		// 이펙트의 현재 수명이 끝난 것만 다시 시작할 수 있습니다.
 		if (LifeTime < 0.0f) {
 			
-			// Stops only when both the stored instance and the passed effect are missing. The
-			// passed effect is not used otherwise.
-			if(EffectInstance == false && effect == false) return;
+			// Stops when the stored instance is missing. The passed effect is not used
+			// otherwise.
+			if(EffectInstance == false) return;
 			
 			EffectInstance.SetActiveRecursively(true);
 			
@@ -94,7 +94,7 @@ public class PoolObject
 		// 이펙트의 현재 수명이 끝난 것만 다시 시작할 수 있습니다.
 		if (LifeTime < 0.0f) {
 			
-			if(EffectInstance == false && effect == false) return;
+			if(EffectInstance == false) return;
 			
 			EffectInstance.SetActiveRecursively(true);
 			
@@ -120,7 +120,7 @@ public class PoolObject
 		if (IsSelectedInThisFrame == true) {
 			return false;
 		} else {
-			return IsStarted;
+			return !IsStarted;
 		}
 	}
 
