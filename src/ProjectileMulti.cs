@@ -100,6 +100,17 @@ public class ProjectileMulti : MonoBehaviour {
 			return;
 		}
 		
+		if (null != this.arrayTrailrenderer)
+		{
+			foreach (TrailNonLinked trailOld in this.arrayTrailrenderer)
+			{
+				if (null != trailOld)
+				{
+					Object.Destroy(trailOld.gameObject);
+				}
+			}
+		}
+
 		this.arrayTrailrenderer = new TrailNonLinked[countProjectile];
         this.arrayHeadProjectile = new HEADPROJECTILE[countProjectile];
 		
