@@ -5,7 +5,11 @@ public class Rotation : MonoBehaviour
 	{
 		// Captured once, so later outside changes to the target's rotation are overwritten every
 		// frame.
-		this.OriginQuaternion = this.TransformToRotate.rotation;
+		this.OriginQuaternion = Quaternion.Inverse(this.FrameRotation()) * this.TransformToRotate.rotation;
+	}
+	private Quaternion FrameRotation()
+	{
+		return (this.TransformToRotate == base.transform) ? Quaternion.identity : base.transform.rotation;
 	}
 	private void LateUpdate()
 	{
@@ -24,9 +28,9 @@ public class Rotation : MonoBehaviour
 			this.TransformToRotate.rotation = Quaternion.Euler(new Vector3(0f, 0f, this.angle)) * this.OriginQuaternion;
 		}
 		// Applied after the axis turn, so the spin follows this object's current rotation; since
-		// OriginQuaternion is in world space, any starting rotation of this object is counted
-		// twice.
-		this.TransformToRotate.rotation = base.transform.rotation * this.TransformToRotate.rotation;
+		// OriginQuaternion is stored relative to this object, its starting rotation is counted
+		// once.
+		this.TransformToRotate.rotation = this.FrameRotation() * this.TransformToRotate.rotation;
 	}
 	public Rotation.RotationAxis Axis;
 	public Transform TransformToRotate;
