@@ -72,6 +72,8 @@ public class SceneMover
 
 		// The background is marked DontDestroyOnLoad so it survives the scene change;
 		// GotoBattlefieldStage destroys it later.
+		if( backGround != null )
+			GameObject.Destroy( backGround );
 		backGround = GameObject.Instantiate( Resources.Load("BackGround") ) as GameObject;
 		backGround.name = "BackGround";
 		UnityEngine.Object.DontDestroyOnLoad(backGround);
