@@ -39,7 +39,7 @@ public class SpawnNavi : MonoBehaviour {
 	
 	private SpawnBody_SF 		SpawnNaviBody;
 
-	private List<WaveProperty> 	wave;
+	private List<WaveProperty> 	wave = new List<WaveProperty>();
 	
 	void Awake() 
 	{
@@ -307,7 +307,7 @@ public class SpawnNavi : MonoBehaviour {
 
 	private void CreativeNavi()
 	{
-		if(wave[setWaveCount - 1].m_Index == 0 )
+		if(setWaveCount == 0 || wave[setWaveCount - 1].m_Index == 0 )
 		{
 			PreWaveTime = 0.0f;
 		}
