@@ -24,6 +24,8 @@ public class TempLogoControl : MonoBehaviour
 	}
 	
 	private bool galrarexLoaded;
+
+	private bool brokerReady;
 	
 	/// <summary>
 	/// 게임 준비 작업을 처리하고 obb 파일 읽기를 시작.
@@ -66,12 +68,13 @@ public class TempLogoControl : MonoBehaviour
 	{
 		while (!SWF_UI_Broker.GetInstance.IsReady())
 			yield return new WaitForSeconds(1.0f);
+		brokerReady = true;
 	}
 
     private void Update()
     {
-        // The logo movie is created once, on the first frame after loading has finished.
-        if (proceedGamePlay && instance == null)
+        // The logo movie is created once, on the first frame after loading has finished and the UI broker is ready.
+        if (proceedGamePlay && brokerReady && instance == null)
         {
             instance = SWF_UI_Broker.GetInstance.CreateSWF_UI(SWF_UI_Broker.SWF_LOGO, false);
         }
