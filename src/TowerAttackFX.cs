@@ -14,6 +14,8 @@ public class TowerAttackFX : MonoBehaviour {
 	protected string towerID;
 	Light[] EffectLight;
 	
+	private GameObject optionAttackFx;
+	
 	
 	CEffectProperty FXtable;
 	
@@ -182,9 +184,9 @@ public class TowerAttackFX : MonoBehaviour {
 				
 				if(option != "0")
 				{
-					TowerAttackFx = Instantiate(EffectFactory.m_TowerEffects[FXtable.effectNum] , transform.position , transform.rotation) as GameObject;
-					TowerAttackFx.transform.parent = transform;;
-					TowerAttackFx.transform.localPosition = FXtable.effectPos;
+					optionAttackFx = Instantiate(EffectFactory.m_TowerEffects[FXtable.effectNum] , transform.position , transform.rotation) as GameObject;
+					optionAttackFx.transform.parent = transform;;
+					optionAttackFx.transform.localPosition = FXtable.effectPos;
 				}
 				
 				foreach(Light light in EffectLight)
@@ -215,10 +217,11 @@ public class TowerAttackFX : MonoBehaviour {
 				effectState = false;
 			}
 			else if(EffectFactory.AttactFxtable[strTowerID].lifeTime >= 0.0f) {
-				TowerAttackFx = Instantiate(EffectFactory.m_TowerEffects[FXtable.effectNum] , transform.position , transform.rotation) as GameObject;
+				var variantFx = EffectFactory.AttactFxtable[strTowerID];
+				TowerAttackFx = Instantiate(EffectFactory.m_TowerEffects[variantFx.effectNum] , transform.position , transform.rotation) as GameObject;
 				TowerAttackFx.transform.parent = transform;;
-				TowerAttackFx.transform.localPosition = FXtable.effectPos;
-				Destroy(TowerAttackFx, FXtable.lifeTime );
+				TowerAttackFx.transform.localPosition = variantFx.effectPos;
+				Destroy(TowerAttackFx, variantFx.lifeTime );
 			}
 		}
 	}
@@ -246,6 +249,12 @@ public class TowerAttackFX : MonoBehaviour {
 	/// </summary>
 	public void PutOutEffect() {
 		
+		if(optionAttackFx != null)
+		{
+			Destroy(optionAttackFx);
+			optionAttackFx = null;
+		}
+		
 		foreach(var emit in emitter)
 		{
 			if(emit != null)
@@ -270,6 +279,11 @@ public class TowerAttackFX : MonoBehaviour {
 	}
 	
 	public void DestroyEffect() {
+		if(optionAttackFx != null)
+		{
+			Destroy(optionAttackFx);
+			optionAttackFx = null;
+		}
 		if(TowerAttackFx != null)
 		{
 			Destroy(TowerAttackFx);
