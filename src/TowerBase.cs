@@ -229,7 +229,7 @@ public class TowerBase : MonoBehaviour, IDamageReceiver
 		// If the tower has no skinned meshes, the renderers of the "base" and "rotate_y" children
 		// are used instead.
 		towerMeshRenderers = transform.root.GetComponentsInChildren<SkinnedMeshRenderer>();
-		if( towerMeshRenderers == null ) {
+		if( towerMeshRenderers == null || towerMeshRenderers.Length == 0 ) {
 			towerMeshRenderers = new Renderer[2];
 			towerMeshRenderers[0] = transform.root.Find( "base" ).renderer;
 			towerMeshRenderers[1] = transform.root.Find( "rotate_y" ).renderer;
