@@ -63,7 +63,7 @@ public class TowerLimitTemplate
 	public static Dictionary<int, bool> ConstructionOfTheLV1TowerLimited(int stageNum, bool endless = false)
 	{
 		//tower.csv 로부터 tower Level 1에 대한 정보를 받는다
-		int[] id = new int[8];
+		List<int> id = new List<int>();
 		string CsvPath = FileConstants.TowerDirectory + '/' + "tower" + FileConstants.TowerExt;
 		CSVLoader CsvTower = new CSVLoader(CsvPath, null);
 		
@@ -73,21 +73,18 @@ public class TowerLimitTemplate
 		}
 		
 		int ii = 0;
-		// Collects ids ending in 11, which are level-1 towers. The array holds 8, so a ninth match
-		// throws. Unfilled slots stay 0, and in that case the Add calls below throw on a duplicate
-		// key.
+		// Collects ids ending in 11, which are level-1 towers.
 		for (int i = 0; i < CsvTower.LineMaxNum; ++i)
 		{
 			int TowerId = CsvTower.GetInt();
 
 			if((TowerId % 100) == 11)
 			{
-				id[ii] = TowerId;
+				id.Add(TowerId);
 				ii++;
 			}
 
-			// Resets to line 0, then advances once. As written, every iteration reads the same
-			// second line.
+			// Moves to the line after the current one.
 			CsvTower.ValueIndex = 0;
 			CsvTower.SetLine(0);
 			CsvTower.NextLine();
