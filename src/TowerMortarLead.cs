@@ -192,9 +192,9 @@ public class TowerMortarLead : TowerBase
                         temp.transform.rotation = launchTransfrom.rotation;
 
                         temp.SetActiveRecursively(true);
-                        // This uses the raw attack power with no attackPowerWeight, and the
+                        // This scales the attack power by attackPowerWeight, and uses the
                         // m_TargetUnitID field rather than the parameter.
-                        temp.GetComponent<BulletMortarLead>().SetProperty(m_TowerTemplate.m_ModelID, m_TargetUnitID, m_TowerTemplate.m_AttackPower, ref m_UnitDamageEffect, launchTransfrom.transform.position);
+                        temp.GetComponent<BulletMortarLead>().SetProperty(m_TowerTemplate.m_ModelID, m_TargetUnitID, m_TowerTemplate.m_AttackPower * attackPowerWeight, ref m_UnitDamageEffect, launchTransfrom.transform.position);
                         num += 1;
                         return;
                     }
@@ -215,7 +215,7 @@ public class TowerMortarLead : TowerBase
     {
         GameObject bullet = Instantiate(bulletObject, launchTrasnform.transform.position, launchTrasnform.rotation) as GameObject;
         bullet.SetActiveRecursively(true);
-        bullet.GetComponent<BulletMortarLead>().SetProperty(m_TowerTemplate.m_ModelID, m_TargetUnitID, m_TowerTemplate.m_AttackPower, ref m_UnitDamageEffect, launchTrasnform.transform.position);
+        bullet.GetComponent<BulletMortarLead>().SetProperty(m_TowerTemplate.m_ModelID, m_TargetUnitID, m_TowerTemplate.m_AttackPower * attackPowerWeight, ref m_UnitDamageEffect, launchTrasnform.transform.position);
 
         // Tracked so OnDestroy can remove missiles, which are not parented to the tower.
         missilebullet.Add(bullet);
