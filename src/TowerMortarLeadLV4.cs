@@ -218,9 +218,8 @@ public class TowerMortarLeadLV4 : TowerBase
                         temp.transform.rotation = launchTransfrom.rotation;
 
                         temp.SetActiveRecursively(true);
-                        // The raw attack power is used here, with no attackPowerWeight, unlike the
-                        // other towers.
-                        temp.GetComponent<BulletMortarLead>().SetProperty(m_TowerTemplate.m_ModelID, m_TargetUnitID, m_TowerTemplate.m_AttackPower, ref m_UnitDamageEffect, launchTransfrom.transform.position);
+                        // The attack power is scaled by attackPowerWeight, as in the other towers.
+                        temp.GetComponent<BulletMortarLead>().SetProperty(m_TowerTemplate.m_ModelID, m_TargetUnitID, m_TowerTemplate.m_AttackPower * attackPowerWeight, ref m_UnitDamageEffect, launchTransfrom.transform.position);
                         num += 1;
                         return;
                     }
@@ -239,7 +238,7 @@ public class TowerMortarLeadLV4 : TowerBase
     {
         GameObject bullet = Instantiate(bulletObject, launchTrasnform.transform.position, launchTrasnform.rotation) as GameObject;
         bullet.SetActiveRecursively(true);
-        bullet.GetComponent<BulletMortarLead>().SetProperty(m_TowerTemplate.m_ModelID, m_TargetUnitID, m_TowerTemplate.m_AttackPower, ref m_UnitDamageEffect, launchTrasnform.transform.position);
+        bullet.GetComponent<BulletMortarLead>().SetProperty(m_TowerTemplate.m_ModelID, m_TargetUnitID, m_TowerTemplate.m_AttackPower * attackPowerWeight, ref m_UnitDamageEffect, launchTrasnform.transform.position);
 
         missilebullet.Add(bullet);
     }
