@@ -235,7 +235,7 @@ public class TowerTrailFX : MonoBehaviour {
 		} else if((null != LaserMulti) && (FXtable.effectStyle == LASERMULTI_PATH)) {
 			Destroy(LaserMulti) ;
 		} else if((null != TimeTrail) && (FXtable.effectStyle == TRAILTIMED)) {
-			Destroy(TimeTrail) ;
+			Destroy(TimeTrail.gameObject) ;
 		}
 		
 		if(FXtable.effectStyle == PROJECTILE_MULTI) {
