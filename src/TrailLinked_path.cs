@@ -177,6 +177,7 @@ public class TrailLinked_path : MonoBehaviour
 		// down.
 		m_v3DirToTarget_directly = (arrv3PosPath[idxDest] - arrv3PosPath[idxStart]).normalized;
         m_fDistTrailLinkedPath = 0.0f;
+        m_listPathTrailLinked.Clear();
 
         // devide Trail-Linked by the count of path
         for (int iPath = 0; iPath < arrv3PosPath.Length - 1; iPath++)
@@ -195,9 +196,13 @@ public class TrailLinked_path : MonoBehaviour
             if (m_fDistTrailLinkedPath > 0)
             {
                 // Make Direction Perpendicular!
+                if (0 < pathtrailLinked._distanceOf)
+                {
+                    rotPerpendicular = Quaternion.LookRotation(pathtrailLinked._dirToDest);
+                }
                 pathtrailLinked._dirPerpendicular = (rotPerpendicular * Vector3.right).normalized;
-                // The list is never cleared, so calling this again appends to the segments from
-                // the previous build.
+                // The list is cleared at the start of each build, so segments from a previous
+                // build are not kept.
                 m_listPathTrailLinked.Add(pathtrailLinked);
             }
         }
@@ -233,8 +238,8 @@ public class TrailLinked_path : MonoBehaviour
         //------------------------ARRANGE>POS
         m_iCountDivideSection = (int)Math.Floor(m_fDistTrailLinkedPath / minDistanceTrailTron);
 
-        // When the path is shorter than one section length, it falls back to two sections.
-        if (0 == m_iCountDivideSection)
+        // When the path is shorter than two section lengths, it falls back to two sections.
+        if (m_iCountDivideSection < 2)
         {
             m_iCountDivideSection = 2;
         }
