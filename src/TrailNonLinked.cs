@@ -84,6 +84,7 @@ public class TrailNonLinked : MonoBehaviour
     	
     	transform.rotation = rot;
     	
+        m_scalefactorTrail = m_scalefactorTrail_base;
         if(m_bRandomWeightProcess)
         {
             // The lower limit is at most 0.9, so the scale stays positive. Weight 10 gives a rate
@@ -119,13 +120,14 @@ public class TrailNonLinked : MonoBehaviour
     		    --nSizeQue;
     		}
     		
-    		for( ; node != null ; node = node.Next)
+    		for(node = m_llistTrailTronSections.Last ; node != null ; node = m_llistTrailTronSections.Last)
     		{
     		    if(fTimenow >= node.Value._timeSectionStart + timeLifeTrail)
     		    {
     		        m_llistTrailTronSections.RemoveLast();
     		        --nSizeQue;
     		    }
+    		    else break;
     		}
     		
     		if(true == m_bDestinating)
