@@ -33,6 +33,7 @@ public class TrailTimed : MonoBehaviour {
 	private float minVertexDistance = 0.1f;
 	
 	private GameObject gameobjectTrail;
+	private bool trailReleased;
 	private Vector3 lastPosition;
 	private Vector3 lastCameraPosition1;
 	private Vector3 lastCameraPosition2;
@@ -68,6 +69,14 @@ public class TrailTimed : MonoBehaviour {
 	
 	void OnEnable()
 	{
+		if (trailReleased)
+		{
+			trailReleased = false;
+			gameobjectTrail = new GameObject("Trail");
+			gameobjectTrail.AddComponent(typeof(MeshFilter));
+			gameobjectTrail.AddComponent(typeof(MeshRenderer));
+			gameobjectTrail.renderer.material = material;
+		}
 	}
 	
 	void ClearPoint()
@@ -85,6 +94,7 @@ public class TrailTimed : MonoBehaviour {
 	{
 		// The trail object is not a child of this one, so it has to be destroyed explicitly.
 		Destroy(gameobjectTrail);
+		trailReleased = true;
 	}
 	
 	void Update()
@@ -364,6 +374,10 @@ public class TrailTimed : MonoBehaviour {
 				mesh.colors = colorPointAry;
 				mesh.uv = uvs;
 				mesh.triangles = tris;
+			}
+			else
+			{
+				((gameobjectTrail.GetComponent(typeof(MeshFilter))) as MeshFilter).mesh.Clear();
 			}
 		}
 
