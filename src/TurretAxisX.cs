@@ -54,9 +54,9 @@ public class TurretAxisX : MonoBehaviour {
 			Vector3 basevector = Vector3.forward;
 
 			Vector3 LookAtVector;
-			// Recomputes only while still turning or when the target's height changes, so the
+			// Recomputes only while still turning or when the target's position changes, so the
 			// pitch freezes once aligned.
-			if(m_TargetPosition.y != lookUnit.getCenterWeight().y || _isRotate){
+			if(m_TargetPosition != lookUnit.getCenterWeight() || _isRotate){
 				m_TargetPosition = lookUnit.getCenterWeight();
 
 				LookAtVector = localTransform.InverseTransformDirection(m_TargetPosition - localTransform.position);
