@@ -93,6 +93,7 @@ public class UI_InGameMessage : Movie
 		UI_Scene_BattleField crntHUD = SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_INGAMEHUD_UI) as UI_Scene_BattleField;
 		crntHUD.VisibleBlackBG(true, false);
 		
+		crntHUD.SetInputEnable(true);
 		crntHUD.clickablePause = true;
 		crntHUD.DisableGlow();
 		
@@ -132,6 +133,7 @@ public class UI_InGameMessage : Movie
 		GameContext.GetInstance.uiSoundPlayer.EffectSoundPlay(EffectSoundPlayer.UI_SOUND.OK, true);
 		
 		GameContext.GetInstance.gameData.ResumeGameTime();
+		CloseModalPopup(clip_tutorialExit);
 	}
 	
 	public void OnCancel_exitClicked()
@@ -401,6 +403,7 @@ public class UI_InGameMessage : Movie
 	public void OnOK_SUClicked()
 	{
 		GameContext.GetInstance.gameData.ResumeGameTime();
+		CloseModalPopup(clip_tutorialSpecial);
 	}
 	
 	#endregion
@@ -410,6 +413,16 @@ public class UI_InGameMessage : Movie
 	{
 	}
 	#endregion
+	void CloseModalPopup(Value clip)
+	{
+		clip.visible = false;
+		UI_Scene_BattleField crntHUD = SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_INGAMEHUD_UI) as UI_Scene_BattleField;
+		crntHUD.VisibleBlackBG(true, false);
+		crntHUD.SetInputEnable(true);
+		crntHUD.clickablePause = true;
+		GameAssetManagers.GetInstance.ingameUI.enableInput = true;
+	}
+
 	/// <summary>
 	/// Also stops the pause button, so the game cannot be paused over a modal pop-up; TipClipOff
 	/// and OnCancel_tutorialClicked turn these back on.
