@@ -261,7 +261,7 @@ public class UI_Scene_BattleField : Movie
             GameContext.GetInstance.uiSoundPlayer.EffectSoundPlay(EffectSoundPlayer.UI_SOUND.ERROR);
             return;
         }
-        if (CorePool.GetInstance.CurrentEtherCount == 0)
+        if (CorePool.GetInstance.CurrentEtherCount == 0 && !isCoreLaserReady)
         {
             GameContext.GetInstance.uiSoundPlayer.EffectSoundPlay(EffectSoundPlayer.UI_SOUND.ERROR);
             return;
@@ -338,7 +338,7 @@ public class UI_Scene_BattleField : Movie
         }
 
         GameContext context = GameContext.GetInstance;
-        if (CorePool.GetInstance.CurrentEtherCount > 0)
+        if (CorePool.GetInstance.CurrentEtherCount > 0 || isCoreLaserReady)
         {
             if (context.StageNum >= core_EtherEnableStage || context.isEndlessMode)
             {
