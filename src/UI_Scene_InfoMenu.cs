@@ -46,7 +46,7 @@ public class UI_Scene_InfoMenu : Movie
     }
 
     /// <summary>
-    /// The int argument is ignored. Unlike BackBtn_Clicked, this handler does not re-register the
+    /// The int argument is ignored. Like BackBtn_Clicked, this handler re-registers the
     /// main menu's back key.
     /// </summary>
     public void OneEbackBtn_Clicked(int trash)
@@ -61,6 +61,7 @@ public class UI_Scene_InfoMenu : Movie
             GameContext.GetInstance.uiSoundPlayer.EffectSoundPlay(EffectSoundPlayer.UI_SOUND.OK, true);
             UI_Scene_MainMenu _mainMenuRef = _mainMenu as UI_Scene_MainMenu;
             _mainMenuRef.ShowMainMenu(true);
+            _mainMenuRef.SetMainMenuBackKeyEvent();
         }
     }
 
