@@ -125,6 +125,7 @@ public class UI_Scene_Leaderboard : Movie
     {
         valueDictionary[MENU].visible = true;
         valueDictionary[RANKINGLIST].visible = false;
+        GameContext.GetInstance.inputHandler.SetDelegateToBackKey(btnarrow_clicked);
     }
 
     public void OnKill_RankingBTNClickedClicked()
