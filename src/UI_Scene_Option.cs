@@ -493,12 +493,13 @@ public class UI_Scene_Option : Movie
     {
         VisibleLoadingCircle(false);
 
-        // On a failed check, save can still proceed (no leaves OnNoClick as it was), while load
+        // On a failed check, save can still proceed (no closes the popup), while load
         // offers only a close button.
         if (popupStateSave)
         {
             SetPopupWindowStrings(HUBSAVE_TITLE, 2805, false);
             OnYesClick = StartHUBSave;
+            OnNoClick  = PopupClose;
         }
         else
         {
