@@ -1059,12 +1059,12 @@ public class UI_Scene_SpecialUpgrade : Movie
 	}
 	
 	/// <summary>
-	/// Closing the decision view restores dragging but leaves enableMenuChange false after a base
-	/// card click.
+	/// Closing the decision view restores dragging and menu changes.
 	/// </summary>
 	public void equipInforBACKclicked() {
 		GameContext.GetInstance.uiSoundPlayer.EffectSoundPlay(EffectSoundPlayer.UI_SOUND.CANCEL, true);
 		invenCard_EquipBase.dragable = true;
+		enableMenuChange = true;
 	}
 	
 	private void RefreshCardView(Clip_CardBasePlate basePlate, 
