@@ -302,7 +302,7 @@ public class UI_Scene_TowerBuild : Movie
 		
 		// Tapping the same empty place again closes its menu; tapping a different one closes the
 		// old menu and goes on to open the new one.
-		if (selectTowerID < 0 && actived_constructionMenu && buildPlaceindex > 0) {
+		if (selectTowerID < 0 && actived_constructionMenu && buildPlaceindex >= 0) {
 			if (previousBuildPlaceIndex == buildPlaceindex) {
 				TurnOff();
 				return false;
