@@ -63,6 +63,8 @@ public class UnitDamageFX : MonoBehaviour
           // table in use.
           if (effectFactory.DamageFxtable.ContainsKey(towerID))
             FXtable = effectFactory.DamageFxtable[towerID].Clone() as CEffectProperty;
+          if (FXtable == null)
+            return;
 
           // A negative lifeTime marks a looping effect that lives until PutOutEffect, and
           // effectState blocks a second copy while one is already running.
@@ -85,7 +87,7 @@ public class UnitDamageFX : MonoBehaviour
         }
         // Looping effects are re-parented to the unit on every call so they follow it, and are
         // moved back to its center weight.
-        if (FXtable.lifeTime < 0)
+        if (FXtable != null && FXtable.lifeTime < 0)
         {
           if (!(effectFactory == null || unit == null || UnitDamageFx == null))
           {
