@@ -27,8 +27,8 @@ public class UnitDieFX : MonoBehaviour
     {
         UnitID = UnitTemplate.m_ModelCode.ToString();
         CEffectFactory effectFactory = EffectFactory; 
-        // FXtable is only set when the model code is in the table, and PlayEffect reads it later
-        // without checking.
+        // FXtable is only set when the model code is in the table, and PlayEffect skips the effect
+        // when it is not set.
         if (effectFactory.UnitDieFxtable.ContainsKey(UnitID))
             FXtable = effectFactory.UnitDieFxtable[UnitID].Clone() as CEffectProperty;
     }
@@ -43,7 +43,7 @@ public class UnitDieFX : MonoBehaviour
             id = UnitID;
         // The position offset and lifetime come from the base row in FXtable, while the prefab
         // index comes from the row for the id that carries the suffix.
-        if (FXtable.lifeTime >= 0 && effectFactory.UnitDieFxtable.ContainsKey(id))
+        if (FXtable != null && FXtable.lifeTime >= 0 && effectFactory.UnitDieFxtable.ContainsKey(id))
         {
             
             unitpos += FXtable.effectPos;
