@@ -19,7 +19,7 @@ public sealed class WeatherChange
     public delegate void WeatherChangeDelegate(int weather);
 
     /// <summary>
-    /// Subscribers added here are never called in ChangeWeather.
+    /// Subscribers added here are called at the end of ChangeWeather.
     /// </summary>
     public event WeatherChangeDelegate changeEvent;
     
@@ -92,6 +92,12 @@ public sealed class WeatherChange
         foreach (TowerBase tower in towerList)
         {
             tower.ApplyTowerWeatherState(gameContext.gameData.CurrentWeather);
+        }
+
+        WeatherChangeDelegate handler = changeEvent;
+        if (handler != null)
+        {
+            handler(weather);
         }
     }
 }
