@@ -29,12 +29,16 @@ public class WebClient
 		dataStream.Write(btData, 0, btData.Length);
 		dataStream.Close();
 		
-		HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+		using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+		{
 		
-		Stream respStream     = response.GetResponseStream();
-		StreamReader respRead = new StreamReader(respStream, Encoding.UTF8);
+			Stream respStream     = response.GetResponseStream();
+			using (StreamReader respRead = new StreamReader(respStream, Encoding.UTF8))
+			{
 		
-		responseContent = respRead.ReadToEnd();
+				responseContent = respRead.ReadToEnd();
+			}
+		}
 		
 		return responseContent;
     }
