@@ -71,6 +71,46 @@ public class TowersTests
 		}
 	}
 
+	// Base 3's tower sold, a damage boost (723, through 711 and 712) on base 1 raises the attack power of
+	// the towers within its range (2.5) by its 0.2 (Tower.tpd); the ground missile (423, through 411 and
+	// 412; 424 one step on) built on base 0 next to it fires missiles that carry the raised power: the
+	// first hit on a walker (bio, small: 0.7 x 0.7 for this tower) takes its attack x 1.2 x 0.7 x 0.7.
+	[Theory]
+	[InlineData(423, 30f, "onTouchMortar", "onTouchLong_mortar", "onTouchGround_missile")]
+	[InlineData(424, 40f, "onTouchMortar", "onTouchLong_mortar", "onTouchGround_missile", "onTouchGround_missileII")]
+	public void GroundMissileNextToADamageBoostHitsHarder(int model, float attack, params string[] buttons)
+	{
+		GameContext context = BattleTests.Play(1, endless: true);
+		context.gameData.Money = 1000;
+		BattleTests.Build(3, "onTouchSalvage");
+		Action<int, string[]> upgrade = (index, steps) =>
+		{
+			foreach (string button in steps)
+			{
+				TowerBase last = Map.GetBaseTowerbyIndex(index);
+				BattleTests.Build(index, button);
+				BattleTests.RunUntil(() => Map.GetBaseTowerbyIndex(index) != last && !Map.GetBaseTowerbyIndex(index).IsBuild());
+			}
+		};
+		upgrade(1, new[] { "onTouchSlow", "onTouchSlowII", "onTouchDamage_boost" });
+		upgrade(0, buttons);
+		Assert.Equal(723, Map.GetBaseTowerbyIndex(1).towerModelID);
+		Assert.Equal(model, Map.GetBaseTowerbyIndex(0).towerModelID);
+
+		Dictionary<UnitBase, float> health = new Dictionary<UnitBase, float>();
+		UnitBase hit = null;
+		BattleTests.RunUntil(() =>
+		{
+			foreach (UnitBase u in BattleTests.Units())
+				if (!health.ContainsKey(u))
+					health[u] = u.m_UnitEnegy + u.m_UnitShield;
+			hit = new List<UnitBase>(health.Keys).Find(u => u.m_UnitEnegy + u.m_UnitShield < health[u]);
+			return hit != null;
+		});
+		Assert.IsType<UnitWalking>(hit);
+		Assert.Equal(health[hit] - attack * 1.2f * 0.7f * 0.7f, hit.m_UnitEnegy + hit.m_UnitShield, 3);
+	}
+
 	// The laser armed on the HUD, a tap on an enemy marks the ground under it (the HUD's target mark);
 	// 10 s later (CoreEther.pdt) the core's shell falls there and destroys it. A barricade, which does
 	// not attack, starts the stage's clock; the enemy is one away from the core (which strikes those at
