@@ -86,6 +86,14 @@ public class MenusTests : IDisposable
 		Assert.Contains("SF Opening.swf first frame", lines.GetRange(replay, lines.Count - replay));
 		Assert.DoesNotContain("scene Title_Scaleform", lines.GetRange(replay, lines.Count - replay));
 		Assert.Equal("SF movie destroyed: InfomationMenu.swf (UI_Scene_InfoMenu)", lines.FindLast(l => l.StartsWith("SF ")));
+		// Opened again and left by its back button: on the main menu, the device back key asks whether to quit, and yes quits.
+		Press("MainMenu", "Main_Information_Clicked");
+		Press("InfomationMenu", "OneEbackBtn_Clicked", 0);
+		EngineLoop.KeyPress(KeyCode.Escape);
+		Second();
+		Assert.Contains("SF CheckButton.swf flashValue1.boxTEXT text = \"Do you want to quit the game?\"", lines);
+		Press("CheckButton", "OnYes_exitClicked");
+		Assert.True(EngineLoop.QuitRequested);
 	}
 
 	// The card package is paid in crystals and its cards kept, one equipped, two compounded into one, that one sold.
@@ -104,8 +112,13 @@ public class MenusTests : IDisposable
 		Press("SpecialUpgrade", "btn_FrontCard_clicked", (uint)Clip_FrontfaceCard.CARDBASESTATE.EQUIP_BASE_VIEW, kept[0].cardID);
 		Press("SpecialUpgrade", "equipInforBTN_clicked");
 		Assert.True(kept[0].IsCardEquip);
+		// Another card looked at and its decision closed: nothing equipped, the side menu answers again.
+		Press("SpecialUpgrade", "btn_FrontCard_clicked", (uint)Clip_FrontfaceCard.CARDBASESTATE.EQUIP_BASE_VIEW, kept[1].cardID);
+		Press("SpecialUpgrade", "equipInforBACKclicked");
+		Assert.False(kept[1].IsCardEquip);
 
 		Press("SpecialUpgrade", "btnfactory_clicked");
+		Assert.Contains("SF SpecialUpgrade.swf flashValue.Card_Layout.sidemenu Invoke SetMenuToComp()", lines);
 		Press("SpecialUpgrade", "maintap_clicked");
 		Press("SpecialUpgrade", "btn_FrontCard_clicked", (uint)Clip_FrontfaceCard.CARDBASESTATE.COMP_BASE_VIEW, kept[1].cardID);
 		Press("SpecialUpgrade", "onSubTap_clicked");
