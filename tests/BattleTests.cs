@@ -15,11 +15,11 @@ public class BattleTests
 	// A fresh game (a new save; the engine and the game's singletons new) started by the start up to the
 	// main menu, with the stage open as the one before it opens it; then the stage select starts the stage
 	// (endless: once stage 1 is cleared, which opens that mode; cleared: played again, without its
-	// tutorial) and the frames run until its HUD is up.
-	internal static GameContext Play(int stage, bool endless = false, bool cleared = false)
+	// tutorial) and the frames run until its HUD is up. The lines the engine logs go to log, if given.
+	internal static GameContext Play(int stage, bool endless = false, bool cleared = false, Action<string> log = null)
 	{
 		FreshGame.Reset(Directory.CreateTempSubdirectory("battle").FullName);
-		EngineLoop.Log = line => { };
+		EngineLoop.Log = log ?? (line => { });
 		Program.Run(new StringReader("wait 1\ncall LogoIntro EndFrameLogoIntro\nwait 1\ncall Opening EndFrameOpening\nwait 1\ncall Title OnEndTitleAni\ncall Title OnScreen\nwait 3"));
 		GameContext context = GameContext.GetInstance;
 		context.gameData.UnlockStage(stage);
@@ -92,15 +92,30 @@ public class BattleTests
 		return units;
 	}
 
+	// Stage 1 opens with its tutorial's pop-up, which blocks the HUD's input until the player cancels it.
+	// A tap on an empty base opens its build menu, also while another base's menu is open.
 	[Fact]
 	public void StageLoadsAndATappedBaseBuildsTheTowerForItsPrice()
 	{
-		GameContext context = Play(1);
+		List<string> log = new List<string>();
+		GameContext context = Play(1, log: log.Add);
+		Assert.Contains(log, line => line.EndsWith("SetInputEnable(False)"));
+		Assert.EndsWith("SetInputEnable(True)", log.FindLast(line => line.Contains("SetInputEnable")));
 
 		Assert.Equal(4, Map.GetCurrenteMapTemplate().BaseTower.Count);
 		Assert.Equal(100f, CorePool.GetInstance.GetMainCoreListCurrentTotalHP());
 		Assert.Equal(211, TowerOn(3).towerModelID);
 		Assert.Equal(200, context.gameData.Money);
+
+		// Base 1's menu open, a tap on base 0 opens base 0's in its place; a second tap closes it.
+		UI_Scene_TowerBuild menu = (UI_Scene_TowerBuild)SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_TOWERBUILD_UI);
+		foreach ((int tapped, bool shown) in new[] { (1, true), (0, true), (0, false) })
+		{
+			Vector3 p = Camera.main.WorldToScreenPoint(Map.GetCurrenteMapTemplate().BaseTower[tapped]._v3PositionCenter);
+			EngineLoop.Tap(p.x, p.y);
+			Run(0.2f);
+			Assert.Equal(shown, menu.IsShowBuildMenu());
+		}
 
 		Assert.Equal(50, Build(0, "onTouchSubmachine"));
 		Assert.Equal(211, TowerOn(0).towerModelID);
@@ -324,5 +339,54 @@ public class BattleTests
 		UnitBase burning = Units().Find(u => u.m_UnitEnegy < 40f);
 		Assert.Equal(40f - 5f * 1.3f * 1.3f - 3f, burning.m_UnitEnegy, 3);
 		Assert.Equal(3f, burning.m_SecondState[(int)UnitBase.SECOND_STATE.POISON].StateValue);
+	}
+
+	// The endless core holds one ether. The laser armed takes it and, pressed again, is disarmed and
+	// gives it back; once the core is hit, repair pressed with the laser armed sets it healing with that
+	// same ether.
+	[Fact]
+	public void EndlessCoresEtherArmsTheLaserAndGoesBackOrToTheRepair()
+	{
+		Play(1, true);
+		CorePool cores = CorePool.GetInstance;
+		Assert.Equal(1, cores.CurrentEtherCount);
+
+		SFManager.Call("InGameHUD", "Eter_Attack_Clicked");
+		Assert.Equal(0, cores.CurrentEtherCount);
+		SFManager.Call("InGameHUD", "Eter_Attack_Clicked");
+		Assert.Equal(1, cores.CurrentEtherCount);
+
+		Build(0, "onTouchBarricade");
+		RunUntil(() => cores.GetMainCoreListCurrentTotalHP() < 15f);
+		SFManager.Call("InGameHUD", "Eter_Attack_Clicked");
+		SFManager.Call("InGameHUD", "Eter_Repair_Clicked");
+		CoreBase main = cores.GetMainCoreList()[0];
+		Assert.Equal(ETHER_TYPE.HEAL, main.EtherMode);
+		Assert.Equal(0, cores.CurrentEtherCount);
+	}
+
+	// A stage left from the pause menu while the time stop runs ends it: the stage started again (here
+	// restarted) stops time with its ether.
+	[Fact]
+	public void TimeStopWorksAgainInTheStageRestartedDuringIt()
+	{
+		Play(1, true);
+		SFManager.Call("InGameHUD", "Eter_TimeStop_Clicked");
+		Run(0.2f);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(CoreTimedEther)));
+
+		SFManager.Call("InGameHUD", "OptionCliked_InGame");
+		Run(0.2f);
+		SFManager.Call("PauseMenu", "Pause_StartGame_Clicked");
+		SFManager.Call("CheckButton", "OnYes_exitClicked");
+		Run(4);
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(CoreTimedEther)));
+		Assert.Equal(1, CorePool.GetInstance.CurrentEtherCount);
+
+		SFManager.Call("InGameHUD", "Eter_TimeStop_Clicked");
+		Run(0.2f);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(CoreTimedEther)));
+		Build(0, "onTouchBarricade");
+		RunUntil(() => CoreTimedEther.GetCurrentEtherMode() == ETHER_TYPE.NONE);	// its flags are static: the time stop ends here
 	}
 }
