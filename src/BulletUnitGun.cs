@@ -124,12 +124,12 @@ public class BulletUnitGun : MonoBehaviour
 				TowerBase tower = TowerPool.GetInstance[m_TargetTowerID];
 				if( tower != null)
 				{
-					IDamageReceiver coreModel = TowerPool.GetInstance[m_TargetTowerID];
-					if (null != coreModel)
+					IDamageReceiver towerModel = TowerPool.GetInstance[m_TargetTowerID];
+					if (null != towerModel)
 					{   //타워를 때린다 
 						DamageProperty damageProperty = new DamageProperty();
 						damageProperty.Damage = m_AttackDamage;
-						coreModel.ApplyDamage( damageProperty );
+						towerModel.ApplyDamage( damageProperty );
 						unitgunTransform.position -= railDireciton * 0.5f;
 						BuildingDamageFXControl.GetInstance.PlayEffect (unitgunTransform, Caller.m_UnitTemplate);
 						Destroy(gameObject);

@@ -6,7 +6,7 @@ public class CUnitHPBarEmitter : MonoBehaviour
     /// <summary>
     /// Off-screen parking spot for unused particle slots.
     /// </summary>
-    private static readonly Vector3 NEGATIVE9999 = new Vector3(-99999f, -99999f, -99999f);
+    private static readonly Vector3 OFFSCREEN_POS = new Vector3(-99999f, -99999f, -99999f);
     private static readonly Vector3 YAXISMODIFIER = new Vector3(0f, 0.2f, 0f);
     private List<UnitBase> unitList;
     private ParticleEmitter PE;
@@ -49,7 +49,7 @@ public class CUnitHPBarEmitter : MonoBehaviour
 
         for (; i < unitList.Count; i++)
         {
-            PE.Emit(NEGATIVE9999, Vector3.zero, 0f, 1f, Color.clear);
+            PE.Emit(OFFSCREEN_POS, Vector3.zero, 0f, 1f, Color.clear);
         }
 
         Particle[] alives = PE.particles;
@@ -96,7 +96,7 @@ public class CUnitHPBarEmitter : MonoBehaviour
         for (; i < alives.Length; i++)
         {
             alives[i].color = Color.clear;
-            alives[i].position = NEGATIVE9999;
+            alives[i].position = OFFSCREEN_POS;
             alives[i].size = 0f;
         }
         

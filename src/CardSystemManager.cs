@@ -288,23 +288,23 @@ public class CardSystemManager{
 		
 		CardType cardType = this.GenerateCardType(); //코어 쉴드, 에테르, 일반 타워 중, 랜덤한 카드 종류를 만드니다.
 		
-		CardBase pica = null;
+		CardBase card = null;
 		switch( cardType ){
 			
 			case CardType.CoreShield :
-				pica = new CoreCard(level);
+				card = new CoreCard(level);
 			break;
 			
 			case CardType.Ether :
-				pica = new EtherCard(level);	
+				card = new EtherCard(level);	
 			break;
 			
 			case CardType.NormalTower :
-				pica = new TowerCard(level);
+				card = new TowerCard(level);
 			break;
 		}
 		
-		return pica;
+		return card;
 	}
 
 	/// <summary>
@@ -315,26 +315,26 @@ public class CardSystemManager{
 	public CardBase[] CreateForifiedPackage(int maxLevel, int num){
 		int fortifyNum = maxLevel-1;
 		
-		List<CardBase> picaLegionary = new List<CardBase>();
+		List<CardBase> cards = new List<CardBase>();
 		for(int i=0; i<num*(fortifyNum > 0 ? (1<<fortifyNum) : 0); i++) {
-			picaLegionary.Add( CreateLevelFixedCardRandomly(1) ); 
+			cards.Add( CreateLevelFixedCardRandomly(1) ); 
 		}
 		
 		for(int i=0; i<fortifyNum; i++) {
-			for(int j=0; j+1<picaLegionary.Count; j++) {
+			for(int j=0; j+1<cards.Count; j++) {
 				
 				CardBase fortified = null;
-				if(this.FortifyCards(picaLegionary[j], picaLegionary[j+1], out fortified))
+				if(this.FortifyCards(cards[j], cards[j+1], out fortified))
 				{
 					// On a failed fusion the base card stays and only the catalyst is dropped.
-					picaLegionary[j] = fortified;
+					cards[j] = fortified;
 				}
 				
-				picaLegionary.RemoveAt(j+1);
+				cards.RemoveAt(j+1);
 		}
 	}
 	
-	return picaLegionary.ToArray();
+	return cards.ToArray();
 	}
 	
 	public CardBase FortifyCardOnInventory(int baseIndex, int catalIndex){

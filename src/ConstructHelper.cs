@@ -113,12 +113,12 @@ public class ConstructHelper : MonoBehaviour
         if (towerInfo == null)
             return;
 
-        float AtkRange = towerInfo.m_AttackMinRange;
+        float AtkRangeMin = towerInfo.m_AttackMinRange;
         float AtkRangeMax = towerInfo.m_AttackMaxRange;
 
         if (AttackRangeUI != null)
         {
-            if (AtkRange > 0)
+            if (AtkRangeMin > 0)
             {
                 // This overwrites AttackRangeUI, so later calls and AttackRangeOff act on the
                 // variant chosen last.
@@ -128,7 +128,7 @@ public class ConstructHelper : MonoBehaviour
                 {
                     min.ResetVertex();
                     min.maxRadius = AtkRangeMax * 4f;
-                    min.minRadius = AtkRange * 4f;
+                    min.minRadius = AtkRangeMin * 4f;
                     min.SetVertex(Root.position);
                 }
             }
