@@ -11,7 +11,7 @@ public class AchiveMsgHelper
 	private UI_Scene_BattleField bf = null;
 	private UI_Scene_SpecialUpgrade su = null;
 	
-	//업적과 스트링의 키값은 GS-4752에 적혀있음. 건들지 말것.	
+	//업적과 스트링의 키값은 건들지 말것.	
 	private Dictionary<int, int> achiveLocals;
 	
 	private AchiveMsgHelper()

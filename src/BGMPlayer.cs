@@ -27,7 +27,6 @@ public class BGMPlayer : MonoBehaviour {
 	int index1 = 0;
 	int index2 = 0;
 	
-	//bg2090
 	public bool isBattleField = false;
 	
 	AudioClip battleFieldBGM1;
@@ -128,7 +127,7 @@ public class BGMPlayer : MonoBehaviour {
 			audioSource1 = audioSource2;
 			audioSource2 = tempAudioSource;
 			// The outgoing track stops looping so it ends by itself if the fade is cut short.
-			audioSource2.loop = false; //transition끝난 후 꺼지게 8 bug fix
+			audioSource2.loop = false; //transition끝난 후 꺼지게
 			
 
 			audioSourceTransition = true;
@@ -272,7 +271,6 @@ public class BGMPlayer : MonoBehaviour {
 			}
 		}
 		
-		//7157 Bug fix
 		if(isBattleField && !envAudioSource1.isPlaying)
 		{
 			flowedTime1 += Time.deltaTime;
@@ -288,7 +286,6 @@ public class BGMPlayer : MonoBehaviour {
 		    	PlayEnv(envSourceNameList1, ref envAudioSource1, ref index1);
 			}			
 		}
-		//bg6021
 		else if(!isBattleField)
 		{
 			envAudioSource1.Stop();
@@ -313,7 +310,6 @@ public class BGMPlayer : MonoBehaviour {
 			    PlayEnv(envSourceNameList2, ref envAudioSource2, ref index2);
 			}
 		}
-		//bg7709
 		else if(!isRest && envAudioSource2.isPlaying)
 		{
 			envAudioSource2.Stop();
