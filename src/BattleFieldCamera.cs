@@ -179,7 +179,7 @@ public class BattleFieldCamera : MonoBehaviour
 		// be non-zero or the step becomes infinite.
 		elapsedTime += Time.deltaTime / GameContext.GetInstance.gameData.GameSpeed * CameraMoveSpeed / CameraMoveDistance;
 		float CamNowHeight = Mathf.Lerp(CamerapreHegiht, LevelOfHeight[CameraHeightLevel], elapsedTime);
-		((Transform)transform).GetComponent<Camera>().fieldOfView = CamNowHeight;
+		transform.GetComponent<Camera>().fieldOfView = CamNowHeight;
 		
 		// Once the blend reaches 1 the move finishes and the timer resets for the next auto move.
 		if (elapsedTime >= 1.0f)
@@ -315,19 +315,19 @@ public class BattleFieldCamera : MonoBehaviour
     public void ZoomInCamera() {
 		// The zoom rate scales with game speed, and the field of view is held between
 		// LevelOfHeight[0] and LevelOfHeight[2].
-		float CamNowHeight2 = ((Transform)transform).GetComponent<Camera>().fieldOfView;
+		float CamNowHeight2 = transform.GetComponent<Camera>().fieldOfView;
 		CamNowHeight2 -= (Time.deltaTime * CameraMoveSpeed * GameContext.GetInstance.gameData.GameSpeed * 2);
 		if (CamNowHeight2 < LevelOfHeight[0])
 			CamNowHeight2 = LevelOfHeight[0];
-		((Transform)transform).GetComponent<Camera>().fieldOfView = CamNowHeight2;
+		transform.GetComponent<Camera>().fieldOfView = CamNowHeight2;
 	}
 
     public void ZoomOutCamera() {
-		float CamNowHeight2 = ((Transform)transform).GetComponent<Camera>().fieldOfView;
+		float CamNowHeight2 = transform.GetComponent<Camera>().fieldOfView;
 		CamNowHeight2 += (Time.deltaTime * CameraMoveSpeed * GameContext.GetInstance.gameData.GameSpeed * 2);
 		if (CamNowHeight2 > LevelOfHeight[2])
 			CamNowHeight2 = LevelOfHeight[2];
-		((Transform)transform).GetComponent<Camera>().fieldOfView = CamNowHeight2;
+		transform.GetComponent<Camera>().fieldOfView = CamNowHeight2;
 		
 	}
 	

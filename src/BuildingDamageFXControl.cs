@@ -20,7 +20,7 @@ public class BuildingDamageFXControl:MonoBehaviour{
 				// returns null.
 				GameObject obj = (GameObject) Resources.Load("BuildingDamageFXControl", typeof(GameObject));
 				if (obj) {
-					Instance = (BuildingDamageFXControl) ((GameObject) Instantiate ((GameObject)obj)).GetComponent<BuildingDamageFXControl>();
+					Instance = ((GameObject) Instantiate (obj)).GetComponent<BuildingDamageFXControl>();
 					if (Instance == null) {
 						Debug.Log("퍽!!!");
 					}

@@ -134,11 +134,11 @@ public class CCoreHPBarEmitter : MonoBehaviour // Paticle을 그림으로 판단
                 float rate = 0f;
                 float shieldrate = 0f;
 
-                rate = (float)(coreList[i].core.hp) / (float)(coreList[i].core.MaxHP);
+                rate = coreList[i].core.hp / coreList[i].core.MaxHP;
 
                 if (coreList[i].core.MaxShield > 0f)
                 {
-                    shieldrate = (float)(coreList[i].core.Shield) / (float)(coreList[i].core.MaxShield);
+                    shieldrate = coreList[i].core.Shield / coreList[i].core.MaxShield;
                 }
 
                 alives[i].color = new Color(rate, shieldrate, 1f, 1f);

@@ -176,7 +176,7 @@ public class CEndlessStage : CStageBase
             Int32 wave_count_decimal_place_trim = wave_count_finnal - wave_count_finnal % 10;
             // Integer division makes this a repeat of the trim above, so the value does not
             // change.
-            wave_count_decimal_place_trim = (Int32)((wave_count_decimal_place_trim / 10) * 10);
+            wave_count_decimal_place_trim = (wave_count_decimal_place_trim / 10) * 10;
             return wave_count_decimal_place_trim;
         }
         else

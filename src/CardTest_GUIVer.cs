@@ -98,7 +98,7 @@ public class CardTest_GUIVer
             case Package_PopUp.Level5_Pack:
                 return CardGenerator.CreateCardPackage(5, 5);
             default:
-                return (CardBase[])null;
+                return null;
         }
     }
 	
