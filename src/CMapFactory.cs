@@ -23,9 +23,7 @@ public class CMapFactory : MonoBehaviour {
         if (mapName == null) return null;
         GameObject loadedMaps = (GameObject)Resources.Load("Map" + mapName);
         if (loadedMaps == null) return null;
-        GameObject map = (GameObject)Instantiate(loadedMaps);
-        
-        return map;
+        return (GameObject)Instantiate(loadedMaps);
     }
 
     public GameObject NewCameraMesh(string name)
@@ -35,8 +33,7 @@ public class CMapFactory : MonoBehaviour {
         GameObject loadedMaps = (GameObject)Resources.Load("Map/" + name + "_Camera");
         if (loadedMaps != null)
         {
-            GameObject map = (GameObject)Instantiate(loadedMaps);
-            return map;
+            return (GameObject)Instantiate(loadedMaps);
         }
         else
         {

@@ -23,19 +23,15 @@ public class CPropFactory : MonoBehaviour {
     {
         // stageName is used only for a null check.
         if (stageName == null) return null;
-        GameObject coreMain = null;
         // The lift of 0.001 sits the core just above the ground, likely to avoid z-fighting. The
         // prefab's own rotation is kept.
-        coreMain = Instantiate(m_CoreMainModels, setPosition + new Vector3(0, 0.001f, 0), m_CoreMainModels.transform.rotation) as GameObject;
-        return coreMain;
+        return Instantiate(m_CoreMainModels, setPosition + new Vector3(0, 0.001f, 0), m_CoreMainModels.transform.rotation) as GameObject;
         
     }
 
     public GameObject InstantiateCorePortal(Vector3 setPosition)
     {
-        GameObject corePortal = null;
         // This uses a smaller lift than the main core, so the two meshes do not share a height.
-        corePortal = Instantiate(m_CorePortalModel, setPosition + new Vector3(0, 0.0001f, 0), m_CorePortalModel.transform.rotation) as GameObject;       
-        return corePortal;
+        return Instantiate(m_CorePortalModel, setPosition + new Vector3(0, 0.0001f, 0), m_CorePortalModel.transform.rotation) as GameObject;       
     }
 }

@@ -51,8 +51,7 @@ public class CUnitTemplateDatas
 			return null;
 		}
 			
-		CUnitTemplate Data = new CUnitTemplate(UnitTemplateList[unitIndex]);
-		return Data;
+		return new CUnitTemplate(UnitTemplateList[unitIndex]);
 	}
 	
 	public bool ContainsID(int id)

@@ -189,8 +189,7 @@ public class CardInventory : ICloneable
 	
     public object Clone()
     {
-        CardInventory inven = new CardInventory(this);
-        return inven;
+        return new CardInventory(this);
     }
 	
     public void Sort(CardSortOption sortOption)

@@ -232,8 +232,7 @@ public class CardSlot : System.ICloneable {
 	
 	public object Clone()
 	{
-		CardSlot slot = new CardSlot(this);
-		return slot;
+		return new CardSlot(this);
 	}
 	
 	public void PrintSlotInfo()
