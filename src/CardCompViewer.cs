@@ -206,7 +206,7 @@ public class CardCompViewer : MonoBehaviour
 	//Return Decompounded cardID
 	public uint  OnTouchCancelButton( Select_Tab tab )
 	{
-		uint destroycardId = 0;
+		uint destroycardId = NoneID;
 		VisibleCancelBtn( tab, false );
 
 		Clip_FrontfaceCard backCard = null;
@@ -219,9 +219,9 @@ public class CardCompViewer : MonoBehaviour
 			destroycardId = destroyuTarget;
 			
 			if ( tab == Select_Tab.Main )
-				m_mainSlotID = 0;
+				m_mainSlotID = NoneID;
 			else
-				m_subSlotID = 0;
+				m_subSlotID = NoneID;
 			
 		}
 		
@@ -238,12 +238,12 @@ public class CardCompViewer : MonoBehaviour
 
 	private bool EnableCompound()
 	{
-		return ( mainSlotID != 0 && subSlotID != 0);
+		return ( mainSlotID != NoneID && subSlotID != NoneID);
 	}
 
 	public bool IsCompoundSlotEmpty()
 	{
-		return ( mainSlotID == 0 && subSlotID == 0);
+		return ( mainSlotID == NoneID && subSlotID == NoneID);
 	}
 	
 	/// <summary>
