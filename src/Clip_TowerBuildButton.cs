@@ -96,7 +96,7 @@ public class Clip_TowerBuildButton : UIClip
         base.InitClip(clip);
 
         // TowerID 0 is the sell button: it is always usable and starts with a cost of 0.
-        if(TowerID == 0) // 회수버튼일 때
+        if(TowerID == ID_Sell) // 회수버튼일 때
         {
             SetButtonState(BUTTON_STATE.UNLOCK); // unlock 상태
 			bUnLock = true;
@@ -180,7 +180,7 @@ public class Clip_TowerBuildButton : UIClip
     /// </summary>
     private void SetTowerSellPrice()
     {
-        if(TowerID == 0)
+        if(TowerID == ID_Sell)
         {
             int sellID = GameContext.GetInstance.uiController.SellTowerId;
             CTowerTemplate ctt = GameAssetManagers.GetInstance.towerConstructionManager.GetDefaultTowerInfoReference(sellID);
@@ -271,14 +271,13 @@ public class Clip_TowerBuildButton : UIClip
     public void OnTouch()
     {
         int currentFrame = flashclip.GetMember("currentFrame").GetInt();
-        // 4 is LOCK and 3 is LACKMONEY.
-        if (currentFrame == 4 || currentFrame == 3) // 잠겼거나 돈 없는 버튼일 경우
+        if (currentFrame == (int)BUTTON_STATE.LOCK || currentFrame == (int)BUTTON_STATE.LACKMONEY) // 잠겼거나 돈 없는 버튼일 경우
         {
             gc.uiSoundPlayer.EffectSoundPlay(EffectSoundPlayer.UI_SOUND.ERROR, true);
             return;
         }
 
-        if (currentFrame == 2)
+        if (currentFrame == (int)BUTTON_STATE.SELECT)
         {
             RunInvoke();
 
@@ -301,7 +300,7 @@ public class Clip_TowerBuildButton : UIClip
         }
         else
         {
-            flashclip.GotoAndStop(2);
+            flashclip.GotoAndStop((int)BUTTON_STATE.SELECT);
 
             if( towerInfoObj != null )
             {

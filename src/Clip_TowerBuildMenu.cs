@@ -39,7 +39,7 @@ public class Clip_TowerBuildMenu : Scaleform.GFx.Value
     /// <summary>
     /// Starts with type 211 selected, so the first touch on that type builds right away.
     /// </summary>
-    private int m_currentSelectedTowerMenu = 211;
+    private int m_currentSelectedTowerMenu = ID_Submachine;
     public int currentTowerMenu { get { return m_currentSelectedTowerMenu; } }
 
     /// <summary>
@@ -79,12 +79,12 @@ public class Clip_TowerBuildMenu : Scaleform.GFx.Value
         {
             Scaleform.GFx.Value _member = GetMember ( m_towerNameLists[pair.Key] );
             int currentFrame = _member.GetMember("currentFrame").GetInt();
-            if ( currentFrame == 3 ) // 재료에 따라 LOCK 상태 체크는 생략 이미 lock인지 체크했으니 그냥 현재 돈 상태가 클릭 가능인지만 체크
+            if ( currentFrame == (int)TOWERMENUSTATE.LACKMONEY ) // 재료에 따라 LOCK 상태 체크는 생략 이미 lock인지 체크했으니 그냥 현재 돈 상태가 클릭 가능인지만 체크
             {
                 CTowerTemplate ctt = m_tcm.GetDefaultTowerInfoReference(pair.Key);
                 if ( ctt.m_BuyValue <= gc.gameData.Money )
                 {
-                    _member.GotoAndStop(1); // 돈 부족 상태 --> 선택가능 상태로 
+                    _member.GotoAndStop((int)TOWERMENUSTATE.UNLOCK); // 돈 부족 상태 --> 선택가능 상태로 
                 }
             }
         }
@@ -114,13 +114,13 @@ public class Clip_TowerBuildMenu : Scaleform.GFx.Value
             {
                 return;
             }
-            _member.GotoAndStop(2); // 선택가능상태 --> 선택상태로 
+            _member.GotoAndStop((int)TOWERMENUSTATE.SELECT); // 선택가능상태 --> 선택상태로 
             // The earlier selection goes back to frame 1 if it shows as selected, even though it
             // may no longer be affordable.
             _member = GetMember(m_towerNameLists[m_currentSelectedTowerMenu]);
             if (GetMenuState(m_currentSelectedTowerMenu) == TOWERMENUSTATE.SELECT)
             {
-                _member.GotoAndStop(1); // 선택상태 --> 선택가능 상태로
+                _member.GotoAndStop((int)TOWERMENUSTATE.UNLOCK); // 선택상태 --> 선택가능 상태로
             }
             m_currentSelectedTowerMenu = towerID;
         }
@@ -176,21 +176,21 @@ public class Clip_TowerBuildMenu : Scaleform.GFx.Value
                 {
                     if ( pair.Key == m_currentSelectedTowerMenu )
                     {
-                        _member.GotoAndStop(2); // 선택상태
+                        _member.GotoAndStop((int)TOWERMENUSTATE.SELECT); // 선택상태
                     }
                     else
                     {
-                        _member.GotoAndStop(1); // 선택가능상태
+                        _member.GotoAndStop((int)TOWERMENUSTATE.UNLOCK); // 선택가능상태
                     }
                 }
                 else
                 {
-                    _member.GotoAndStop(3); // 돈 부족해서 못 사는 상태
+                    _member.GotoAndStop((int)TOWERMENUSTATE.LACKMONEY); // 돈 부족해서 못 사는 상태
                 }
             }
             else
             {
-                _member.GotoAndStop(4); // 언락이 안되어 사용할 수 없는 상태
+                _member.GotoAndStop((int)TOWERMENUSTATE.LOCK); // 언락이 안되어 사용할 수 없는 상태
             }
         }
     }

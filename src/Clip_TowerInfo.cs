@@ -68,7 +68,7 @@ public class Clip_TowerInfo : MonoBehaviour
 
         // 0 is the sell button, 100 the attack path button and -1 a tower only tentatively picked;
         // none of them has stats, so the panel is hidden.
-        if(selectTowerID == 0 || selectTowerID == 100 || selectTowerID == -1) // 0 = 자원, 100 = 공격 경로표시, -1 = 타워 임시 선택만 된 상태
+        if(selectTowerID == Clip_TowerBuildButton.ID_Sell || selectTowerID == Clip_TowerBuildButton.ID_TowerDir || selectTowerID == -1) // 0 = 자원, 100 = 공격 경로표시, -1 = 타워 임시 선택만 된 상태
         {
             towerInfoClip.visible = false;
             return;
@@ -121,7 +121,7 @@ public class Clip_TowerInfo : MonoBehaviour
 
         // Here the clip members are already read above, so a null clip fails before this null
         // test; -1 and 811, the barricade, show empty upgrade bars.
-        if ( towerInfoClip == null || upTowerID == -1 || upTowerID == 811 ) // enable 전에 새로 생성된 인스턴스 못 받아올 수 있으니 체크~ 타워 잠김,업그레이드 없음,바리케이드의 경우
+        if ( towerInfoClip == null || upTowerID == -1 || upTowerID == Clip_TowerBuildButton.ID_Barricade ) // enable 전에 새로 생성된 인스턴스 못 받아올 수 있으니 체크~ 타워 잠김,업그레이드 없음,바리케이드의 경우
         {
             _upInfo.GotoAndStop ( (int)damage );
             _upInfo2.GotoAndStop ( (int)fireRate );

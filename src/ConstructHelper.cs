@@ -18,7 +18,7 @@ public class ConstructHelper : MonoBehaviour
 		{
             // Tower ID 0 means there is nothing to preview, so the range circle and the info
             // window are hidden.
-            if (TowerID != 0)
+            if (TowerID != Clip_TowerBuildButton.ID_Sell)
             {
                 GameAssetManagers.GetInstance.ingameUI.ShowTowerInfoWindow(TowerID, towermodelname);
 
