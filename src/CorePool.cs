@@ -420,16 +420,16 @@ public class CorePool
 
     private void SetupSubCore(CStageBase field)
     {
-        GameObject subCorePrefab = null;
+        GameObject subCoreObject = null;
         int idx = 0;
         // Sub cores need a second data row. A file with only one core row throws here.
         CoreProperty currentSubCore = CoreProperties[1];
         foreach (BaseInfo coreLocation in GameAssetManagers.GetInstance.ingameMapManager.m_NaviMapTemplate[0].SubCoreList)
         {
-            subCorePrefab = (GameObject)Object.Instantiate(GameAssetManagers.GetInstance.propFactory.m_CoreSubModels);
-            subCorePrefab.transform.position = coreLocation.CenterPos;
+            subCoreObject = (GameObject)Object.Instantiate(GameAssetManagers.GetInstance.propFactory.m_CoreSubModels);
+            subCoreObject.transform.position = coreLocation.CenterPos;
 
-            CoreBase core = subCorePrefab.GetComponent<CoreBase>();
+            CoreBase core = subCoreObject.GetComponent<CoreBase>();
             core.InitCore(CoreBase.CORETYPE.SUB_CORE, currentSubCore.m_Enegy, currentSubCore.m_Shield, idx++, false);
             core.OnCoreDestroyed += HandleSubCoreDestroyed;
             SubCore.Add(core);
@@ -451,18 +451,18 @@ public class CorePool
             return false;
         }
 
-        GameObject subCorePrefab = null;
+        GameObject subCoreObject = null;
         CoreProperty newSubCore = new CoreProperty();
         newSubCore.m_Index = baseTowerIndex;
         newSubCore.m_Shield = 0;
         // Placed sub cores use fixed values (200 energy, no shield), not the stage file values.
         newSubCore.m_Enegy = 200;
 
-        subCorePrefab = (GameObject)Object.Instantiate(GameAssetManagers.GetInstance.propFactory.m_CoreSubModels);
+        subCoreObject = (GameObject)Object.Instantiate(GameAssetManagers.GetInstance.propFactory.m_CoreSubModels);
         CBASE__ baseTower = currentMapTemplate.BaseTower[baseTowerIndex];
-        subCorePrefab.transform.position = baseTower._v3PositionCenter;
+        subCoreObject.transform.position = baseTower._v3PositionCenter;
 
-        CoreBase core = subCorePrefab.GetComponent<CoreBase>();
+        CoreBase core = subCoreObject.GetComponent<CoreBase>();
         core.InitCore(CoreBase.CORETYPE.SUB_CORE, newSubCore.m_Enegy, newSubCore.m_Shield, currentAddSubCore++, true);
         core.OnCoreDestroyed += HandleSubCoreDestroyed;
         SubCore.Add(core);
@@ -471,7 +471,7 @@ public class CorePool
         PlateAnimation pa = PlateAnimation.PlayPlateAnimation(baseTowerIndex, "open");
         // The core starts at one tenth scale, and the plate animation linked to it on the next
         // line takes it from there.
-        subCorePrefab.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+        subCoreObject.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
         pa.SetTargetCoreBase(core);
 
 		// Disable base visual.

@@ -53,13 +53,13 @@ public class CruiserControl
 
 	public void SpawnCruiserByPosition(int startBaseIndex, int waveCount)
     {
-		GameObject cruiserObjInstance = null;
+		GameObject cruiserPrefab = null;
 		// The resource name joins the stage and a two-digit base, for example "Cruise_Stage04_03".
 		string cruisePath   = cruiserResourcename + startBaseIndex.ToString("00");
 
-		cruiserObjInstance = Resources.Load(cruisePath) as GameObject;
+		cruiserPrefab = Resources.Load(cruisePath) as GameObject;
 
-		if(cruiserObjInstance != null)
+		if(cruiserPrefab != null)
         {
 			// An earlier cruiser at the same base plays its leave animation and stops being
 			// tracked; the new one replaces it.
@@ -69,7 +69,7 @@ public class CruiserControl
 				cruiserInstanceMap.Remove(startBaseIndex);		
 
 			} 
-			cruiserInstanceMap.Add( startBaseIndex, Object.Instantiate(cruiserObjInstance, Vector3.zero, Quaternion.identity) as GameObject );
+			cruiserInstanceMap.Add( startBaseIndex, Object.Instantiate(cruiserPrefab, Vector3.zero, Quaternion.identity) as GameObject );
 
 			cruiserInstanceMap[startBaseIndex].GetComponent<CruiseAnimation>().CruiseWaveNum = waveCount;
         }

@@ -57,9 +57,9 @@ public class CrystalShopBasePlate : Clip_CardBasePlate
 		obj.transform.parent = this.transform;
 
 		// Cards sit side by side, cardGap apart; e.g. the third card goes at 2 * cardGap.
-		int lowerBoard = cardGap * curAddedCardCnt;
+		int posNewX = cardGap * curAddedCardCnt;
 		CrystalShopGoodsCard newCard = obj.GetComponent<CrystalShopGoodsCard>();
-		newCard.SetPosition(lowerBoard,0);
+		newCard.SetPosition(posNewX,0);
 		newCard.SetCardGoodsInfo(cardInfo);
 		
 		curAddedCardCnt++;

@@ -991,8 +991,8 @@ public class GalrarexWrapper : MonoBehaviour
         
         int temp = tapjoyPoint;
         tapjoy.spendPoints(tapjoyPoint);    
-        GameContext gameData = GameContext.GetInstance;        
-        gameData.gameData.GMS_AddData(112, 20001, gameData.gameData.GetUserCrystal, temp);
+        GameContext game = GameContext.GetInstance;        
+        game.gameData.GMS_AddData(112, 20001, game.gameData.GetUserCrystal, temp);
         GameContext.GetInstance.gameData.CrystalTransaction(TRANSACTION_TYPE.TAPJOY_AWARD, temp);
         tapjoyPoint = 0;
     }
