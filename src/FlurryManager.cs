@@ -383,21 +383,21 @@ public class FlurryManager
     /// </summary>
     public void Init()
     {
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_STAGE_START, (FlurryManager.FlurryEvent)(new StageStartEvent()));
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_STAGE_CLEAR, (FlurryManager.FlurryEvent)(new StageClearEvent()));
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_GAME_RESTART, (FlurryManager.FlurryEvent)(new GameRestartEvent()));
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_GAME_OVER, (FlurryManager.FlurryEvent)(new GameOverEvent()));
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_COMPOSE_CARDS, (FlurryManager.FlurryEvent)(new CardComposingEvent()));
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_STAGE_START, new StageStartEvent());
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_STAGE_CLEAR, new StageClearEvent());
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_GAME_RESTART, new GameRestartEvent());
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_GAME_OVER, new GameOverEvent());
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_COMPOSE_CARDS, new CardComposingEvent());
         // ON_ACHIEVEMENT_UNLOCKED and ON_PURCHASE_CARD use the plain base event. They send only
         // User_ID plus whatever key/value pairs the caller passes.
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_ACHIEVEMENT_UNLOCKED, (FlurryManager.FlurryEvent)(new FlurryEvent()));
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_ATTAIN_CRYSTAL, (FlurryManager.FlurryEvent)(new ObtainCrystalEvent()));
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_CLOSE_CARD_EQUIP_SCENE, (FlurryManager.FlurryEvent)(new EquippedCardsEvent()));
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_COUNT_TOWER, (FlurryManager.FlurryEvent)(new CollectTowerInfoEvent()));
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_PURCHASE_CARD, (FlurryManager.FlurryEvent)(new FlurryEvent()));
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_TOWER_DESTROYED, (FlurryManager.FlurryEvent)(new TowerDestroyedEvent()));
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_SILVER_EYE, (FlurryManager.FlurryEvent)(new UsingSilverEyeEvent()));
-        eventMap.Add(FLURRY_EVENT_TYPE.ON_USE_ETHER, (FlurryManager.FlurryEvent)(new UsingEtherEvent()));
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_ACHIEVEMENT_UNLOCKED, new FlurryEvent());
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_ATTAIN_CRYSTAL, new ObtainCrystalEvent());
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_CLOSE_CARD_EQUIP_SCENE, new EquippedCardsEvent());
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_COUNT_TOWER, new CollectTowerInfoEvent());
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_PURCHASE_CARD, new FlurryEvent());
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_TOWER_DESTROYED, new TowerDestroyedEvent());
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_SILVER_EYE, new UsingSilverEyeEvent());
+        eventMap.Add(FLURRY_EVENT_TYPE.ON_USE_ETHER, new UsingEtherEvent());
     }
 
     public static FlurryManager GetInstance

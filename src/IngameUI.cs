@@ -412,7 +412,7 @@ public class IngameUI
                 // The frame time is divided by the game speed, so the joypad pan speed does not
                 // change with fast-forward. A speed of 0 keeps the raw deltaTime and avoids a
                 // division by zero.
-                frameTime = frameTime / (float)gc.gameData.GameSpeed;
+                frameTime = frameTime / gc.gameData.GameSpeed;
             }
             #region JoyPad
             if (mainCamera.StopMoveCamera == false)

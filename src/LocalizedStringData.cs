@@ -138,7 +138,7 @@ public class LocalizedStringData
         // LocalizeState has to be set before the loop, because TextParse passes it to the keyword
         // lookup while each line is parsed.
         LocalizeState = regionCode;
-        for (int i = 0; i < (int)str.LineMaxNum; i++)
+        for (int i = 0; i < str.LineMaxNum; i++)
         {
             int number = str.GetInt();
             string stringdata = str.GetString();
