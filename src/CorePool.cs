@@ -77,7 +77,7 @@ public class CorePool
         int coreType = id >> 24;
 
         // Main or Portal Cores
-        if (coreType == 1 || coreType == 3)
+        if (coreType == (int)CoreBase.CORETYPE.MAIN_CORE || coreType == (int)CoreBase.CORETYPE.PORTAL_CORE)
         {
             return FindCoreModelFromMainCores(id);
         }

@@ -992,7 +992,7 @@ public class GalrarexWrapper : MonoBehaviour
         int temp = tapjoyPoint;
         tapjoy.spendPoints(tapjoyPoint);    
         GameContext game = GameContext.GetInstance;        
-        game.gameData.GMS_AddData(112, 20001, game.gameData.GetUserCrystal, temp);
+        game.gameData.GMS_AddData(112, (int)GMS_DATA_PARAM.Salvage, game.gameData.GetUserCrystal, temp);
         GameContext.GetInstance.gameData.CrystalTransaction(TRANSACTION_TYPE.TAPJOY_AWARD, temp);
         tapjoyPoint = 0;
     }
@@ -1911,7 +1911,7 @@ public class GalrarexWrapper : MonoBehaviour
             int crystalAmount = GalrarexWrapper.GetCrystalAmount(pid);
 
             GameContext game = GameContext.GetInstance;
-            game.gameData.GMS_AddData(101, 20001, game.gameData.GetUserCrystal, crystalAmount);
+            game.gameData.GMS_AddData(101, (int)GMS_DATA_PARAM.Salvage, game.gameData.GetUserCrystal, crystalAmount);
             game.gameData.CrystalTransaction(TRANSACTION_TYPE.CRYSTAL_PURCHASE, crystalAmount);
             
             if(GalrarexWrapper.GetProduct((int)PID_LIST.CRYSTAL_1ST_PURCHASE).Equals(pid))

@@ -312,7 +312,7 @@ public class ProjectileMulti : MonoBehaviour {
 				{
                     // The start time is recorded only on the first moving frame, while the
                     // sequence is still -1.
-                    if (-1 == arrayHeadProjectile[iCntTrails]._iSequenceMove)
+                    if (HEADPROJECTILE.INITSEQUENCE_TRAIL == arrayHeadProjectile[iCntTrails]._iSequenceMove)
                     {
                         arrayHeadProjectile[iCntTrails]._timeStart = fTimeCurrrr;
                     }
@@ -342,7 +342,7 @@ public class ProjectileMulti : MonoBehaviour {
                         }
 
 						arrayHeadProjectile[iCntTrails]._arriveddest = true;
-                	    arrayHeadProjectile[iCntTrails]._iSequenceMove = -1;
+                	    arrayHeadProjectile[iCntTrails]._iSequenceMove = HEADPROJECTILE.INITSEQUENCE_TRAIL;
 					}
 					else
 					{
