@@ -700,7 +700,6 @@ public class CorePool
         string coreData = null;
         string delimiter = ": ";
         int isActive = 0;
-        string temp;
         foreach (CoreBase mainCore in MainCore)
         {
             // Record layout is type:index:hp:active for main cores and type:index:hp for sub
@@ -713,17 +712,15 @@ public class CorePool
             {
                 isActive = 0;
             }
-            temp = coreData;
             //例　メインコア:0:980:1
-            coreData = temp + (int)mainCore.type + delimiter + (0x00ffffff & mainCore.id) +  delimiter + 
+            coreData += (int)mainCore.type + delimiter + (0x00ffffff & mainCore.id) +  delimiter + 
                 mainCore.hp + delimiter + isActive + "|";
         }
 
         foreach (CoreBase subCore in SubCore)
         {
-            temp = coreData;
             //例　サブコア:1:980
-            coreData = temp + (int)subCore.type + delimiter + (0x00ffffff & subCore.id) + delimiter + subCore.hp + "|";
+            coreData += (int)subCore.type + delimiter + (0x00ffffff & subCore.id) + delimiter + subCore.hp + "|";
         }
 
         return coreData;

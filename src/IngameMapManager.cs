@@ -607,9 +607,7 @@ public class IngameMapManager
      */
     public bool IsSubCoreUsingtheBaseIndex(int baseIndex)
     {
-        bool isUsed = addedSubcoreBaseIndexList.ContainsValue(baseIndex);
-
-        return isUsed;
+        return addedSubcoreBaseIndexList.ContainsValue(baseIndex);
     }
 
     /**

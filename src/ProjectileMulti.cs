@@ -125,8 +125,7 @@ public class ProjectileMulti : MonoBehaviour {
 		
         // Adding up to the direction before the cross product gives a sideways axis even when the
         // direction is close to up; only a direction straight down makes it zero.
-        Vector3 dirAreaProjectile = Vector3.Normalize(Vector3.Cross(Vector3.up + m_v3DirToDestination, m_v3DirToDestination));
-		m_v3DirAreaProjectile = dirAreaProjectile;
+        m_v3DirAreaProjectile = Vector3.Normalize(Vector3.Cross(Vector3.up + m_v3DirToDestination, m_v3DirToDestination));
 		
 		Vector3 v3Position_trand;
 		Vector3 v3Position_Destination = PositionDestination;
