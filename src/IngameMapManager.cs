@@ -45,7 +45,7 @@ public class IngameMapManager
 		SetNaviMapModel(m_MapIndex);	
 		
 		CMapTemplate currentTemplate = GetCurrenteMapTemplate();
-		// 맵 초기화 될때 마다 인게임 util 인덱스 재정비 #220853
+		// 맵 초기화 될때 마다 인게임 util 인덱스 재정비
 		int startbaseindex = 0;
 		foreach (BaseInfo info in currentTemplate.StartbaseList)
 		{
