@@ -45,8 +45,8 @@ public class SilverEyePurchaseWindow : IPurchaseWindow
         SetTextOnValue(flashValue, "crystal_amount", num.ToString());
        
        
-        Value crystal_amount_label = flashValue.GetMember("yes_02");
-        yesText = SetTextOnValue(crystal_amount_label, "yes_TXT", localizeScript.GetString(1022));
+        Value yes = flashValue.GetMember("yes_02");
+        yesText = SetTextOnValue(yes, "yes_TXT", localizeScript.GetString(1022));
        
         Value no = flashValue.GetMember("no_02");
         noText = SetTextOnValue(no, "no_TXT", localizeScript.GetString(1023));

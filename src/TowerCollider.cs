@@ -58,9 +58,8 @@ public class TowerCollider : MonoBehaviour
             sp.material = PlatformMaterials[meshIndex - 1];
         }
 
-        // Despite the name this is a height tolerance: a hit counts only when the two towers
-        // differ by less than 0.2 units in y.
-        float MaxAngle = 0.2f;
+        // A hit counts only when the two towers differ by less than 0.2 units in y.
+        float maxHeightDiff = 0.2f;
         RaycastHit hit;
 
         float distance_to_obj = 0.6f;
@@ -79,7 +78,7 @@ public class TowerCollider : MonoBehaviour
         {
             TowerBase hit_tower = hit.transform.root.GetComponentInChildren<TowerBase>();
 
-            if (Mathf.Abs(tower.position.y - hit.transform.position.y) < MaxAngle && !hit_tower.IsDestroyTower)
+            if (Mathf.Abs(tower.position.y - hit.transform.position.y) < maxHeightDiff && !hit_tower.IsDestroyTower)
             {
                 adjailent_shield_list = GetShield(hit.transform);
                 adjailent_shield_list[1].gameObject.active = false;
@@ -94,7 +93,7 @@ public class TowerCollider : MonoBehaviour
         {
             TowerBase hit_tower = hit.transform.root.GetComponentInChildren<TowerBase>();
 
-            if (Mathf.Abs(tower.position.y - hit.transform.position.y) < MaxAngle && !hit_tower.IsDestroyTower)
+            if (Mathf.Abs(tower.position.y - hit.transform.position.y) < maxHeightDiff && !hit_tower.IsDestroyTower)
             {
                 adjailent_shield_list = GetShield(hit.transform);
                 adjailent_shield_list[0].gameObject.active = false;
@@ -109,7 +108,7 @@ public class TowerCollider : MonoBehaviour
         {
             TowerBase hit_tower = hit.transform.root.GetComponentInChildren<TowerBase>();
 
-            if (Mathf.Abs(tower.position.y - hit.transform.position.y) < MaxAngle && !hit_tower.IsDestroyTower)
+            if (Mathf.Abs(tower.position.y - hit.transform.position.y) < maxHeightDiff && !hit_tower.IsDestroyTower)
             {
                 adjailent_shield_list = GetShield(hit.transform);
                 adjailent_shield_list[3].gameObject.active = false;
@@ -123,7 +122,7 @@ public class TowerCollider : MonoBehaviour
         {
             TowerBase hit_tower = hit.transform.root.GetComponentInChildren<TowerBase>();
 
-             if (Mathf.Abs(tower.position.y - hit.transform.position.y) < MaxAngle && !hit_tower.IsDestroyTower)
+             if (Mathf.Abs(tower.position.y - hit.transform.position.y) < maxHeightDiff && !hit_tower.IsDestroyTower)
             {
                 adjailent_shield_list = GetShield(hit.transform);
                 adjailent_shield_list[2].gameObject.active = false;
@@ -145,7 +144,7 @@ public class TowerCollider : MonoBehaviour
        
         Transform[] shield_list = GetShield(tower);
         Transform[] adjailent_shield_list;
-        float MaxAngle = 0.2f;
+        float maxHeightDiff = 0.2f;
         RaycastHit hit;
 
         float distance_to_obj = 0.6f;
@@ -159,7 +158,7 @@ public class TowerCollider : MonoBehaviour
         Vector3 right = tower.TransformDirection(Vector3.right);
         if (Physics.Raycast(tower.position, forward, out hit, distance_to_obj, layerMask))
         {
-           if (Mathf.Abs(tower.position.y - hit.transform.position.y) < MaxAngle)
+           if (Mathf.Abs(tower.position.y - hit.transform.position.y) < maxHeightDiff)
             {
                 adjailent_shield_list = GetShield(hit.transform);
                 adjailent_shield_list[1].gameObject.active = true;
@@ -171,7 +170,7 @@ public class TowerCollider : MonoBehaviour
 
         if (Physics.Raycast(tower.position, back, out hit, distance_to_obj, layerMask))
         {
-            if (Mathf.Abs(tower.position.y - hit.transform.position.y) < MaxAngle)
+            if (Mathf.Abs(tower.position.y - hit.transform.position.y) < maxHeightDiff)
             {
                 adjailent_shield_list = GetShield(hit.transform);
                 adjailent_shield_list[0].gameObject.active = true;
@@ -184,7 +183,7 @@ public class TowerCollider : MonoBehaviour
 
         if (Physics.Raycast(tower.position, right, out hit, distance_to_obj, layerMask))
         {
-            if (Mathf.Abs(tower.position.y - hit.transform.position.y) < MaxAngle)
+            if (Mathf.Abs(tower.position.y - hit.transform.position.y) < maxHeightDiff)
             {
                 adjailent_shield_list = GetShield(hit.transform);
                 adjailent_shield_list[3].gameObject.active = true;
@@ -196,7 +195,7 @@ public class TowerCollider : MonoBehaviour
         
         if (Physics.Raycast(tower.position, left, out hit, distance_to_obj, layerMask))
         {
-            if (Mathf.Abs(tower.position.y - hit.transform.position.y) < MaxAngle)
+            if (Mathf.Abs(tower.position.y - hit.transform.position.y) < maxHeightDiff)
             {
                 adjailent_shield_list = GetShield(hit.transform);
                 adjailent_shield_list[2].gameObject.active = true;

@@ -157,12 +157,12 @@ public class TowerConstructionManager
                     towerBase._listv3PntsSrc[i + 2];
                 towerTriNodePoint /= 3f;
 
-                Pathfinding.Node aStarParallexNode = (Pathfinding.Node)
+                Pathfinding.Node nearestNode = (Pathfinding.Node)
                     AstarPath.active.GetNearest(towerTriNodePoint);
                 // The sum is capped at towerNodeCost, so building twice over the same node does
                 // not stack. For example, 0 + 10000000 gives 10000000, and 10000000 + 10000000 is
                 // still 10000000.
-                aStarParallexNode.penalty = (uint)Mathf.Min(towerNodeCost, (int)aStarParallexNode.penalty + towerNodeCost);
+                nearestNode.penalty = (uint)Mathf.Min(towerNodeCost, (int)nearestNode.penalty + towerNodeCost);
 
             }
             // Bumped after every change to the penalties, here and in DestoryTower.
@@ -374,8 +374,8 @@ public class TowerConstructionManager
                         currMapTemplate.BaseTower[destoryBaseTowerIndex]._listv3PntsSrc[i+2];
             towerTriNodePoints /= 3;
             
-            Pathfinding.Node aStarParallexNode = (Pathfinding.Node) AstarPath.active.GetNearest(towerTriNodePoints);
-            aStarParallexNode.penalty = (uint)Mathf.Max(0, (int)aStarParallexNode.penalty - towerNodeCost);
+            Pathfinding.Node nearestNode = (Pathfinding.Node) AstarPath.active.GetNearest(towerTriNodePoints);
+            nearestNode.penalty = (uint)Mathf.Max(0, (int)nearestNode.penalty - towerNodeCost);
         }
 
         return true;
@@ -409,9 +409,9 @@ public class TowerConstructionManager
             BattleFieldCamera.clickPosition = Input.touches[0].position;
             int towerModelId = GameAssetManagers.GetInstance.ingameMapManager.GetNaviMapOnTowerModelID(targetBuildTowerIndex);
             GameContext.GetInstance.uiSoundPlayer.EffectSoundPlay(EffectSoundPlayer.UI_SOUND.ON, true);
-            UI_Scene_TowerBuild tuaMenu = SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_TOWERBUILD_UI) as UI_Scene_TowerBuild;
+            UI_Scene_TowerBuild towerBuildMenu = SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_TOWERBUILD_UI) as UI_Scene_TowerBuild;
 
-            if (tuaMenu != null)
+            if (towerBuildMenu != null)
             {
                 if (towerModelId != -1)
                 {
@@ -419,7 +419,7 @@ public class TowerConstructionManager
 
                 }
 
-                return tuaMenu.RequestToggleTowerBuildMenu(targetBuildTowerIndex, towerModelId);
+                return towerBuildMenu.RequestToggleTowerBuildMenu(targetBuildTowerIndex, towerModelId);
             }
         }
         
@@ -699,9 +699,9 @@ public class TowerConstructionManager
     /// </summary>
     public static TowerConstructionManager CreateTowerConstructionManager()
     {
-        TowerConstructionManager solid = new TowerConstructionManager();
-        solid.LoadTowerInfo();
-        return  solid;
+        TowerConstructionManager manager = new TowerConstructionManager();
+        manager.LoadTowerInfo();
+        return  manager;
     }
 
     /// <summary>

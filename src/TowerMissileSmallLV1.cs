@@ -30,15 +30,15 @@ public class TowerMissileSmallLV1 : TowerBase
     protected override bool IsValidTarget(int unitID)
     {
         UnitPool unitPool = UnitPool.GetInstance;
-        UnitBase enable = unitPool[unitID];
+        UnitBase unit = unitPool[unitID];
 
-        if (enable == null || enable.IsUnitDie())
+        if (unit == null || unit.IsUnitDie())
             return false;
 
         float dis = m_TowerTemplate.m_AttackMaxRange * attackRangeWeight;
         // Compares squared distances to avoid a square root. A range of 10 allows a squared
         // distance up to 100.
-        if ((transform.position - enable.transform.position).sqrMagnitude > dis * dis) //sqr
+        if ((transform.position - unit.transform.position).sqrMagnitude > dis * dis) //sqr
             return false;
 
         return true;

@@ -118,10 +118,10 @@ public class UI_Scene_BattleField : Movie
     public void OnRegisterWave_TCallback(Value flashValue, Value pointValue)
     {
         GameObject[] clipObjects = GameObject.FindGameObjectsWithTag("SF_Clip");
-        GameObject wavetedngTime = Array.Find(clipObjects, (GameObject obj) => { return obj.name == "Clip_WaveInfo"; });
-        if (wavetedngTime != null)
+        GameObject waveObject = Array.Find(clipObjects, (GameObject obj) => { return obj.name == "Clip_WaveInfo"; });
+        if (waveObject != null)
         {
-            clipWaveInfo = wavetedngTime.GetComponent<Clip_WaveInfo>();
+            clipWaveInfo = waveObject.GetComponent<Clip_WaveInfo>();
             clipWaveInfo.SetValueClip(flashValue, true);
             clipWaveInfo.SetWavePointValue(pointValue.GetMember("wave_start"), pointValue.GetMember("wave_end"));
         }
