@@ -27,11 +27,11 @@ public class SimpleBullet : MonoBehaviour
 	/// Sets the target kind, then defers to the shared initializer. Calls to the shorter overload
 	/// reuse the last kind.
 	/// </summary>
-	public void InitBullet(E_TARGETTYPE istower, int targetunitid, int towerid, float starttime)
+	public void InitBullet(E_TARGETTYPE targetType, int targetunitid, int towerid, float starttime)
 	{
 		BulletTransform = transform;
 
-		TargetType = istower;
+		TargetType = targetType;
 		
 		InitBullet(targetunitid, towerid, starttime);
 	}
