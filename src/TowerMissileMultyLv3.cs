@@ -50,10 +50,9 @@ public class TowerMissileMultyLv3 : TowerBase
     }
 
     /// <summary>
-    /// The name reads backwards: this returns true when any stored target is no longer valid, which
-    /// triggers a retarget.
+    /// Returns true when any stored target is no longer valid, which triggers a retarget.
     /// </summary>
-    protected bool IsValidTargetList()
+    protected bool HasInvalidTarget()
     {
         foreach (int item in _targetList)
         {
@@ -158,7 +157,7 @@ public class TowerMissileMultyLv3 : TowerBase
                 RemoveDestroedTarget();
 
                 // Retargets when the list is empty or holds a target that is no longer valid.
-                if (_targetList.Count == 0 || IsValidTargetList())
+                if (_targetList.Count == 0 || HasInvalidTarget())
                 {
                     m_TargetUnitID = SetTargetUnitList();
                     if (m_TargetUnitID != 0)

@@ -49,7 +49,7 @@ public class TowerMissileMultyLv4 : TowerBase
     /// Returns true when some stored target has become invalid, which is the condition for choosing
     /// new targets.
     /// </summary>
-    protected bool IsValidTargetList()
+    protected bool HasInvalidTarget()
     {
         foreach (int item in _targetList)
         {
@@ -153,7 +153,7 @@ public class TowerMissileMultyLv4 : TowerBase
 
                 // Unlike level 3, this tests the queued shot list rather than the target list, so
                 // it retargets between salvos or when a target becomes invalid.
-                if (AttackUnitList.Count == 0 || IsValidTargetList())
+                if (AttackUnitList.Count == 0 || HasInvalidTarget())
                 {
                     m_TargetUnitID = SetTargetUnitList();
 					
