@@ -67,7 +67,7 @@ public class SpawnNavi : MonoBehaviour {
 			
 			foreach(WaveProperty w in wave)
 			{
-				if ( (int)(w.m_Type) != 0 ) {
+				if ( w.m_Type != 0 ) {
 					setWaveCount++;
 				}
 				else if (w.m_Index == 1) {

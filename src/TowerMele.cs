@@ -119,7 +119,7 @@ public class TowerMele : TowerBase
     {
         // The enum is stepped one past Attack3 and then wrapped, so the order is Attack0, 1, 2, 3
         // and back to 0.
-        TowerAniState nextAniState = (TowerAniState)(++previousAniState);
+        TowerAniState nextAniState = ++previousAniState;
         if ((int)nextAniState > (int)TowerAniState.Attack3)
         {
             previousAniState = TowerAniState.Attack0;

@@ -129,7 +129,7 @@ public class TowerOctopus : TowerBase
     {
         // Increments the field itself; past value 6 it wraps back to Attack0, so the order is
         // fixed by the enum values.
-        TowerAniState nextState = (TowerAniState)(++previousAniState);
+        TowerAniState nextState = ++previousAniState;
         if ((int)nextState > 6)
         {
             previousAniState = TowerAniState.Attack0;

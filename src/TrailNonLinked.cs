@@ -90,7 +90,7 @@ public class TrailNonLinked : MonoBehaviour
             // The lower limit is at most 0.9, so the scale stays positive. Weight 10 gives a rate
             // in [-0.9, 5], i.e. 0.1x to 6x the base; weight 2 gives [-0.18, 1], i.e. 0.82x to 2x.
             float fRandomWeightMinusLimit = RANDOMRATEWEIGHTMINUS_LIMIT 
-                    * (float)(m_randomWeightVisual / RANDOMWEIGHTVISUAL_MAX);
+                    * (m_randomWeightVisual / RANDOMWEIGHTVISUAL_MAX);
                     
             float fRandomWeightRateProcess = Random.Range(-fRandomWeightMinusLimit, m_randomWeightVisual * 0.5f);
             
@@ -243,7 +243,7 @@ public class TrailNonLinked : MonoBehaviour
 			// 0.1 with life 0.2 gives 0.5.
 			if(0 != section_index)
 			{
-                float fInterval = (fTimenow - tsectionHead._timeSectionStart) / (float)timeLifeTrail;
+                float fInterval = (fTimenow - tsectionHead._timeSectionStart) / timeLifeTrail;
                 lerpTime = Mathf.Clamp01 (fInterval);
 			}
 
