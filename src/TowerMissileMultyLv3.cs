@@ -173,9 +173,7 @@ public class TowerMissileMultyLv3 : TowerBase
     /// </summary>
     protected override void AttackTarget()
     {
-        int index = _targetList.Count;
-
-        switch (index)
+        switch (_targetList.Count)
         {
             case 1:
 AttackUnitList.Add(_targetList[0]);

@@ -171,9 +171,7 @@ public class TowerMissileMultyLv4 : TowerBase
     /// </summary>
     protected override void AttackTarget()
     {
-        int index = _targetList.Count;
-
-        switch (index)
+        switch (_targetList.Count)
         {
             case 1:
 AttackUnitList.Add(_targetList[0]);

@@ -116,8 +116,7 @@ public class TowerPool
 
     public Dictionary<int, TowerBase>.ValueCollection GetTowerList()
     {
-        Dictionary<int, TowerBase>.ValueCollection towerList = _pool.Values;
-        return towerList;
+        return _pool.Values;
     }
 
     public int GetTowerCount()
