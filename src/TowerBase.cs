@@ -940,12 +940,12 @@ public class TowerBase : MonoBehaviour, IDamageReceiver
 			}
 			else
 			if( towerType == 5 ) {
-				if( unitType == 1 ) {
+				if( unitType == (int)MonsterRecords.UNIT_TYPE.FLYING ) {
 					m_OberveUnitList.Add( unit.id );
 				}
 			}
 			else {
-				if( unitType == 0 ) {
+				if( unitType == (int)MonsterRecords.UNIT_TYPE.MONSTER ) {
 					m_OberveUnitList.Add( unit.id );
 				}
 			}

@@ -289,7 +289,7 @@ public class TowerLaserWing : TowerBase
             }
             //체크
             targetUnit = pool[unitID];
-            if (null != targetUnit && 0 == targetUnit.GetUnitType() && false == targetUnit.IsUnitDie())
+            if (null != targetUnit && (int)MonsterRecords.UNIT_TYPE.MONSTER == targetUnit.GetUnitType() && false == targetUnit.IsUnitDie())
             {
                 // _chainMaxDistance is compared with the squared distance, so 4 means a real reach
                 // of 2 units.

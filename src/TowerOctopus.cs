@@ -130,7 +130,7 @@ public class TowerOctopus : TowerBase
         // Increments the field itself; past value 6 it wraps back to Attack0, so the order is
         // fixed by the enum values.
         TowerAniState nextState = ++previousAniState;
-        if ((int)nextState > 6)
+        if ((int)nextState > (int)TowerAniState.Attack3)
         {
             previousAniState = TowerAniState.Attack0;
         }
