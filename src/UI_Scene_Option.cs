@@ -295,8 +295,8 @@ public class UI_Scene_Option : Movie
             Value langBox = valueDictionary["Root"].GetMember("LG_language");
             if (langBox != null)
             {
-                langBox.GetMember("kor").GotoAndStop(langType == KOREAN ? 2 : 1);
-                langBox.GetMember("eng").GotoAndStop(langType == ENGLISH ? 2 : 1);
+                langBox.GetMember("kor").GotoAndStop(langType == KOREAN ? LANG_ACTIVE : LANG_DEACTIVE);
+                langBox.GetMember("eng").GotoAndStop(langType == ENGLISH ? LANG_ACTIVE : LANG_DEACTIVE);
             }
         }
     }

@@ -427,9 +427,9 @@ public class UI_Scene_StageSelect : Movie
 	private bool ChangeStageMode(Value activeMode, Value deactiveMode1, Value deactiveMode2)
 	{
 		//. 잠겨 있거나 비활성인 모드는 선택 불가.
-		if (activeMode.CurrentFrame == 3)			//LOCK
+		if (activeMode.CurrentFrame == (int)STAGE_MODE_BTN.LOCK)			//LOCK
 			return false;
-		if (activeMode.CurrentFrame == 4)			//DISABLE
+		if (activeMode.CurrentFrame == (int)STAGE_MODE_BTN.DISABLE)			//DISABLE
 			return false;
 
 		activeMode.GotoAndStop((int)STAGE_MODE_BTN.ACTIVE);
