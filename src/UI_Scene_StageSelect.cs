@@ -525,7 +525,7 @@ public class UI_Scene_StageSelect : Movie
 		CSVLoader loder = new CSVLoader(wholeFileDir);
 
 		// The wave count is taken as the CSV line count, so each line is one wave.
-		return (int)(loder.LineMaxNum);
+		return loder.LineMaxNum;
 	}
 
 	/// <summary>
