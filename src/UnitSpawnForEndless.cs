@@ -38,8 +38,7 @@ public class UnitSpawnForEndless : UnitSpawnManager
 		if(wave.m_EnemyID < 1000) {
 			// Walking units (id below 1000) get a teleport effect at the spawn triangle; its sound
 			// is muted when the effect volume is zero.
-			UnityEngine.Object obj = UnityEngine.Resources.Load("EnviFX/fx_TelePort") as GameObject;
-			GameObject warpProduct = obj as GameObject;
+			GameObject warpProduct = UnityEngine.Resources.Load("EnviFX/fx_TelePort") as GameObject;
 			AudioSource warpSound = warpProduct.GetComponent<AudioSource>();
 			warpSound.playOnAwake = kGContext.soundManager.SEVolume == 0.0f ? false : true;
 			

@@ -128,8 +128,7 @@ public class UnitSpawnManager
 		
 		// 동력기와 관련이 없는 아바타 유닛의 경우 포탈을 열어놨다가 바로 출동한다
 		if(wp.m_EnemyID < 1000) {
-			UnityEngine.Object obj = UnityEngine.Resources.Load("EnviFX/fx_TelePort") as GameObject;
-			GameObject warpProduct = obj as GameObject;
+			GameObject warpProduct = UnityEngine.Resources.Load("EnviFX/fx_TelePort") as GameObject;
 			AudioSource warpSound = warpProduct.GetComponent<AudioSource>();
 			warpSound.playOnAwake = kGContext.soundManager.SEVolume == 0.0f ? false : true;
 			

@@ -41,9 +41,7 @@ public abstract class WaveControlBase
 	public static WaveControlBase CreateWaveControl(bool isEndless)
 	{
 		if(isEndless) {
-			WaveRuntimeBuilder waveControl = new WaveRuntimeBuilder();
-			
-			return waveControl;
+			return new WaveRuntimeBuilder();
 		}
 		
 		return new WaveControl();
