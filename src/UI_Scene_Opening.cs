@@ -59,9 +59,9 @@ public class UI_Scene_Opening : Scaleform.GFx.Movie
 		// The movie is destroyed before the broker lookup, so the lookup below never returns this
 		// movie.
 		sfMgr.DestroyMovie(this);
-		Scaleform.GFx.Movie titleMovie = SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_PAUSEMENU);
+		Scaleform.GFx.Movie pauseMenu = SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_PAUSEMENU);
 		// No pause menu means the opening was not opened from inside a stage.
-		if (titleMovie == null )
+		if (pauseMenu == null )
 		{
 			//시나리오 본 후 시작될 때
 			if (UI_Scene_InfoMenu.playScenario)
@@ -90,8 +90,8 @@ public class UI_Scene_Opening : Scaleform.GFx.Movie
 		//스토리 진행 중 본 경우
 		else
 		{
-			titleMovie = SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_PAUSEMENU);
-			titleMovie.SetMovieVisible(true);
+			pauseMenu = SWF_UI_Broker.GetInstance.GetSWFMovie(SWF_UI_Broker.SWF_PAUSEMENU);
+			pauseMenu.SetMovieVisible(true);
 		}
 				
 		
