@@ -53,15 +53,7 @@ public class IntervalPlayFX : MonoBehaviour
 
         if (StructFX == true)
         {
-			if (LifeTime > 0.0f)
-			{
-				foreach (Transform child in fxTransform)
-					child.gameObject.SetActiveRecursively(false);
-			}
-			else
-			{
-				refGameObject.SetActiveRecursively(false);
-			}
+			HideStructure();
         }
 
         StartTimeResult = StartTime + Random.Range(-RandomTime / 2.0f, RandomTime / 2.0f);
@@ -107,18 +99,25 @@ public class IntervalPlayFX : MonoBehaviour
 		}
 		if (StructFX == true)
 		{
-			if (LifeTime > 0.0f)
-			{
-				foreach (Transform child in fxTransform)
-					child.gameObject.SetActiveRecursively(false);
-			}
-			else
-			{
-				refGameObject.SetActiveRecursively(false);
-			}
+			HideStructure();
 		}
 		// Marks the effect as ready to play again and stops the Update cycle.
 		_effectState = true;
+	}
+	
+	// A timed effect hides only its children, so this component stays active and Update can show
+	// them again; any other effect hides its whole object.
+	void HideStructure()
+	{
+		if (LifeTime > 0.0f)
+		{
+			foreach (Transform child in fxTransform)
+				child.gameObject.SetActiveRecursively(false);
+		}
+		else
+		{
+			refGameObject.SetActiveRecursively(false);
+		}
 	}
 	
 	public void DestroyEffect()

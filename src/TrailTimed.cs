@@ -55,10 +55,7 @@ public class TrailTimed : MonoBehaviour {
 	{
 		lastPosition = transform.position;
 
-		gameobjectTrail = new GameObject("Trail");
-		gameobjectTrail.AddComponent(typeof(MeshFilter));
-		gameobjectTrail.AddComponent(typeof(MeshRenderer));
-		gameobjectTrail.renderer.material = material;
+		CreateTrailObject();
 		
 		timeDeltaSum = 0;
 
@@ -72,11 +69,16 @@ public class TrailTimed : MonoBehaviour {
 		if (trailReleased)
 		{
 			trailReleased = false;
-			gameobjectTrail = new GameObject("Trail");
-			gameobjectTrail.AddComponent(typeof(MeshFilter));
-			gameobjectTrail.AddComponent(typeof(MeshRenderer));
-			gameobjectTrail.renderer.material = material;
+			CreateTrailObject();
 		}
+	}
+	
+	void CreateTrailObject()
+	{
+		gameobjectTrail = new GameObject("Trail");
+		gameobjectTrail.AddComponent(typeof(MeshFilter));
+		gameobjectTrail.AddComponent(typeof(MeshRenderer));
+		gameobjectTrail.renderer.material = material;
 	}
 	
 	void ClearPoint()
