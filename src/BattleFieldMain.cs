@@ -30,7 +30,7 @@ public class BattleFieldMain : MonoBehaviour
         public enum ACTION : int { BUILD = 0, SELL };
         public int towerCode;
         public Vector3 position;
-        private ACTION action;
+        public ACTION action;
 
         public TowerHistoryAction(ACTION action, int towerCode, Vector3 position)
         {
@@ -590,8 +590,8 @@ public class BattleFieldMain : MonoBehaviour
         CTowerTemplate towerTemplate = GameAssetManagers.GetInstance.towerConstructionManager.GetDefaultTowerInfoReference(action.towerCode);
 
         // Waits until the next tower in the build order is affordable, so actions replay strictly
-        // in recorded order.
-        while (gc.gameData.Money < towerTemplate.m_BuyValue)
+        // in recorded order. A sale waits for nothing.
+        while (action.action == TowerHistoryAction.ACTION.BUILD && gc.gameData.Money < towerTemplate.m_BuyValue)
         {
             yield return new WaitForSeconds(1);
         }
@@ -605,8 +605,12 @@ public class BattleFieldMain : MonoBehaviour
 
         try
         {
-            built = GameAssetManagers.GetInstance.towerConstructionManager.BuildTower
-            (GameAssetManagers.GetInstance.ingameMapManager.GetBaseTowerIndex(info.triangleIndex), action.towerCode, new PayByResource());
+            if (action.action == TowerHistoryAction.ACTION.SELL)
+                built = GameAssetManagers.GetInstance.towerConstructionManager.DestoryTower
+                (GameAssetManagers.GetInstance.ingameMapManager.GetBaseTowerIndex(info.triangleIndex), true);
+            else
+                built = GameAssetManagers.GetInstance.towerConstructionManager.BuildTower
+                (GameAssetManagers.GetInstance.ingameMapManager.GetBaseTowerIndex(info.triangleIndex), action.towerCode, new PayByResource());
         }
         catch (System.Exception e)
         {
@@ -615,7 +619,7 @@ public class BattleFieldMain : MonoBehaviour
 
         if (built)
         {
-            // Only a successful build consumes the action, then waits 3 seconds before the next.
+            // Only a successful build or sale consumes the action, then waits 3 seconds before the next.
             towerHistory.RemoveAt(0);
 
             yield return new WaitForSeconds(3);
