@@ -211,7 +211,7 @@ public class UnitDamageFX : MonoBehaviour
           // The counter only resets when a timed effect spawns. With AttackDelay 3 it plays on
           // hits 3, 6, 9 and so on.
           attackCount += 1;
-          if (HitFXtable.lifeTime < 0)
+          if (HitFXtable.lifeTime < 0 && UnitHitFx == null)
           {
               UnitHitFx = Instantiate(effectFactory.m_UnitHitEffects[HitFXtable.effectNum], unit.getCenterWeight(), Quaternion.identity) as GameObject;
               if (UnitHitFx != null)
