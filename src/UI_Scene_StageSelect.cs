@@ -341,19 +341,23 @@ public class UI_Scene_StageSelect : Movie
 
 	public void OnModeHell()
 	{
-		//.. hell에서 endless로 mode변경 이후 campaign으로 바꿨을때 타워 표시 해제.
-		if (selectedMode == STAGEMODE.ENDLESS)
-			SetEnableTowerIcon(selectStageNum, false);
-
 		// clip visual state #3: hell scene
 		if (ChangeStageMode(clipHellMode, clipEndlessMode, clipCampaignMode))
 		{
+			//.. hell에서 endless로 mode변경 이후 campaign으로 바꿨을때 타워 표시 해제.
+			if (selectedMode == STAGEMODE.ENDLESS)
+				SetEnableTowerIcon(selectStageNum, false);
+
 			// selected Mode 저장
 			GameContext.GetInstance.uiSoundPlayer.EffectSoundPlay(EffectSoundPlayer.UI_SOUND.OK);
 			selectedMode = STAGEMODE.HELL;
 		}
 		else
+		{
+			// A refused change keeps the selected mode, and with it the endless flag and labels.
 			GameContext.GetInstance.uiSoundPlayer.EffectSoundPlay(EffectSoundPlayer.UI_SOUND.CANCEL);
+			return;
+		}
 		GameContext.GetInstance.isEndlessMode = false;
 
 		if (ComponentSwitch.dratadexHub)
