@@ -259,7 +259,8 @@ public class ProjectileMulti : MonoBehaviour {
 					Vector3 positionDest = PositionDestination;
                     
 					// Pending repositioning requests are used up one per respawned head.
-					if (0 < m_iCountRequest)
+					bool requested = 0 < m_iCountRequest;
+					if (requested)
 					{
 						m_iCountRequest--;
 						positionStart = m_posRequestStart;
@@ -267,7 +268,7 @@ public class ProjectileMulti : MonoBehaviour {
 					}
 
 					// ALWAYS RE-CALCULATE #ON/OFF
-					if (true == alwaysrandomcalculate)
+					if (true == alwaysrandomcalculate || requested)
 					{
 						// RANDOMIZE POSITION AND DIRECTION
 						float fangleAreaRand = UnityEngine.Random.Range(0.0f, 360.0f);
