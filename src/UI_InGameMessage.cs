@@ -122,9 +122,8 @@ public class UI_InGameMessage : Movie
 	
 	public void SetTextTutorial_Exit(string Title, string Subject)
 	{
-		// These text fields are looked up on clip_tutorial, not on clip_tutorialExit.
-		clip_tutorial.GetMember("TutorialTitle_end").SetText(Title);
-		clip_tutorial.GetMember("TutorialEx_end").SetText(Subject);
+		clip_tutorialExit.GetMember("TutorialTitle_end").SetText(Title);
+		clip_tutorialExit.GetMember("TutorialEx_end").SetText(Subject);
 	}
 	
 	
