@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Unity host that forwards Start and Update to the main shop menu controller.
+/// Unity host that forwards Start, Update and OnGUI to the main shop menu controller.
 /// </summary>
 public class CardShopSystem : MonoBehaviour
 {
@@ -17,5 +17,10 @@ public class CardShopSystem : MonoBehaviour
 	void Update()
 	{
 		controller.Update();
+	}
+
+	void OnGUI()
+	{
+		controller.Display();
 	}
 }
