@@ -605,12 +605,11 @@ public class BattleFieldMain : MonoBehaviour
 
         try
         {
+            int baseIndex = GameAssetManagers.GetInstance.ingameMapManager.GetBaseTowerIndex(info.triangleIndex);
             if (action.action == TowerHistoryAction.ACTION.SELL)
-                built = GameAssetManagers.GetInstance.towerConstructionManager.DestoryTower
-                (GameAssetManagers.GetInstance.ingameMapManager.GetBaseTowerIndex(info.triangleIndex), true);
+                built = GameAssetManagers.GetInstance.towerConstructionManager.DestoryTower(baseIndex, true);
             else
-                built = GameAssetManagers.GetInstance.towerConstructionManager.BuildTower
-                (GameAssetManagers.GetInstance.ingameMapManager.GetBaseTowerIndex(info.triangleIndex), action.towerCode, new PayByResource());
+                built = GameAssetManagers.GetInstance.towerConstructionManager.BuildTower(baseIndex, action.towerCode, new PayByResource());
         }
         catch (System.Exception e)
         {
